@@ -1,0 +1,101 @@
+using System;
+using System.Numerics;
+using Garnoria.Data;
+
+namespace Garnoria.Devices.XMLClient
+{
+     public class XMLClientPositionTracker : IDataProvider, IDataProvider<PositionObject>
+    {
+        #region Constants and Fields
+
+        private const int ticksOffset = 20;
+
+        private bool isActive;
+        #endregion
+
+        #region Properties
+
+        internal BufferedPositionObject PositionDataObject { get; set; }
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public float SyncInterval { get; set; }
+
+        public string Verison { get; internal set; }
+
+        public bool IsActive
+        {
+            get => isActive;
+
+            internal set
+            {
+                // Returning on an unchanged value limits StateChanged to real transitions, so
+                // Clear on an already inactive tracker raises nothing.
+                if (isActive == value)
+                    return;
+
+                isActive = value;
+                OnStateChanged(EventArgs.Empty);
+            }
+        }
+
+        PositionObject IDataProvider<PositionObject>.DataObject => PositionDataObject;
+        #endregion
+
+        #region Events
+        public event EventHandler StateChanged;
+        #endregion
+
+        #region Properties
+        public System.Numerics.Vector3 Position { get; internal set; }
+        #endregion
+
+        #region Constructor
+        public XMLClientPositionTracker()
+        {
+            PositionDataObject = new BufferedPositionObject(Guid.NewGuid(), "Buffered Position DataObject", false,
+                Vector3.Zero) {TicksOffset = 320000L};
+            // Clear runs from the constructor too, so a new tracker starts with the same defaults
+            // as a reset one.
+            Clear();
+        }
+        #endregion
+
+        #region Methods
+        public void Clear()
+        {
+            Id = Guid.Empty;
+            Name = "XMLClient Tracker";
+            SyncInterval = 0.0f;
+            Verison = "0.0.0";
+
+            ((PositionObject)PositionDataObject).IsActive = false;
+            ((PositionObject)PositionDataObject).Value = Vector3.Zero;
+            Position = Vector3.Zero;
+
+            // Set last, so the event fires only after every other field has been reset.
+            IsActive = false;
+        }
+
+        public void OnStateChanged(EventArgs e)
+        {
+            if (StateChanged == null)
+                return;
+
+            // Each handler is started separately with BeginInvoke, since asynchronous invocation
+            // needs a single-target delegate; the caller does not wait for handlers.
+            foreach (var @delegate in StateChanged.GetInvocationList())
+                (@delegate as EventHandler)?.BeginInvoke(this, e, null, null);
+        }
+        #endregion
+
+        #region Object Overrides
+
+        public override string ToString()
+        {
+            return Name;
+        }
+        #endregion        
+    }
+}
