@@ -385,17 +385,20 @@ namespace Garnoria.Utilities
 
     public enum BiaxialDataFragmentationMode
     {
-        None, X, Y
+        None, X, Y, Shared = X, Lens = Y
     }
 
     public enum BiaxialDataInterpolationMode
     {
-        None, Linear, Average, Spline, Polynomial
+        None, Linear, Average, Spline, Polynomial, Super = Linear
     }
 
+    /// <summary>
+    /// X is the zoom axis and Y the focus axis.
+    /// </summary>
     public enum BiaxialDataUsageMode
     {
-        None, X, Y, XY
+        None, X, Y, XY, Never = None, Focus = XY, Lens = Y
     }
 
     public interface ILinearDataInterpolation<T>
@@ -412,13 +415,13 @@ namespace Garnoria.Utilities
     public interface IUniaxialDataInterpolation<T>
     {
 
-        (double[], T[]) Interpolate(double[] xArray, T[] yArray, int count);
+        (double[] xArray, T[] yArray) Interpolate(double[] xArray, T[] yArray, int count);
 
     }
 
     public enum TriaxialDataInterpolationMode
     {
-        None, Linear, Relational
+        None, Linear, Relational, Nearest
     }
 
 }

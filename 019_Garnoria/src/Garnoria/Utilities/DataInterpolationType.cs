@@ -1,6 +1,5 @@
 using System.Numerics;
 using DelaunatorSharp;
-using Garnoria.Data.Numerics;
 
 namespace Garnoria.Utilities
 {

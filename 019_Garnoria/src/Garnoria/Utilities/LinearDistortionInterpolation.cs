@@ -24,7 +24,7 @@ namespace Garnoria.Utilities
             return Distortion.Lerp(value1, value2, (float)amount);
         }
 
-        public (double[], Distortion[]) Interpolate(double[] xArray, Distortion[] yArray, int count)
+        public (double[] xArray, Distortion[] yArray) Interpolate(double[] xArray, Distortion[] yArray, int count)
         {
             if (xArray.Length == yArray.Length && xArray.Length > 1)
             {

@@ -24,7 +24,7 @@ namespace Garnoria.Utilities
         /// be ascending. Fewer than two samples or mismatched lengths return the input arrays
         /// unchanged.
         /// </summary>
-        public (double[], float[]) Interpolate(double[] xArray, float[] yArray, int count)
+        public (double[] xArray, float[] yArray) Interpolate(double[] xArray, float[] yArray, int count)
         {
             if (xArray.Length == yArray.Length && xArray.Length > 1)
             {

@@ -24,7 +24,7 @@ namespace Garnoria.Utilities
             return Vector3.Lerp(value1, value2, (float)amount);
         }
 
-        public (double[], Vector3[]) Interpolate(double[] xArray, Vector3[] yArray, int count)
+        public (double[] xArray, Vector3[] yArray) Interpolate(double[] xArray, Vector3[] yArray, int count)
         {
             if (xArray.Length == yArray.Length && xArray.Length > 1)
             {

@@ -25,7 +25,7 @@ namespace Garnoria.Utilities
             return Quaternion.Slerp(value1, value2, (float)amount);
         }
 
-        public (double[], Quaternion[]) Interpolate(double[] xArray, Quaternion[] yArray, int count)
+        public (double[] xArray, Quaternion[] yArray) Interpolate(double[] xArray, Quaternion[] yArray, int count)
         {
             if (xArray.Length == yArray.Length && xArray.Length > 1)
             {
