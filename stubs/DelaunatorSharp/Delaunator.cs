@@ -11,59 +11,74 @@ namespace DelaunatorSharp
         private readonly IPoint[] points;
         private readonly List<int[]> triangles = new List<int[]>();
 
+        private class Circle
+        {
+            public int[] Corners;
+            public double X, Y, RadiusSquared;
+        }
+
         public Delaunator(IPoint[] points)
         {
             this.points = points;
-            if (points.Length < 3)
+            int n = points.Length;
+            if (n < 3)
                 return;
 
             double minX = points.Min(p => p.X), minY = points.Min(p => p.Y);
             double maxX = points.Max(p => p.X), maxY = points.Max(p => p.Y);
             double size = Math.Max(Math.Max(maxX - minX, maxY - minY), 1e-9) * 100d;
             double midX = (minX + maxX) / 2d, midY = (minY + maxY) / 2d;
-            // The three corners of a triangle around all points, at indices n, n+1, n+2.
+            // The corners of a triangle around all points are at indices n, n+1 and n+2.
             double[] x = points.Select(p => p.X).Concat(new[] { midX - 2d * size, midX, midX + 2d * size }).ToArray();
             double[] y = points.Select(p => p.Y).Concat(new[] { midY - size, midY + 2d * size, midY - size }).ToArray();
-            int n = points.Length;
 
-            var working = new List<int[]> { new[] { n, n + 1, n + 2 } };
-            for (int i = 0; i < n; i++)
+            var open = new List<Circle> { Create(x, y, n, n + 1, n + 2) };
+            var closed = new List<Circle>();
+            // Points are inserted by increasing X: a circle that lies wholly left of a point can
+            // hold no later point either, so it is closed and no longer tested.
+            foreach (int i in Enumerable.Range(0, n).OrderBy(k => x[k]))
             {
-                var bad = working.Where(t => InCircumcircle(x, y, t, x[i], y[i])).ToList();
-                var edges = new List<int[]>();
-                foreach (var t in bad)
-                    for (int e = 0; e < 3; e++)
+                var edges = new Dictionary<long, int[]>();
+                for (int j = open.Count - 1; j >= 0; j--)
+                {
+                    Circle c = open[j];
+                    double dx = x[i] - c.X;
+                    if (dx > 0d && dx * dx > c.RadiusSquared)
                     {
-                        int a = t[e], b = t[(e + 1) % 3];
-                        int shared = edges.FindIndex(d => (d[0] == b && d[1] == a) || (d[0] == a && d[1] == b));
-                        if (shared >= 0)
-                            edges.RemoveAt(shared);
-                        else
-                            edges.Add(new[] { a, b });
+                        closed.Add(c);
                     }
-                working.RemoveAll(t => bad.Contains(t));
-                foreach (var edge in edges)
-                    if (Math.Abs(Cross(x, y, edge[0], edge[1], i)) > 1e-12)
-                        working.Add(new[] { edge[0], edge[1], i });
+                    else if (dx * dx + (y[i] - c.Y) * (y[i] - c.Y) >= c.RadiusSquared)
+                    {
+                        continue;
+                    }
+                    else
+                    {
+                        // The triangle's edges bound the hole; an edge shared by two removed triangles does not.
+                        for (int e = 0; e < 3; e++)
+                        {
+                            int a = c.Corners[e], b = c.Corners[(e + 1) % 3];
+                            long key = Math.Min(a, b) * (long)(n + 3) + Math.Max(a, b);
+                            if (!edges.Remove(key))
+                                edges.Add(key, new[] { a, b });
+                        }
+                    }
+                    open[j] = open[open.Count - 1];
+                    open.RemoveAt(open.Count - 1);
+                }
+                foreach (var edge in edges.Values)
+                    if (Math.Abs((x[edge[1]] - x[edge[0]]) * (y[i] - y[edge[0]]) - (y[edge[1]] - y[edge[0]]) * (x[i] - x[edge[0]])) > 1e-12)
+                        open.Add(Create(x, y, edge[0], edge[1], i));
             }
-            triangles.AddRange(working.Where(t => t[0] < n && t[1] < n && t[2] < n));
+            triangles.AddRange(closed.Concat(open).Select(c => c.Corners).Where(t => t[0] < n && t[1] < n && t[2] < n));
         }
 
-        private static double Cross(double[] x, double[] y, int a, int b, int c)
+        private static Circle Create(double[] x, double[] y, int a, int b, int c)
         {
-            return (x[b] - x[a]) * (y[c] - y[a]) - (y[b] - y[a]) * (x[c] - x[a]);
-        }
-
-        private static bool InCircumcircle(double[] x, double[] y, int[] t, double px, double py)
-        {
-            double ax = x[t[0]] - px, ay = y[t[0]] - py;
-            double bx = x[t[1]] - px, by = y[t[1]] - py;
-            double cx = x[t[2]] - px, cy = y[t[2]] - py;
-            double det = (ax * ax + ay * ay) * (bx * cy - cx * by)
-                       - (bx * bx + by * by) * (ax * cy - cx * ay)
-                       + (cx * cx + cy * cy) * (ax * by - bx * ay);
-            // The sign of the determinant depends on the triangle's winding.
-            return Cross(x, y, t[0], t[1], t[2]) > 0 ? det > 0 : det < 0;
+            double bx = x[b] - x[a], by = y[b] - y[a], cx = x[c] - x[a], cy = y[c] - y[a];
+            double d = 2d * (bx * cy - by * cx);
+            double ux = (cy * (bx * bx + by * by) - by * (cx * cx + cy * cy)) / d;
+            double uy = (bx * (cx * cx + cy * cy) - cx * (bx * bx + by * by)) / d;
+            return new Circle { Corners = new[] { a, b, c }, X = x[a] + ux, Y = y[a] + uy, RadiusSquared = ux * ux + uy * uy };
         }
 
         public IEnumerable<ITriangle> GetTriangles()
