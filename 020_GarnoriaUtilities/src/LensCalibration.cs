@@ -14,7 +14,8 @@ namespace Garnoria.Utilities
 		K1_K2_K3_P1_P2 = 2054,
 		K1_K2_K3_P1_P2_Cx_Cy_Fx_Fy = 2048,
 		K1_K2_K3 = 2062,
-		K1_K2_K3_P1_P2_Cx_Cy = 2050
+		K1_K2_K3_P1_P2_Cx_Cy = 2050,
+		DynamicSquareSize = 0
 	}
 
 	public static class LensCalibration
@@ -96,7 +97,7 @@ namespace Garnoria.Utilities
 						intrinsicCameraParameters.IntrinsicMatrix[1, 1] = 1;
 						// The enum's numeric values are cast directly to calibration flags, so
 						// they must match the library's flag bits.
-						reprojectionError = CameraCalibration.CalibrateCamera(objectPointsList.ToArray(), pointsList.ToArray(), imageSize, intrinsicCameraParameters,
+						reprojectionError = Emgu.CV.CameraCalibration.CalibrateCamera(objectPointsList.ToArray(), pointsList.ToArray(), imageSize, intrinsicCameraParameters,
 							(Emgu.CV.CvEnum.CALIB_TYPE)calibrationType, termCriteria, out extrinsicCameraParametersArray);
 
 						Distortion distortion = new Distortion(
@@ -259,7 +260,7 @@ namespace Garnoria.Utilities
 			Size patternSize = new Size(chessboardSize.Width - 1, chessboardSize.Height - 1);
 			Image<Gray, Byte> image = new Image<Gray, Byte>(bitmap);
 
-			chessboardCornerPointArray = CameraCalibration.FindChessboardCorners(image, patternSize, CALIB_CB_TYPE.ADAPTIVE_THRESH);
+			chessboardCornerPointArray = Emgu.CV.CameraCalibration.FindChessboardCorners(image, patternSize, CALIB_CB_TYPE.ADAPTIVE_THRESH);
 
 			if (chessboardCornerPointArray == null)
 			{
