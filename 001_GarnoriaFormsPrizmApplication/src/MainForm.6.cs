@@ -374,7 +374,7 @@ namespace Garnoria.Forms.PrizmApplication
                     num2 = (dataArray.Length > 0) ? dataArray[dataArray.Length - 1] : 0f;
                     this.txtZoomEncoderLinearFilterMinimum.Text = num.ToFloatString();
                     this.txtZoomEncoderLinearFilterMaximum.Text = num2.ToFloatString();
-                    this.btnZoomEncoderLinearFilterUpdate.Text = this.appDictionary["Form_Main_Tab_ZoomEncoder_Button_Start"];
+                    this.btnZoomEncoderLinearFilterUpdate.Text = this.appDictionary["     Start"];
                     this.appConfig.SetValue(dataArray, new string[] { "Devices", "ZoomEncoder", "LinearFilter", "Data" });
                     this.appConfig.Save();
                     this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter calibration stopped!", new object[0]) });
@@ -392,7 +392,7 @@ namespace Garnoria.Forms.PrizmApplication
                     // with the previous one.
                     this.zoomLinearFilterTicksList.Clear();
                     this.zoomLinearFilterValueList.Clear();
-                    this.btnZoomEncoderLinearFilterUpdate.Text = this.appDictionary["Form_Main_Tab_ZoomEncoder_Button_Stop"];
+                    this.btnZoomEncoderLinearFilterUpdate.Text = this.appDictionary["     Stop"];
                     this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter calibration started!", new object[0]) });
                     this.isZoomLinearFilterCollectActive = true;
                 }
