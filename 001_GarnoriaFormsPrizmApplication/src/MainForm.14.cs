@@ -8,12 +8,9 @@ using System.Linq;
 using Garnoria.Data;
 using Garnoria.Utilities;
 using Garnoria.Devices.OpenVR;
-using Garnoria.Application;
 using Garnoria.Devices;
-using Garnoria.Utilities.Interpolation;
 using System.IO;
 using Garnoria.Data.Filtering;
-using Garnoria.Net.Server;
 
 namespace Garnoria.Forms.PrizmApplication
 {

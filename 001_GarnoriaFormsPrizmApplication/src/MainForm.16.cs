@@ -1,9 +1,7 @@
 using Garnoria;
 
-using Garnoria.Core;
 using Garnoria.Data;
 using Garnoria.Data.Filtering;
-using Garnoria.Data.Numerics;
 using Garnoria.Devices;
 using Garnoria.Devices.GearEncoder;
 using Garnoria.Devices.ServoEncoder;
@@ -30,18 +28,10 @@ using Garnoria.Net.JSON;
 using Garnoria.Net.XML;
 using Garnoria.Devices.Emulator;
 using Garnoria.Utilities;
-using Garnoria.Utilities.Delayline;
-using Garnoria.Utilities.CameraCalibration;
-using Garnoria.Utilities.LensCalibration;
-using Garnoria.Utilities.Interpolation;
 
-using Garnoria.Core.IO;
-using Garnoria.Utilities.Forms;
-using Garnoria.Utilities.Shell;
 
 using System;
 using System.Linq;
-using System.Configuration.Install;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Drawing;

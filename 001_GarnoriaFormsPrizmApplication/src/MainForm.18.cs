@@ -6,7 +6,6 @@ using System.Linq;
 using System.Numerics;
 using System.Windows.Forms;
 
-using Garnoria.Devices.General;
 using Garnoria.Utilities;
 
 namespace Garnoria.Forms.PrizmApplication

@@ -11,10 +11,6 @@ namespace Garnoria.Forms.PrizmApplication
     using System.Windows.Forms;
 
     using Garnoria;
-    using Garnoria.JSON;
-    using Garnoria.Math;
-    using Garnoria.Math.Numerics;
-    using Garnoria.Math.Statistics;
     using Garnoria.Net.XML;
     using Garnoria.Utilities;
 

@@ -1,4 +1,3 @@
-using Garnoria.Data.Numerics;
 using Garnoria.Devices.DeckLink;
 using Garnoria.Devices.DirectShow;
 using Garnoria.Devices.Emulator;
@@ -22,10 +21,6 @@ using Garnoria.Net.OSC;
 using Garnoria.Net.Stype;
 using Garnoria.Net.XML;
 using Garnoria.Utilities;
-using Garnoria.Utilities.CameraCalibration;
-using Garnoria.Utilities.Interpolation;
-using Garnoria.Utilities.LensCalibration;
-using Garnoria.Utilities.Mathematics;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -36,8 +31,6 @@ using System.Xml.Linq;
 using Garnoria.Devices.Antilatency;
 using Garnoria.Devices.OptiTrack;
 using System.IO.Ports;
-using Garnoria.Data.Filtering.SignalProcessing;
-using Garnoria.Data.Filtering.Base;
 namespace Garnoria.Forms.PrizmApplication
 {
     public partial class MainForm : Form

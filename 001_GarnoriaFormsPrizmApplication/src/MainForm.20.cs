@@ -6,7 +6,6 @@ using Garnoria.Devices.ServoEncoder;
 using Garnoria.Devices.UWP;
 using Garnoria.Net.JSON;
 using Garnoria.Utilities;
-using Garnoria.Utilities.Interpolation;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,5 +1,4 @@
 using Garnoria.Data;
-using Garnoria.Data.Numerics;
 using Garnoria.Devices.Antilatency;
 using Garnoria.Devices.DeckLink;
 using Garnoria.Devices.Emulator;
@@ -19,12 +18,9 @@ using Garnoria.Net.FreeD;
 using Garnoria.Net.JSON;
 using Garnoria.Net.MoSys;
 using Garnoria.Net.OSC;
-using Garnoria.Net.Server;
 using Garnoria.Net.Stype;
 using Garnoria.Net.XML;
 using Garnoria.Utilities;
-using Garnoria.Utilities.Interpolation;
-using Garnoria.Utilities.LensCalibration;
 using System;
 using System.Linq;
 using System.Numerics;

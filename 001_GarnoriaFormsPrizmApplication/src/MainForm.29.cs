@@ -4,7 +4,6 @@ using System.Numerics;
 
 using Garnoria;
 using Garnoria.Forms;
-using Garnoria.Net.Server;
 using Garnoria.Net.XML;
 
 using Garnoria.Devices.Emulator;
@@ -30,9 +29,6 @@ using Garnoria.Devices.JSONClient;
 using Garnoria.Devices.XMLClient;
 using Garnoria.Data;
 
-using Garnoria.Utilities.CameraCalibration;
-using Garnoria.Utilities.LensCalibration;
-using Garnoria.Utilities.Interpolation;
 
 using Garnoria.Forms.PrizmApplication;
 

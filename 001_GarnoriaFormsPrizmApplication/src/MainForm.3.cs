@@ -26,10 +26,7 @@ using Garnoria.Devices.StypeClient;
 using Garnoria.Devices.URClient;
 using Garnoria.Devices.XMLClient;
 using Garnoria.Net.JSON;
-using Garnoria.Net.Server;
 using Garnoria.Utilities;
-using Garnoria.Utilities.CameraCalibration;
-using Garnoria.Utilities.LensCalibration;
 
 namespace Garnoria.Forms.PrizmApplication
 {

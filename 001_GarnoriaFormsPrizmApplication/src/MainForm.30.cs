@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using colors = System.Drawing.Color;
 using namesp = Garnoria.Forms.PrizmApplication;
 using namespS = Garnoria.Utilities;
-using namespSLD = Garnoria.Data.LensDistortion;
 
 
 namespace Garnoria.Forms.PrizmApplication

@@ -6,9 +6,7 @@ using System.Numerics;
 using System.Windows.Forms;
 
 using Garnoria.Data;
-using Garnoria.Data.Numerics;
 using Garnoria.Data.Filtering;
-using Garnoria.Data.Filtering.Numerics;
 
 using Garnoria.Devices;
 using Garnoria.Devices.Antilatency;
@@ -38,9 +36,6 @@ using Garnoria.Net.JSON;
 using Garnoria.Net.XML;
 
 using Garnoria.Utilities;
-using Garnoria.Utilities.CameraCalibration;
-using Garnoria.Utilities.LensCalibration;
-using Garnoria.Utilities.LensCalibration.Native;
 
 namespace Garnoria.Forms.PrizmApplication
 {

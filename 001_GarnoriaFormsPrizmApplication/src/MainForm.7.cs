@@ -8,24 +8,15 @@ using System.Threading;
 using System.Windows.Forms;
 using Garnoria.Data;
 using Garnoria.Data.Filtering;
-using Garnoria.Data.Numerics;
 using Garnoria.Devices.Emulator;
 using Garnoria.Devices.OptiTrack;
-using Garnoria.Forms.Properties;
-using Garnoria.Net.Abstract;
-using Garnoria.Net.Data;
 using Garnoria.Net.FreeD;
 using Garnoria.Net.JSON;
 using Garnoria.Net.MoSys;
 using Garnoria.Net.OSC;
-using Garnoria.Net.Server;
-using Garnoria.Net.Server.TCP;
 using Garnoria.Net.Stype;
 using Garnoria.Net.XML;
 using Garnoria.Utilities;
-using Garnoria.Utilities.CameraCalibration;
-using Garnoria.Utilities.Interpolation;
-using Garnoria.Utilities.LensCalibration;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Numerics;
 using System.Windows.Forms;
 using Garnoria.Data;
 using Garnoria.Data.Filtering;
-using Garnoria.Data.Numerics;
 using Garnoria.Devices.Emulator;
 using Garnoria.Devices.GearEncoder;
 using Garnoria.Devices.StypeClient;
@@ -13,7 +12,6 @@ using Garnoria.Net.FreeD;
 using Garnoria.Net.MoSys;
 using Garnoria.Net.OSC;
 using Garnoria.Utilities;
-using Garnoria.Utilities.CameraCalibration;
 
 namespace Garnoria.Forms.PrizmApplication
 {

@@ -7,7 +7,6 @@ using Garnoria.Devices.GearEncoder;
 using Garnoria.Devices.OpenVR;
 using Garnoria.Devices.OptiTrack;
 using Garnoria.Utilities;
-using Garnoria.Utilities.CameraCalibration;
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;

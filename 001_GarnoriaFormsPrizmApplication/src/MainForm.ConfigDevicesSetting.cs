@@ -1,4 +1,3 @@
-using Garnoria.Data.Numerics;
 using Garnoria.Devices;
 using Garnoria.Devices.Antilatency;
 using Garnoria.Devices.DeckLink;

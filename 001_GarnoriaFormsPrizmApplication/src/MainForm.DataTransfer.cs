@@ -1,5 +1,4 @@
 using Garnoria.Data;
-using Garnoria.DataTransfer;
 using Garnoria.Devices.Antilatency;
 using Garnoria.Devices.GearEncoder;
 using Garnoria.Devices.OpenVR;
@@ -15,13 +14,7 @@ using Garnoria.Devices.OSCClient;
 using Garnoria.Devices.JSONClient;
 using Garnoria.Devices.XMLClient;
 using Garnoria.Net.JSON;
-using Garnoria.Net.Server;
 using Garnoria.Utilities;
-using Garnoria.Utilities.Interpolation;
-using Garnoria.Utilities.Interpolation.CubicSplineInterpolation;
-using Garnoria.Utilities.Interpolation.LinearInterpolation;
-using Garnoria.Utilities.Interpolation.MotionFilterInterpolation.HybridMotionFilter;
-using Garnoria.Utilities.Interpolation.MotionFilterInterpolation.OneEuroFilter;
 using System;
 using System.Drawing;
 using System.IO;
@@ -30,13 +23,6 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using FreeDClient = Garnoria.Devices.FreeDClient.Device;
-using MoSysClient = Garnoria.Devices.MoSysClient.Device;
-using ServerFreeD = Garnoria.Net.FreeD.Server;
-using ServerMoSys = Garnoria.Net.MoSys.Server;
-using ServerOSC = Garnoria.Net.OSC.Server;
-using ServerStype = Garnoria.Net.Stype.Server;
-using StypeClient = Garnoria.Devices.StypeClient.Device;
 
 namespace Garnoria.Forms.PrizmApplication
 {

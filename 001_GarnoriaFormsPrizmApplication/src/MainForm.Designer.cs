@@ -1,4 +1,5 @@
 using Garnoria.Net.JSON;
+using Garnoria.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

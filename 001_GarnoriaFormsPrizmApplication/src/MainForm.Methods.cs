@@ -1,5 +1,4 @@
 using System;
-using System.Configuration.Install;
 using System.Drawing;
 using System.IO.Compression;
 using System.IO.Pipes;
@@ -12,7 +11,6 @@ using System.Windows.Forms;
 
 using Garnoria.Data.Filtering;
 using Garnoria.Utilities;
-using Garnoria.Utilities.Interpolation;
 
 namespace Garnoria.Forms.PrizmApplication
 {

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace Garnoria.Forms.PrizmApplication
+{
+    /// <summary>
+    /// The forms' combo box.
+    /// </summary>
+    public class ExtendedComboBox : ComboBox
+    {
+    }
+}
