@@ -7,7 +7,6 @@ using Garnoria.Net;
 using Garnoria.Net.FreeD;
 using Garnoria.Data;
 using Garnoria.Utilities;
-using Garnoria.Data.Numerics;
 using System.Numerics;
 using System.Net;
 

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Numerics;
 using System.Threading;
-using Garnoria.Data.Numerics;
 using Garnoria.Devices;
 using Garnoria.Net;
 using Garnoria.Net.OSC;

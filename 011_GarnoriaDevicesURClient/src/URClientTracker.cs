@@ -1,5 +1,4 @@
 using Garnoria.Data;
-using Garnoria.Utilities.MathUtils;
 using System;
 using System.Numerics;
 

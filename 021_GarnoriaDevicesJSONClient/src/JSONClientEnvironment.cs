@@ -1,5 +1,4 @@
 using Garnoria.Data;
-using Garnoria.Data.Numerics;
 using Garnoria.Net;
 using Garnoria.Net.JSON;
 using Garnoria.Utilities;
@@ -169,7 +168,7 @@ namespace Garnoria.Devices.JSONClient
             OnStateChanged(e);
         }
 
-        private void Client_DataReceived(object sender, DataReceivedEventArgs args)
+        private void Client_DataReceived(object sender, Garnoria.Net.DataReceivedEventArgs args)
         {
             // A message is handled only when no other is in progress and more than
             // dataReceivedTimeout ms have passed since the last one was handled. The stopwatch
