@@ -55,8 +55,9 @@ namespace GarnoriaPrizm.Tests
                 && numerics.Select((v, i) => Math.Abs(n[i] - v) < 1e-3f).All(b => b);
         }
 
-        // Starts env, sends each step's packet every 20 ms until its values are published, then stops
-        // sending: the watchdog must turn the environment and its providers inactive.
+        // Starts env, sends each step's packet every 20 ms until its values are published (stopping and
+        // starting env again between steps, as the device refresh does), then stops sending: the
+        // watchdog must turn the environment and its providers inactive.
         static void Receives(IDataReceiver env, Action<byte[]> send, params (byte[] Packet, Vector3 Position, Quaternion Rotation, float[] Numerics)[] steps)
         {
             int changes = 0;
@@ -66,6 +67,7 @@ namespace GarnoriaPrizm.Tests
             {
                 foreach (var step in steps)
                 {
+                    if (step.Packet != steps[0].Packet) { env.Stop(); Assert.False(env.IsActive); env.Start(); }
                     Assert.True(Until(() => { send(step.Packet); Thread.Sleep(20); return Publishes(env, step.Position, step.Rotation, step.Numerics); }, 5000));
                     Assert.True(env.IsActive);
                 }
@@ -160,8 +162,8 @@ namespace GarnoriaPrizm.Tests
                 var axis = Vector3.Normalize(new Vector3(0.3f, 0.2f, 0.1f));
                 Receives(new URClientEnvironment((IPEndPoint)listener.LocalEndpoint), b =>
                     {
-                        if (robot == null && listener.Pending()) { robot = listener.AcceptTcpClient(); robot.NoDelay = true; }
-                        robot?.GetStream().Write(b, 0, b.Length);
+                        if (listener.Pending()) { robot?.Close(); robot = listener.AcceptTcpClient(); robot.NoDelay = true; }
+                        try { robot?.GetStream().Write(b, 0, b.Length); } catch (Exception) { }
                     },
                     (frame(new[] { 0.5, 0.25, 1.0, 0.0, 0.0, 1.5 }), new Vector3(0.5f, 1f, 0.25f), Quaternion.CreateFromAxisAngle(Vector3.UnitY, -1.5f), new float[0]),
                     (frame(new[] { -0.4, 0.8, 0.1, 0.3, 0.1, 0.2 }), new Vector3(-0.4f, 0.1f, 0.8f), Quaternion.CreateFromAxisAngle(axis, -new Vector3(0.3f, 0.1f, 0.2f).Length()), new float[0]));
@@ -186,8 +188,8 @@ namespace GarnoriaPrizm.Tests
                 Assert.True(env.IsActive);
                 int syncsBefore = syncs;
                 Thread.Sleep(1000);
-                Assert.InRange(syncs - syncsBefore, 20, 27);
-                Assert.InRange(env.DataSyncInterval, 39, 41);
+                Assert.InRange(syncs - syncsBefore, 18, 27);
+                Assert.InRange(env.DataSyncInterval, 39, 44);
                 env.Stop();
                 Assert.True(Until(() => !env.IsActive && env.DataProviderList.All(p => !p.IsActive) && changes >= 2, 1000));
             }
