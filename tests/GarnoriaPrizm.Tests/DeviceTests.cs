@@ -56,7 +56,7 @@ namespace GarnoriaPrizm.Tests
         }
 
         // Starts env, sends each step's packet every 20 ms until its values are published (stopping and
-        // starting env again between steps, as the device refresh does), then stops sending: the
+        // starting env again between steps: it must work again after Stop), then stops sending: the
         // watchdog must turn the environment and its providers inactive.
         static void Receives(IDataReceiver env, Action<byte[]> send, params (byte[] Packet, Vector3 Position, Quaternion Rotation, float[] Numerics)[] steps)
         {
