@@ -370,7 +370,7 @@ namespace Garnoria.Forms.PrizmApplication
         {
             try
             {
-                this.applicationPath = (Application.ExecutablePath).Replace("\\Garnoria Prizm.exe", string.Empty);
+                this.applicationPath = Path.GetDirectoryName(Application.ExecutablePath);
                 this.applicationDataTransformPath = string.Format("{0}\\DataTransform", this.applicationPath);
                 this.applicationLaserRangefinderPath = string.Format("{0}\\LaserRangefinder", this.applicationPath);
 

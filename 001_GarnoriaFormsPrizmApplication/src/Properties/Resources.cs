@@ -29,6 +29,29 @@ namespace Garnoria.Forms.PrizmApplication.Properties
 
         internal static Bitmap black1920x1080 { get { return Square(1920, 1080, Color.Black); } }
 
+        /// <summary>
+        /// Seven vertical bars: white, yellow, cyan, green, magenta, red, blue.
+        /// </summary>
+        internal static Bitmap colorbars1920x1080
+        {
+            get
+            {
+                Color[] colorArray = new Color[] { Color.White, Color.Yellow, Color.Cyan, Color.Lime, Color.Magenta, Color.Red, Color.Blue };
+                Bitmap bitmap = new Bitmap(1920, 1080);
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    for (int i = 0; i < colorArray.Length; i++)
+                    {
+                        using (SolidBrush brush = new SolidBrush(colorArray[i]))
+                        {
+                            graphics.FillRectangle(brush, i * 1920 / colorArray.Length, 0, 1920 / colorArray.Length + 1, 1080);
+                        }
+                    }
+                }
+                return bitmap;
+            }
+        }
+
         internal static Bitmap minimize10x8
         {
             get
