@@ -109,13 +109,13 @@ namespace Garnoria.Forms.PrizmApplication
         }
 
         /// <summary>
-        /// Opens a chart as the Interpolation chart buttons do (axes 4: along zoom, one curve per
-        /// focus of the table rows); a table used along focus only is drawn along focus (axes 5).
+        /// Opens a chart as the Interpolation chart buttons do (axes 4, zoom and focus); a table
+        /// used along zoom only or focus only is drawn along that axis (axes 0 or 1).
         /// </summary>
         private void btnCalibrationCharts_Show(int chartType, BiaxialDataUsageMode usageMode)
         {
             cbCalibrationChartsType.SelectedIndex = chartType;
-            cbCalibrationChartsAxes.SelectedIndex = usageMode == BiaxialDataUsageMode.Y ? 5 : 4;
+            cbCalibrationChartsAxes.SelectedIndex = usageMode == BiaxialDataUsageMode.X ? 0 : usageMode == BiaxialDataUsageMode.Y ? 1 : 4;
 
             btnCalibrationChartsUpdate_Click(null, EventArgs.Empty);
             btnCalibrationChartsTab_Click(null, EventArgs.Empty);
@@ -126,13 +126,15 @@ namespace Garnoria.Forms.PrizmApplication
         #region Calibration Charts
 
         /// <summary>
-        /// Chart types (cbCalibrationChartsType), one value of one table each:
-        /// 0-9 lens distortion, 10-19 lens alignment, 43-52 lens adjustment (K1, K2, K3, P1, P2,
-        /// Cx, Cy, Fx, Fy, HFOV from Fx); 20-26 camera position, 27-33 camera alignment, 34-40
-        /// camera adjustment (position X Y Z, rotation X Y Z, HFOV); 41 focus distance, 42 focus
-        /// adjustment distance.
-        /// Axes (cbCalibrationChartsAxes), even along zoom and odd along focus, with one curve
-        /// at: 0/1 the live focus/zoom; 2/3 0, 0.5 and 1; 4/5 each focus/zoom of the table rows.
+        /// Chart types (cbCalibrationChartsType), the indices the Interpolation chart buttons
+        /// select: 0 tracking points, 1 space points (X across, Z up); 2-9 lens distortion, 10-17
+        /// lens alignment, 18-25 lens adjustment (Fx, Cx, Cy, K1, K2, K3, P1, P2); 26-32 camera
+        /// position, 33-39 camera alignment (position X Y Z, rotation X Y Z, HFOV); 40 camera
+        /// adjustment HFOV; 41 focus distance; 42 focus adjustment distance.
+        /// Axes (cbCalibrationChartsAxes) for the tables: 0 along zoom at the live focus, 1 along
+        /// focus at the live zoom, 2 along zoom at focus 0, 0.25 ... 1, 3 along focus at zoom 0,
+        /// 0.25 ... 1, 4 along zoom at each focus of the table rows. The rows lying on a curve are
+        /// drawn as points.
         /// </summary>
         private void btnCalibrationChartsUpdate_Click(object sender, EventArgs e)
         {
@@ -143,21 +145,25 @@ namespace Garnoria.Forms.PrizmApplication
 
                 calibrationChart_GetData(calibrationChartType, out List<Vector3> dataList, out Func<float, float, float> interpolate);
 
-                bool isZoomAxis = calibrationChartAxes % 2 == 0;
+                bool isZoomAxis = calibrationChartType < 2 || (calibrationChartAxes != 1 && calibrationChartAxes != 3);
 
                 List<float> seriesList;
 
-                if (calibrationChartAxes < 2)
+                if (calibrationChartType < 2)
+                {
+                    seriesList = new List<float> { 0.0f };
+                }
+                else if (calibrationChartAxes < 2)
                 {
                     seriesList = new List<float> { zoomFocusRound(isZoomAxis ? focusEncoderNumericObject.Value : zoomEncoderNumericObject.Value) };
                 }
                 else if (calibrationChartAxes < 4)
                 {
-                    seriesList = new List<float> { 0.0f, 0.5f, 1.0f };
+                    seriesList = new List<float> { 0.0f, 0.25f, 0.5f, 0.75f, 1.0f };
                 }
                 else
                 {
-                    seriesList = dataList.Select(t => isZoomAxis ? t.Y : t.X).Distinct().OrderBy(t => t).ToList();
+                    seriesList = dataList.Select(t => t.Y).Distinct().OrderBy(t => t).ToList();
                 }
 
                 lock (calibrationChartListLockObject)
@@ -192,13 +198,15 @@ namespace Garnoria.Forms.PrizmApplication
                         xCalibrationChartInterpolateListArray[i] = interpolateList.Select(t => t.X).ToList();
                         yCalibrationChartInterpolateListArray[i] = interpolateList.Select(t => t.Y).ToList();
 
+                        // Tables span zoom and focus 0..1; the point charts their own extent.
+                        List<float> xValueList = xCalibrationChartDataListArray[i].Concat(xCalibrationChartInterpolateListArray[i]).Concat(calibrationChartType < 2 ? new float[0] : new float[] { 0.0f, 1.0f }).ToList();
                         List<float> yValueList = yCalibrationChartDataListArray[i].Concat(yCalibrationChartInterpolateListArray[i]).ToList();
 
-                        xCalibrationChartMinimumArray[i] = 0.0f;
-                        xCalibrationChartMaximumArray[i] = 1.0f;
-                        xCalibrationChartRangeArray[i] = 1.0f;
+                        xCalibrationChartMinimumArray[i] = xValueList.Count > 0 ? xValueList.Min() : 0.0f;
+                        xCalibrationChartMaximumArray[i] = xValueList.Count > 0 ? xValueList.Max() : 1.0f;
+                        xCalibrationChartRangeArray[i] = xCalibrationChartMaximumArray[i] - xCalibrationChartMinimumArray[i];
                         yCalibrationChartMinimumArray[i] = yValueList.Count > 0 ? yValueList.Min() : 0.0f;
-                        yCalibrationChartMaximumArray[i] = yValueList.Count > 0 ? yValueList.Max() : 0.0f;
+                        yCalibrationChartMaximumArray[i] = yValueList.Count > 0 ? yValueList.Max() : 1.0f;
                         yCalibrationChartRangeArray[i] = yCalibrationChartMaximumArray[i] - yCalibrationChartMinimumArray[i];
                     }
                 }
@@ -215,40 +223,44 @@ namespace Garnoria.Forms.PrizmApplication
 
         /// <summary>
         /// The rows of the chart type's table as (zoom, focus, value) and its interpolation at
-        /// (zoom, focus); null interpolation for an empty table.
+        /// (zoom, focus), null for an empty table; the points of the point charts as (X, 0, Z).
         /// </summary>
         private void calibrationChart_GetData(int chartType, out List<Vector3> dataList, out Func<float, float, float> interpolate)
         {
             CalibrationData data = cameraCalibration.CalibrationData;
 
-            if (chartType < 20 || chartType > 42)
+            if (chartType < 2)
             {
-                BiaxialDataInterpolation<Distortion> table = chartType < 10 ? data.LensDistortion : chartType < 20 ? data.LensAlignmentDistortion : data.LensAdjustmentDistortion;
-                int component = (chartType < 20 ? chartType : chartType - 43) % 10;
-
-                calibrationChart_GetData(table, t => new float[] { t.K1, t.K2, t.K3, t.P1, t.P2, t.Cx, t.Cy, t.Fx, t.Fy, (float)(2.0 * Math.Atan(0.5 / t.Fx) * 57.29578) }[component], out dataList, out interpolate);
+                dataList = (chartType == 0 ? data.TrackingPosition : data.SpacePosition).Select(t => new Vector3(t.X, 0.0f, t.Z)).ToList();
+                interpolate = null;
             }
-            else if (chartType < 41)
+            else if (chartType < 26)
             {
-                int table = (chartType - 20) / 7;
-                int component = (chartType - 20) % 7;
+                int component = (chartType - 2) % 8;
+
+                calibrationChart_GetData(new[] { data.LensDistortion, data.LensAlignmentDistortion, data.LensAdjustmentDistortion }[(chartType - 2) / 8], t => new float[] { t.Fx, t.Cx, t.Cy, t.K1, t.K2, t.K3, t.P1, t.P2 }[component], out dataList, out interpolate);
+            }
+            else if (chartType < 40)
+            {
+                int table = (chartType - 26) / 7;
+                int component = (chartType - 26) % 7;
 
                 if (component < 3)
                 {
-                    calibrationChart_GetData(new[] { data.CameraPosition, data.CameraAlignmentPosition, data.CameraAdjustmentPosition }[table], t => new float[] { t.X, t.Y, t.Z }[component], out dataList, out interpolate);
+                    calibrationChart_GetData(new[] { data.CameraPosition, data.CameraAlignmentPosition }[table], t => new float[] { t.X, t.Y, t.Z }[component], out dataList, out interpolate);
                 }
                 else if (component < 6)
                 {
-                    calibrationChart_GetData(new[] { data.CameraRotation, data.CameraAlignmentRotation, data.CameraAdjustmentRotation }[table], t => new float[] { t.EulerAngles().X, t.EulerAngles().Y, t.EulerAngles().Z }[component - 3], out dataList, out interpolate);
+                    calibrationChart_GetData(new[] { data.CameraRotation, data.CameraAlignmentRotation }[table], t => new float[] { t.EulerAngles().X, t.EulerAngles().Y, t.EulerAngles().Z }[component - 3], out dataList, out interpolate);
                 }
                 else
                 {
-                    calibrationChart_GetData(new[] { data.CameraHFOV, data.CameraAlignmentHFOV, data.CameraAdjustmentHFOV }[table], t => t, out dataList, out interpolate);
+                    calibrationChart_GetData(new[] { data.CameraHFOV, data.CameraAlignmentHFOV }[table], t => t, out dataList, out interpolate);
                 }
             }
             else
             {
-                calibrationChart_GetData(chartType == 41 ? data.FocusDistance : data.FocusAdjustmentDistance, t => t, out dataList, out interpolate);
+                calibrationChart_GetData(new[] { data.CameraAdjustmentHFOV, data.FocusDistance, data.FocusAdjustmentDistance }[Math.Min(chartType - 40, 2)], t => t, out dataList, out interpolate);
             }
         }
 
@@ -259,8 +271,8 @@ namespace Garnoria.Forms.PrizmApplication
         }
 
         /// <summary>
-        /// Draws the chart into pbMainForm22: every curve on one value scale, table rows as
-        /// orange points.
+        /// Draws the chart into pbMainForm22: every curve on one scale, table rows as orange
+        /// points.
         /// </summary>
         private void calibrationChart_Graph()
         {
@@ -268,11 +280,11 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 try
                 {
-                    int w = pbMainForm22.Width;
-                    int h = pbMainForm22.Height;
+                    int w = Math.Max(pbMainForm22.Width, 1);
+                    int h = Math.Max(pbMainForm22.Height, 1);
                     float gw = w - calibrationChartLeftIndent - calibrationChartRightIndent;
                     float gh = h - calibrationChartBottomIndent - calibrationChartTopIndent;
-                    Bitmap bitmap = new Bitmap(Math.Max(w, 1), Math.Max(h, 1));
+                    Bitmap bitmap = new Bitmap(w, h);
 
                     using (Graphics graphics = Graphics.FromImage(bitmap))
                     {
@@ -282,17 +294,20 @@ namespace Garnoria.Forms.PrizmApplication
                         lock (calibrationChartListLockObject)
                         {
                             int seriesCount = yCalibrationChartMinimumArray == null ? 0 : yCalibrationChartMinimumArray.Length;
+                            float xMinimum = seriesCount > 0 ? xCalibrationChartMinimumArray.Min() : 0.0f;
+                            float xMaximum = seriesCount > 0 ? xCalibrationChartMaximumArray.Max() : 1.0f;
                             float yMinimum = seriesCount > 0 ? yCalibrationChartMinimumArray.Min() : 0.0f;
                             float yMaximum = seriesCount > 0 ? yCalibrationChartMaximumArray.Max() : 1.0f;
+                            float xRange = xMaximum - xMinimum != 0.0f ? xMaximum - xMinimum : 1.0f;
                             float yRange = yMaximum - yMinimum != 0.0f ? yMaximum - yMinimum : 1.0f;
 
-                            Func<float, float> xPixel = x => calibrationChartLeftIndent + gw * x;
+                            Func<float, float> xPixel = x => calibrationChartLeftIndent + gw * (x - xMinimum) / xRange;
                             Func<float, float> yPixel = y => h - calibrationChartBottomIndent - gh * (y - yMinimum) / yRange;
 
                             for (int i = 0; i < 11; i++)
                             {
-                                graphics.DrawLine(pbGrey300Alpha192Pen1, xPixel(i / 10.0f), h - calibrationChartBottomIndent, xPixel(i / 10.0f), calibrationChartTopIndent);
-                                graphics.DrawString(string.Format("{0:F1}", i / 10.0f), MSS675RFont, grey300Alpha128Brush, xPixel(i / 10.0f), h - calibrationChartBottomIndent + 12, centerCenterAlignmentStringFormat);
+                                graphics.DrawLine(pbGrey300Alpha192Pen1, xPixel(xMinimum + xRange * i / 10.0f), h - calibrationChartBottomIndent, xPixel(xMinimum + xRange * i / 10.0f), calibrationChartTopIndent);
+                                graphics.DrawString(string.Format("{0:F2}", xMinimum + xRange * i / 10.0f), MSS675RFont, grey300Alpha128Brush, xPixel(xMinimum + xRange * i / 10.0f), h - calibrationChartBottomIndent + 12, centerCenterAlignmentStringFormat);
                             }
                             for (int i = 0; i < 5; i++)
                             {

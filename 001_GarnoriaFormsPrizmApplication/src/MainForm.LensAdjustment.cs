@@ -140,12 +140,12 @@ namespace Garnoria.Forms.PrizmApplication
 
         private void btnLensAdjustmentInterpolationChart_Click(object sender, EventArgs e)
         {
-            btnCalibrationCharts_Show(43, BiaxialDataUsageMode.XY);
+            btnCalibrationCharts_Show(18, BiaxialDataUsageMode.XY);
         }
 
         private void btnLensAdjustmentUsageChart_Click(object sender, EventArgs e)
         {
-            btnCalibrationCharts_Show(43, cameraCalibration.CalibrationData.LensAdjustmentDistortion.UsageMode);
+            btnCalibrationCharts_Show(18, cameraCalibration.CalibrationData.LensAdjustmentDistortion.UsageMode);
         }
 
         private void btnLensAdjustmentTab_Refresh()

@@ -246,12 +246,12 @@ namespace Garnoria.Forms.PrizmApplication
 
         private void btnLensDistortionInterpolationChart_Click(object sender, EventArgs e)
         {
-            btnCalibrationCharts_Show(0, BiaxialDataUsageMode.XY);
+            btnCalibrationCharts_Show(2, BiaxialDataUsageMode.XY);
         }
 
         private void btnLensDistortionUsageChart_Click(object sender, EventArgs e)
         {
-            btnCalibrationCharts_Show(0, cameraCalibration.CalibrationData.LensDistortion.UsageMode);
+            btnCalibrationCharts_Show(2, cameraCalibration.CalibrationData.LensDistortion.UsageMode);
         }
 
         #endregion
