@@ -535,9 +535,16 @@ namespace Garnoria.Forms.PrizmApplication
             catch (Exception exception)
             {
                 // If Invoke fails, the error goes to AppendExceptionMessage, which itself calls
-                // Invoke again. When the form's handle is gone, that second call is caught by the
-                // message box fallback.
-                txtCalibrationConsole_AppendExceptionMessage(exception);
+                // Invoke again. When the form's handle is gone, that call would fail the same way,
+                // so the error goes to the message box fallback instead.
+                if (IsHandleCreated)
+                {
+                    txtCalibrationConsole_AppendExceptionMessage(exception);
+                }
+                else
+                {
+                    MessageBox.Show(exception.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                }
             }
         }
 

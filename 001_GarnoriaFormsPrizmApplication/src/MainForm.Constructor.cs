@@ -53,8 +53,6 @@ namespace Garnoria.Forms.PrizmApplication
                 appProductType = appLicense.ProductType;
                 appLayout = new ApplicationLayout();
 
-                Text = string.Format("Garnoria Prizm {0}{1}", Application.ProductVersion, appProductType == ApplicationProductType.D ? appDictionary[" (demo mode)"] : string.Empty);
-
                 red8x8Bitmap = Properties.Resources.red8x8;
                 green8x8Bitmap = Properties.Resources.green8x8;
                 blue8x8Bitmap = Properties.Resources.blue8x8;
@@ -66,6 +64,7 @@ namespace Garnoria.Forms.PrizmApplication
                 // designer's string Tags before any tab refresh puts a bool there.
                 InitializeComponent();
                 ConfigurationComponent();
+                Text = string.Format("Garnoria Prizm {0}{1}", Application.ProductVersion, appProductType == ApplicationProductType.D ? appDictionary[" (demo mode)"] : string.Empty);
                 // The consoles and the threads marshal onto the UI thread with Invoke, which needs the
                 // window handle.
                 CreateHandle();
@@ -176,6 +175,9 @@ namespace Garnoria.Forms.PrizmApplication
         /// </summary>
         private void MainForm_DevicesLoad()
         {
+            // The network clients receive on their port from any sender: no setting names an address.
+            FreeDClientIPAddress0 = FreeDClientIPAddress1 = MoSysClientIPAddress = StypeClientIPAddress = OSCClientIPAddress = JSONClientIPAddress = XMLClientIPAddress = IPAddress.Any;
+
             EmptyDataProvider emptyDataProvider = new EmptyDataProvider();
             encoderNumericProviderList.Add(emptyDataProvider);
             trackingPositionProviderList.Add(emptyDataProvider);
