@@ -3602,6 +3602,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionCalibrationAdd.Name = "btnLensDistortionCalibrationAdd";
             btnLensDistortionCalibrationAdd.Size = new Size(146, 36);
             btnLensDistortionCalibrationAdd.Text = "Add";
+            btnLensDistortionCalibrationAdd.Click += btnLensDistortionCalibrationAdd_Click;
             gbLensDistortionCalibrationData.Anchor = topLeftRight;
             gbLensDistortionCalibrationData.BackgroundImage = Properties.Resources.grouplist8x8;
             gbLensDistortionCalibrationData.Controls.AddRange(new Control[] { btnLensDistortionCalibrationDataClear, dgvLensDistortionCalibrationData, btnLensDistortionCalibrationDataDelete, lblLensDistortionCalibrationData, btnLensDistortionCalibrationDataInterpolate, btnLensDistortionCalibrationDataExtrapolate, pbLensDistortionCalibrationData });
@@ -3675,6 +3676,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionCaptureDataClear.Name = "btnLensDistortionCaptureDataClear";
             btnLensDistortionCaptureDataClear.Size = new Size(146, 36);
             btnLensDistortionCaptureDataClear.Text = "Clear";
+            btnLensDistortionCaptureDataClear.Click += btnLensDistortionCaptureDataClear_Click;
             dgvLensDistortionCaptureData.Anchor = topLeftRight;
             dgvLensDistortionCaptureData.BorderStyle = BorderStyle.None;
             dgvLensDistortionCaptureData.Columns.AddRange(dgvLensDistortionCaptureDataIndex, dgvLensDistortionCaptureDataData);
@@ -3707,6 +3709,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionCaptureDataDelete.Name = "btnLensDistortionCaptureDataDelete";
             btnLensDistortionCaptureDataDelete.Size = new Size(146, 36);
             btnLensDistortionCaptureDataDelete.Text = "Delete";
+            btnLensDistortionCaptureDataDelete.Click += btnLensDistortionCaptureDataDelete_Click;
             lblLensDistortionCaptureData.AutoSize = true;
             lblLensDistortionCaptureData.Location = new Point(8, 21);
             lblLensDistortionCaptureData.Text = "Capture data";
@@ -3727,6 +3730,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionCaptureAdd.Name = "btnLensDistortionCaptureAdd";
             btnLensDistortionCaptureAdd.Size = new Size(146, 36);
             btnLensDistortionCaptureAdd.Text = "Add";
+            btnLensDistortionCaptureAdd.Click += btnLensDistortionCaptureAdd_Click;
             pnlCameraPosition.BackColor = grey850;
             pnlCameraPosition.Controls.AddRange(new Control[] { gbCameraPositionCalibration, gbCameraPositionCalibrationData, gbCameraPositionLayoutData, gbCameraPositionLayout, gbCameraPositionCalibrationValue, gbCameraPositionUsage, gbCameraPositionInterpolation });
             pnlCameraPosition.Location = new Point(0, 0);
@@ -3846,6 +3850,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnCameraPositionLayoutDataClear.Name = "btnCameraPositionLayoutDataClear";
             btnCameraPositionLayoutDataClear.Size = new Size(146, 36);
             btnCameraPositionLayoutDataClear.Text = "Clear";
+            btnCameraPositionLayoutDataClear.Click += btnCameraPositionLayoutDataClear_Click;
             lblCameraPositionLayoutData.AutoSize = true;
             lblCameraPositionLayoutData.Location = new Point(8, 21);
             lblCameraPositionLayoutData.Text = "Layout data";
@@ -3882,6 +3887,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnCameraPositionLayoutAdd.Name = "btnCameraPositionLayoutAdd";
             btnCameraPositionLayoutAdd.Size = new Size(146, 36);
             btnCameraPositionLayoutAdd.Text = "Add";
+            btnCameraPositionLayoutAdd.Click += btnCameraPositionLayoutAdd_Click;
             pnlFocusPosition.BackColor = grey850;
             pnlFocusPosition.Controls.AddRange(new Control[] { gbFocusPositionCalibrationData, gbFocusPositionLayout, gbFocusPositionCalibrationValue, gbFocusPositionUsage, gbFocusPositionInterpolation });
             pnlFocusPosition.Location = new Point(0, 0);
@@ -7292,6 +7298,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsSpaceUpdate.Name = "btnSpacePointsSpaceUpdate";
             btnSpacePointsSpaceUpdate.Size = new Size(146, 36);
             btnSpacePointsSpaceUpdate.Text = "Update";
+            btnSpacePointsSpaceUpdate.Click += btnSpacePointsSpaceUpdate_Click;
             gbSpacePointsValue.Anchor = topLeftRight;
             gbSpacePointsValue.BackgroundImage = Properties.Resources.groupitem8x8;
             gbSpacePointsValue.Controls.AddRange(new Control[] { tlpSpacePointsValueSpacePosition, tlpSpacePointsValueTargetPosition, lblSpacePointsValueSpacePosition, lblSpacePointsValueTargetPosition });
@@ -7402,6 +7409,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsDataClear.Name = "btnSpacePointsDataClear";
             btnSpacePointsDataClear.Size = new Size(146, 36);
             btnSpacePointsDataClear.Text = "Clear";
+            btnSpacePointsDataClear.Click += btnSpacePointsDataClear_Click;
             dgvSpacePointsData.Anchor = topLeftRight;
             dgvSpacePointsData.BorderStyle = BorderStyle.None;
             dgvSpacePointsData.Columns.AddRange(dgvSpacePointsDataIndex, dgvSpacePointsDataData);
@@ -7425,6 +7433,7 @@ namespace Garnoria.Forms.PrizmApplication
             dgvSpacePointsData.RowTemplate.DefaultCellStyle.ForeColor = Color.White;
             dgvSpacePointsData.RowTemplate.Height = 24;
             dgvSpacePointsData.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dgvSpacePointsData.SelectionChanged += dgvSpacePointsData_SelectionChanged;
             btnSpacePointsDataDelete.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnSpacePointsDataDelete.BackColor = red700;
             btnSpacePointsDataDelete.FlatAppearance.BorderSize = 0;
@@ -7433,6 +7442,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsDataDelete.Name = "btnSpacePointsDataDelete";
             btnSpacePointsDataDelete.Size = new Size(146, 36);
             btnSpacePointsDataDelete.Text = "Delete";
+            btnSpacePointsDataDelete.Click += btnSpacePointsDataDelete_Click;
             lblSpacePointsData.AutoSize = true;
             lblSpacePointsData.Location = new Point(8, 21);
             lblSpacePointsData.Text = "Data";
@@ -7495,6 +7505,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsTargetUpdate.Name = "btnSpacePointsTargetUpdate";
             btnSpacePointsTargetUpdate.Size = new Size(146, 36);
             btnSpacePointsTargetUpdate.Text = "Update";
+            btnSpacePointsTargetUpdate.Click += btnSpacePointsTargetUpdate_Click;
             btnVideoInputTab.Anchor = topLeftRight;
             btnVideoInputTab.BackColor = grey800;
             btnVideoInputTab.FlatAppearance.BorderSize = 0;
@@ -8425,6 +8436,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionUsageUpdate.Name = "btnLensDistortionUsageUpdate";
             btnLensDistortionUsageUpdate.Size = new Size(146, 36);
             btnLensDistortionUsageUpdate.Text = "Update";
+            btnLensDistortionUsageUpdate.Click += btnLensDistortionUsageUpdate_Click;
             pnlLensDistortionUsageMode.Anchor = topLeftRight;
             pnlLensDistortionUsageMode.BackColor = grey800;
             pnlLensDistortionUsageMode.Controls.Add(cbLensDistortionUsageMode);
@@ -9427,6 +9439,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnCalibrationChartsUpdate.Name = "btnCalibrationChartsUpdate";
             btnCalibrationChartsUpdate.Size = new Size(146, 36);
             btnCalibrationChartsUpdate.Text = "Update";
+            btnCalibrationChartsUpdate.Click += btnCalibrationChartsUpdate_Click;
             pnlFocusPositionCalibrationValuePosition.Anchor = topLeftRight;
             pnlFocusPositionCalibrationValuePosition.BackColor = grey800;
             pnlFocusPositionCalibrationValuePosition.Controls.Add(txtFocusPositionCalibrationValuePosition);
@@ -12204,6 +12217,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsSpaceArrayPositionUpdate.Name = "btnSpacePointsSpaceArrayPositionUpdate";
             btnSpacePointsSpaceArrayPositionUpdate.Size = new Size(146, 36);
             btnSpacePointsSpaceArrayPositionUpdate.Text = "Update";
+            btnSpacePointsSpaceArrayPositionUpdate.Click += btnSpacePointsSpaceArrayPositionUpdate_Click;
             gbSpacePointsSpaceImport.Anchor = topLeftRight;
             gbSpacePointsSpaceImport.BackgroundImage = Properties.Resources.groupitem8x8;
             gbSpacePointsSpaceImport.Controls.Add(btnSpacePointsSpaceImport);
@@ -12221,6 +12235,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsSpaceImport.Name = "btnSpacePointsSpaceImport";
             btnSpacePointsSpaceImport.Size = new Size(146, 36);
             btnSpacePointsSpaceImport.Text = "Update";
+            btnSpacePointsSpaceImport.Click += btnSpacePointsSpaceImport_Click;
             gbSpacePointsTargetArrayPosition.Anchor = topLeftRight;
             gbSpacePointsTargetArrayPosition.BackgroundImage = Properties.Resources.groupitem8x8;
             gbSpacePointsTargetArrayPosition.Controls.AddRange(new Control[] { tlpSpacePointsTargetCountPosition, lblSpacePointsTargetCountPosition, tlpSpacePointsTargetEndPosition, lblSpacePointsTargetEndPosition, tlpSpacePointsTargetStartPosition, lblSpacePointsTargetStartPosition, btnSpacePointsTargetArrayPositionUpdate });
@@ -12364,6 +12379,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsTargetArrayPositionUpdate.Name = "btnSpacePointsTargetArrayPositionUpdate";
             btnSpacePointsTargetArrayPositionUpdate.Size = new Size(146, 36);
             btnSpacePointsTargetArrayPositionUpdate.Text = "Update";
+            btnSpacePointsTargetArrayPositionUpdate.Click += btnSpacePointsTargetArrayPositionUpdate_Click;
             gbSpacePointsTargetImport.Anchor = topLeftRight;
             gbSpacePointsTargetImport.BackgroundImage = Properties.Resources.groupitem8x8;
             gbSpacePointsTargetImport.Controls.Add(btnSpacePointsTargetImport);
@@ -12381,6 +12397,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnSpacePointsTargetImport.Name = "btnSpacePointsTargetImport";
             btnSpacePointsTargetImport.Size = new Size(146, 36);
             btnSpacePointsTargetImport.Text = "Update";
+            btnSpacePointsTargetImport.Click += btnSpacePointsTargetImport_Click;
             pnlDevices10Splitter2.Anchor = topLeftRight;
             pnlDevices10Splitter2.BackColor = grey900;
             pnlDevices10Splitter2.Location = new Point(0, 186);
@@ -12554,6 +12571,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionInterpolationChart.Name = "btnLensDistortionInterpolationChart";
             btnLensDistortionInterpolationChart.Size = new Size(146, 36);
             btnLensDistortionInterpolationChart.Text = "Chart";
+            btnLensDistortionInterpolationChart.Click += btnLensDistortionInterpolationChart_Click;
             btnLensDistortionInterpolationChart.Paint += button_Paint;
             btnLensDistortionInterpolationUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensDistortionInterpolationUpdate.BackColor = blue700;
@@ -12563,6 +12581,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionInterpolationUpdate.Name = "btnLensDistortionInterpolationUpdate";
             btnLensDistortionInterpolationUpdate.Size = new Size(146, 36);
             btnLensDistortionInterpolationUpdate.Text = "Update";
+            btnLensDistortionInterpolationUpdate.Click += btnLensDistortionInterpolationUpdate_Click;
             btnLensDistortionUsageChart.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensDistortionUsageChart.BackColor = grey700;
             btnLensDistortionUsageChart.FlatAppearance.BorderSize = 2;
@@ -12571,6 +12590,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensDistortionUsageChart.Name = "btnLensDistortionUsageChart";
             btnLensDistortionUsageChart.Size = new Size(146, 36);
             btnLensDistortionUsageChart.Text = "Chart";
+            btnLensDistortionUsageChart.Click += btnLensDistortionUsageChart_Click;
             btnLensDistortionUsageChart.Paint += button_Paint;
             btnCameraPositionUsageChart.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnCameraPositionUsageChart.BackColor = grey700;
@@ -12580,6 +12600,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnCameraPositionUsageChart.Name = "btnCameraPositionUsageChart";
             btnCameraPositionUsageChart.Size = new Size(146, 36);
             btnCameraPositionUsageChart.Text = "Chart";
+            btnCameraPositionUsageChart.Click += btnCameraPositionUsageChart_Click;
             btnCameraPositionUsageChart.Paint += button_Paint;
             btnCameraPositionInterpolationUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnCameraPositionInterpolationUpdate.BackColor = blue700;
@@ -12607,6 +12628,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnCameraAlignmentUsageChart.Name = "btnCameraAlignmentUsageChart";
             btnCameraAlignmentUsageChart.Size = new Size(146, 36);
             btnCameraAlignmentUsageChart.Text = "Chart";
+            btnCameraAlignmentUsageChart.Click += btnCameraAlignmentUsageChart_Click;
             btnCameraAlignmentUsageChart.Paint += button_Paint;
             btnCameraAdjustmentInterpolationUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnCameraAdjustmentInterpolationUpdate.BackColor = blue700;
@@ -12625,6 +12647,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnCameraAdjustmentUsageChart.Name = "btnCameraAdjustmentUsageChart";
             btnCameraAdjustmentUsageChart.Size = new Size(146, 36);
             btnCameraAdjustmentUsageChart.Text = "Chart";
+            btnCameraAdjustmentUsageChart.Click += btnCameraAdjustmentUsageChart_Click;
             btnCameraAdjustmentUsageChart.Paint += button_Paint;
             btnFocusPositionInterpolationUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnFocusPositionInterpolationUpdate.BackColor = blue700;
@@ -12643,6 +12666,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnFocusPositionUsageChart.Name = "btnFocusPositionUsageChart";
             btnFocusPositionUsageChart.Size = new Size(146, 36);
             btnFocusPositionUsageChart.Text = "Chart";
+            btnFocusPositionUsageChart.Click += btnFocusPositionUsageChart_Click;
             btnFocusPositionUsageChart.Paint += button_Paint;
             btnFocusAdjustmentInterpolationUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnFocusAdjustmentInterpolationUpdate.BackColor = blue700;
@@ -12661,6 +12685,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnFocusAdjustmentUsageChart.Name = "btnFocusAdjustmentUsageChart";
             btnFocusAdjustmentUsageChart.Size = new Size(146, 36);
             btnFocusAdjustmentUsageChart.Text = "Chart";
+            btnFocusAdjustmentUsageChart.Click += btnFocusAdjustmentUsageChart_Click;
             btnFocusAdjustmentUsageChart.Paint += button_Paint;
             pbLensDistortionCalibrationData.Anchor = topLeftRight;
             pbLensDistortionCalibrationData.BackColor = grey800;
@@ -13277,6 +13302,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAlignmentUsageChart.Name = "btnLensAlignmentUsageChart";
             btnLensAlignmentUsageChart.Size = new Size(146, 36);
             btnLensAlignmentUsageChart.Text = "Chart";
+            btnLensAlignmentUsageChart.Click += btnLensAlignmentUsageChart_Click;
             btnLensAlignmentUsageChart.Paint += button_Paint;
             btnLensAlignmentUsageUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAlignmentUsageUpdate.BackColor = blue700;
@@ -13454,6 +13480,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAlignmentCalibrationValueCopy.Name = "btnLensAlignmentCalibrationValueCopy";
             btnLensAlignmentCalibrationValueCopy.Size = new Size(146, 36);
             btnLensAlignmentCalibrationValueCopy.Text = "Copy";
+            btnLensAlignmentCalibrationValueCopy.Click += btnLensAlignmentCalibrationValueCopy_Click;
             btnLensAlignmentCalibrationValueCopy.Paint += button_Paint;
             pnlLensAlignmentCalibrationValueFocus.Anchor = topLeftRight;
             pnlLensAlignmentCalibrationValueFocus.BackColor = grey800;
@@ -13556,6 +13583,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAlignmentCalibrationValueUpdate.Name = "btnLensAlignmentCalibrationValueUpdate";
             btnLensAlignmentCalibrationValueUpdate.Size = new Size(146, 36);
             btnLensAlignmentCalibrationValueUpdate.Text = "Update";
+            btnLensAlignmentCalibrationValueUpdate.Click += btnLensAlignmentCalibrationValueUpdate_Click;
             gbLensAlignmentSearchArea.Anchor = topLeftRight;
             gbLensAlignmentSearchArea.BackgroundImage = Properties.Resources.groupitem8x8;
             gbLensAlignmentSearchArea.Controls.AddRange(new Control[] { lblLensAlignmentSearchAreaFrameWidth, pnlLensAlignmentSearchAreaFrameWidth, lblLensAlignmentSearchAreaWidth, pnlLensAlignmentSearchAreaWidth, btnLensAlignmentSearchAreaUpdate });
@@ -13769,6 +13797,8 @@ namespace Garnoria.Forms.PrizmApplication
             dgvLensAlignmentCalibrationData.RowTemplate.DefaultCellStyle.ForeColor = Color.White;
             dgvLensAlignmentCalibrationData.RowTemplate.Height = 24;
             dgvLensAlignmentCalibrationData.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dgvLensAlignmentCalibrationData.DoubleClick += dgvLensAlignmentCalibrationData_DoubleClick;
+            dgvLensAlignmentCalibrationData.SelectionChanged += dgvLensAlignmentCalibrationData_SelectionChanged;
             dgvLensAlignmentCalibrationDataIndex.Name = "dgvLensAlignmentCalibrationDataIndex";
             dgvLensAlignmentCalibrationDataIndex.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             dgvLensAlignmentCalibrationDataIndex.HeaderText = "Index";
@@ -13871,6 +13901,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentInterpolationUpdate.Name = "btnLensAdjustmentInterpolationUpdate";
             btnLensAdjustmentInterpolationUpdate.Size = new Size(146, 36);
             btnLensAdjustmentInterpolationUpdate.Text = "Update";
+            btnLensAdjustmentInterpolationUpdate.Click += btnLensAdjustmentInterpolationUpdate_Click;
             btnLensAdjustmentInterpolationChart.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAdjustmentInterpolationChart.BackColor = grey700;
             btnLensAdjustmentInterpolationChart.FlatAppearance.BorderSize = 2;
@@ -13879,6 +13910,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentInterpolationChart.Name = "btnLensAdjustmentInterpolationChart";
             btnLensAdjustmentInterpolationChart.Size = new Size(146, 36);
             btnLensAdjustmentInterpolationChart.Text = "Chart";
+            btnLensAdjustmentInterpolationChart.Click += btnLensAdjustmentInterpolationChart_Click;
             btnLensAdjustmentInterpolationChart.Paint += button_Paint;
             pnlLensAdjustmentInterpolationMode.Anchor = topLeftRight;
             pnlLensAdjustmentInterpolationMode.BackColor = grey800;
@@ -13913,6 +13945,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentUsageChart.Name = "btnLensAdjustmentUsageChart";
             btnLensAdjustmentUsageChart.Size = new Size(146, 36);
             btnLensAdjustmentUsageChart.Text = "Chart";
+            btnLensAdjustmentUsageChart.Click += btnLensAdjustmentUsageChart_Click;
             btnLensAdjustmentUsageChart.Paint += button_Paint;
             btnLensAdjustmentUsageUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAdjustmentUsageUpdate.BackColor = blue700;
@@ -13922,6 +13955,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentUsageUpdate.Name = "btnLensAdjustmentUsageUpdate";
             btnLensAdjustmentUsageUpdate.Size = new Size(146, 36);
             btnLensAdjustmentUsageUpdate.Text = "Update";
+            btnLensAdjustmentUsageUpdate.Click += btnLensAdjustmentUsageUpdate_Click;
             pnlLensAdjustmentUsageMode.Anchor = topLeftRight;
             pnlLensAdjustmentUsageMode.BackColor = grey800;
             pnlLensAdjustmentUsageMode.Controls.Add(cbLensAdjustmentUsageMode);
@@ -14089,6 +14123,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentCalibrationValueCopy.Name = "btnLensAdjustmentCalibrationValueCopy";
             btnLensAdjustmentCalibrationValueCopy.Size = new Size(146, 36);
             btnLensAdjustmentCalibrationValueCopy.Text = "Copy";
+            btnLensAdjustmentCalibrationValueCopy.Click += btnLensAdjustmentCalibrationValueCopy_Click;
             btnLensAdjustmentCalibrationValueCopy.Paint += button_Paint;
             pnlLensAdjustmentCalibrationValueFocus.Anchor = topLeftRight;
             pnlLensAdjustmentCalibrationValueFocus.BackColor = grey800;
@@ -14191,6 +14226,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentCalibrationValueUpdate.Name = "btnLensAdjustmentCalibrationValueUpdate";
             btnLensAdjustmentCalibrationValueUpdate.Size = new Size(146, 36);
             btnLensAdjustmentCalibrationValueUpdate.Text = "Update";
+            btnLensAdjustmentCalibrationValueUpdate.Click += btnLensAdjustmentCalibrationValueUpdate_Click;
             gbLensAdjustmentCalibrationData.Anchor = topLeftRight;
             gbLensAdjustmentCalibrationData.BackgroundImage = Properties.Resources.grouplist8x8;
             gbLensAdjustmentCalibrationData.Controls.AddRange(new Control[] { pbLensAdjustmentCalibrationData, btnLensAdjustmentCalibrationDataExtrapolate, btnLensAdjustmentCalibrationDataInterpolate, btnLensAdjustmentCalibrationDataClear, dgvLensAdjustmentCalibrationData, btnLensAdjustmentCalibrationDataDelete, lblLensAdjustmentCalibrationData });
@@ -14212,6 +14248,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentCalibrationDataExtrapolate.Name = "btnLensAdjustmentCalibrationDataExtrapolate";
             btnLensAdjustmentCalibrationDataExtrapolate.Size = new Size(146, 36);
             btnLensAdjustmentCalibrationDataExtrapolate.Text = "Extrapolate";
+            btnLensAdjustmentCalibrationDataExtrapolate.Click += btnLensAdjustmentCalibrationDataExtrapolate_Click;
             btnLensAdjustmentCalibrationDataExtrapolate.Paint += button_Paint;
             btnLensAdjustmentCalibrationDataInterpolate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAdjustmentCalibrationDataInterpolate.BackColor = grey700;
@@ -14221,6 +14258,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentCalibrationDataInterpolate.Name = "btnLensAdjustmentCalibrationDataInterpolate";
             btnLensAdjustmentCalibrationDataInterpolate.Size = new Size(146, 36);
             btnLensAdjustmentCalibrationDataInterpolate.Text = "Interpolate";
+            btnLensAdjustmentCalibrationDataInterpolate.Click += btnLensAdjustmentCalibrationDataInterpolate_Click;
             btnLensAdjustmentCalibrationDataInterpolate.Paint += button_Paint;
             btnLensAdjustmentCalibrationDataClear.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAdjustmentCalibrationDataClear.BackColor = red700;
@@ -14230,6 +14268,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentCalibrationDataClear.Name = "btnLensAdjustmentCalibrationDataClear";
             btnLensAdjustmentCalibrationDataClear.Size = new Size(146, 36);
             btnLensAdjustmentCalibrationDataClear.Text = "Clear";
+            btnLensAdjustmentCalibrationDataClear.Click += btnLensAdjustmentCalibrationDataClear_Click;
             dgvLensAdjustmentCalibrationData.Anchor = topLeftRight;
             dgvLensAdjustmentCalibrationData.BorderStyle = BorderStyle.None;
             dgvLensAdjustmentCalibrationData.Columns.AddRange(dgvLensAdjustmentCalibrationDataIndex, dgvLensAdjustmentCalibrationDataData);
@@ -14253,6 +14292,8 @@ namespace Garnoria.Forms.PrizmApplication
             dgvLensAdjustmentCalibrationData.RowTemplate.DefaultCellStyle.ForeColor = Color.White;
             dgvLensAdjustmentCalibrationData.RowTemplate.Height = 24;
             dgvLensAdjustmentCalibrationData.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dgvLensAdjustmentCalibrationData.DoubleClick += dgvLensAdjustmentCalibrationData_DoubleClick;
+            dgvLensAdjustmentCalibrationData.SelectionChanged += dgvLensAdjustmentCalibrationData_SelectionChanged;
             dgvLensAdjustmentCalibrationDataIndex.Name = "dgvLensAdjustmentCalibrationDataIndex";
             dgvLensAdjustmentCalibrationDataIndex.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             dgvLensAdjustmentCalibrationDataIndex.HeaderText = "Index";
@@ -14269,6 +14310,7 @@ namespace Garnoria.Forms.PrizmApplication
             btnLensAdjustmentCalibrationDataDelete.Name = "btnLensAdjustmentCalibrationDataDelete";
             btnLensAdjustmentCalibrationDataDelete.Size = new Size(146, 36);
             btnLensAdjustmentCalibrationDataDelete.Text = "Delete";
+            btnLensAdjustmentCalibrationDataDelete.Click += btnLensAdjustmentCalibrationDataDelete_Click;
             lblLensAdjustmentCalibrationData.AutoSize = true;
             lblLensAdjustmentCalibrationData.Location = new Point(8, 21);
             lblLensAdjustmentCalibrationData.Text = "Calibration data";
