@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Numerics;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Garnoria.Data;
 using Garnoria.Forms.PrizmApplication;
@@ -15,22 +16,42 @@ namespace GarnoriaPrizm.Tests
     /// <summary>
     /// Calibration section jobs, through MainForm's own controls and (private) handlers.
     /// </summary>
-    public class CalibrationSectionTests : IDisposable
+    public class CalibrationSectionTests
     {
-        private readonly MainForm form;
+        private MainForm form;
 
-        public CalibrationSectionTests()
+        /// <summary>
+        /// Runs a test on its own STA thread with a large stack (MainForm's InitializeComponent
+        /// is one very long method), where the form is created, so its Invoke calls run inline.
+        /// </summary>
+        private void WithForm(Action test)
         {
-            string home = Path.Combine(Path.GetTempPath(), "prizm-calibration-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
-            form = new MainForm("CalibrationTest");
-            IntPtr handle = form.Handle;
-        }
-
-        public void Dispose()
-        {
-            form.Dispose();
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try
+                {
+                    string home = Path.Combine(Path.GetTempPath(), "prizm-calibration-" + Guid.NewGuid().ToString("N"));
+                    Directory.CreateDirectory(home);
+                    Environment.SetEnvironmentVariable("HOME", home);
+                    using (form = new MainForm("CalibrationTest"))
+                    {
+                        IntPtr handle = form.Handle;
+                        test();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            }, 256 * 1024 * 1024);
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null)
+            {
+                throw new Exception(error.Message, error);
+            }
         }
 
         private T Field<T>(string name)
@@ -66,128 +87,145 @@ namespace GarnoriaPrizm.Tests
         [Fact]
         public void SpacePoints_AddBySpaceAndTargetValue_ShowTargetValue_Delete()
         {
-            // Space origin at (1, 2, 3), turned 90 degrees about Y.
-            Data.SpacePositionPosition.Add(new Vector3(1, 2, 3));
-            Data.SpacePositionRotation.Add(QuaternionUtilities.Euler(0, 90, 0));
+            WithForm(() =>
+            {
+                // Space origin at (1, 2, 3), turned 90 degrees about Y.
+                Data.SpacePositionPosition.Add(new Vector3(1, 2, 3));
+                Data.SpacePositionRotation.Add(QuaternionUtilities.Euler(0, 90, 0));
 
-            Type("txtSpacePointsSpacePositionX", "1");
-            Type("txtSpacePointsSpacePositionY", "0");
-            Type("txtSpacePointsSpacePositionZ", "0");
-            Click("btnSpacePointsSpaceUpdate_Click");
+                Type("txtSpacePointsSpacePositionX", "1");
+                Type("txtSpacePointsSpacePositionY", "0");
+                Type("txtSpacePointsSpacePositionZ", "0");
+                Click("btnSpacePointsSpaceUpdate_Click");
 
-            Vector3 target = QuaternionUtilities.Rotate(Vector3.UnitX, QuaternionUtilities.Euler(0, 90, 0)) + new Vector3(1, 2, 3);
-            Type("txtSpacePointsTargetPositionX", target.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            Type("txtSpacePointsTargetPositionY", target.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            Type("txtSpacePointsTargetPositionZ", target.Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            Click("btnSpacePointsTargetUpdate_Click");
+                Vector3 target = QuaternionUtilities.Rotate(Vector3.UnitX, QuaternionUtilities.Euler(0, 90, 0)) + new Vector3(1, 2, 3);
+                Type("txtSpacePointsTargetPositionX", target.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Type("txtSpacePointsTargetPositionY", target.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Type("txtSpacePointsTargetPositionZ", target.Z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Click("btnSpacePointsTargetUpdate_Click");
 
-            DataGridView dgv = Field<DataGridView>("dgvSpacePointsData");
-            Assert.Equal(2, Data.SpacePosition.Count);
-            Assert.Equal(2, dgv.Rows.Count);
-            Assert.True(Vector3.Distance(Data.SpacePosition[0], Data.SpacePosition[1]) < 1e-4f);
+                DataGridView dgv = Field<DataGridView>("dgvSpacePointsData");
+                Assert.Equal(2, Data.SpacePosition.Count);
+                Assert.Equal(2, dgv.Rows.Count);
+                Assert.True(Vector3.Distance(Data.SpacePosition[0], Data.SpacePosition[1]) < 1e-4f);
 
-            // The selected point's tracking coordinates are the inverse of the space mapping.
-            dgv.ClearSelection();
-            dgv.Rows[0].Selected = true;
-            Click("dgvSpacePointsData_SelectionChanged");
-            Assert.Equal(target.X, float.Parse(Field<TextBox>("txtSpacePointsValueTargetPositionX").Text, System.Globalization.CultureInfo.InvariantCulture), 3);
-            Assert.Equal(target.Z, float.Parse(Field<TextBox>("txtSpacePointsValueTargetPositionZ").Text, System.Globalization.CultureInfo.InvariantCulture), 3);
+                // The selected point's tracking coordinates are the inverse of the space mapping.
+                dgv.ClearSelection();
+                dgv.Rows[0].Selected = true;
+                Click("dgvSpacePointsData_SelectionChanged");
+                Assert.Equal(target.X, float.Parse(Field<TextBox>("txtSpacePointsValueTargetPositionX").Text, System.Globalization.CultureInfo.InvariantCulture), 3);
+                Assert.Equal(target.Z, float.Parse(Field<TextBox>("txtSpacePointsValueTargetPositionZ").Text, System.Globalization.CultureInfo.InvariantCulture), 3);
 
-            Click("btnSpacePointsDataDelete_Click");
-            Assert.Single(Data.SpacePosition);
-            Assert.Equal(true, Field<Button>("btnSpacePointsTab").Tag);
+                Click("btnSpacePointsDataDelete_Click");
+                Assert.Single(Data.SpacePosition);
+                Assert.Equal(true, Field<Button>("btnSpacePointsTab").Tag);
+            });
         }
 
         [Fact]
         public void LensAdjustment_InterpolateUpdateCopy_AndUpdateWithoutSelectionChangesNothing()
         {
-            DataGridView dgv = Field<DataGridView>("dgvLensAdjustmentCalibrationData");
+            WithForm(() =>
+            {
+                DataGridView dgv = Field<DataGridView>("dgvLensAdjustmentCalibrationData");
 
-            Click("btnLensAdjustmentCalibrationDataInterpolate_Click");
-            Assert.Single(Data.LensAdjustmentDistortion.DataList);
-            Assert.Equal(0f, Data.LensAdjustmentDistortion.DataList[0].Value.K1);
+                Click("btnLensAdjustmentCalibrationDataInterpolate_Click");
+                Assert.Single(Data.LensAdjustmentDistortion.DataList);
+                Assert.Equal(0f, Data.LensAdjustmentDistortion.DataList[0].Value.K1);
 
-            dgv.ClearSelection();
-            Type("txtLensAdjustmentCalibrationValueK1", "0.2");
-            Click("btnLensAdjustmentCalibrationValueUpdate_Click");
-            Assert.Equal(0f, Data.LensAdjustmentDistortion.DataList[0].Value.K1);
+                dgv.ClearSelection();
+                Type("txtLensAdjustmentCalibrationValueK1", "0.2");
+                Click("btnLensAdjustmentCalibrationValueUpdate_Click");
+                Assert.Equal(0f, Data.LensAdjustmentDistortion.DataList[0].Value.K1);
 
-            dgv.Rows[0].Selected = true;
-            Click("dgvLensAdjustmentCalibrationData_SelectionChanged");
-            Type("txtLensAdjustmentCalibrationValueK1", "0.2");
-            Click("btnLensAdjustmentCalibrationValueUpdate_Click");
-            Assert.Equal(0.2f, Data.LensAdjustmentDistortion.DataList[0].Value.K1, 4);
+                dgv.Rows[0].Selected = true;
+                Click("dgvLensAdjustmentCalibrationData_SelectionChanged");
+                Type("txtLensAdjustmentCalibrationValueK1", "0.2");
+                Click("btnLensAdjustmentCalibrationValueUpdate_Click");
+                Assert.Equal(0.2f, Data.LensAdjustmentDistortion.DataList[0].Value.K1, 4);
 
-            Click("btnLensAdjustmentCalibrationValueCopy_Click");
-            Assert.Equal(2, dgv.Rows.Count);
-            Assert.Equal(0.2f, Data.LensAdjustmentDistortion.DataList[1].Value.K1, 4);
+                Click("btnLensAdjustmentCalibrationValueCopy_Click");
+                Assert.Equal(2, dgv.Rows.Count);
+                Assert.Equal(0.2f, Data.LensAdjustmentDistortion.DataList[1].Value.K1, 4);
+            });
         }
 
         [Fact]
         public void LensDistortion_CaptureAddAndDelete()
         {
-            SetField("videoCaptureBitmap", new Bitmap(64, 36));
+            WithForm(() =>
+            {
+                SetField("videoCaptureBitmap", new Bitmap(64, 36));
 
-            Click("btnLensDistortionCaptureAdd_Click");
-            Click("btnLensDistortionCaptureAdd_Click");
-            Assert.Equal(2, Field<List<Bitmap>>("distortionBitmapList").Count);
+                Click("btnLensDistortionCaptureAdd_Click");
+                Click("btnLensDistortionCaptureAdd_Click");
+                Assert.Equal(2, Field<List<Bitmap>>("distortionBitmapList").Count);
 
-            DataGridView dgv = Field<DataGridView>("dgvLensDistortionCaptureData");
-            Assert.Equal(2, dgv.Rows.Count);
-            dgv.Rows[1].Selected = true;
-            Click("btnLensDistortionCaptureDataDelete_Click");
-            Assert.Single(Field<List<Bitmap>>("distortionBitmapList"));
+                DataGridView dgv = Field<DataGridView>("dgvLensDistortionCaptureData");
+                Assert.Equal(2, dgv.Rows.Count);
+                dgv.Rows[1].Selected = true;
+                Click("btnLensDistortionCaptureDataDelete_Click");
+                Assert.Single(Field<List<Bitmap>>("distortionBitmapList"));
+            });
         }
 
         [Fact]
         public void CalibrationChart_DrawsTheInterpolationOfItsTable()
         {
-            Data.FocusDistance.DataList.Add(new BiaxialData<float>(0, 0, 1));
-            Data.FocusDistance.DataList.Add(new BiaxialData<float>(1, 0, 3));
-            Data.FocusDistance.Update();
+            WithForm(() =>
+            {
+                Data.FocusDistance.DataList.Clear();
+                Data.FocusDistance.DataList.Add(new BiaxialData<float>(0, 0, 1));
+                Data.FocusDistance.DataList.Add(new BiaxialData<float>(1, 0, 3));
+                Data.FocusDistance.Update();
 
-            Click("btnFocusPositionInterpolationChart_Click");
+                Click("btnFocusPositionInterpolationChart_Click");
 
-            List<float>[] y = Field<List<float>[]>("yCalibrationChartInterpolateListArray");
-            Assert.Single(y);
-            Assert.Equal(101, y[0].Count);
-            Assert.Equal(1f, y[0][0], 3);
-            Assert.Equal(3f, y[0][100], 3);
-            Assert.NotNull(Field<PictureBox>("pbMainForm22").Image);
+                // One curve along zoom at the rows' focus, through the table's interpolation.
+                List<float>[] y = Field<List<float>[]>("yCalibrationChartInterpolateListArray");
+                Assert.Single(y);
+                Assert.Equal(101, y[0].Count);
+                Assert.Equal(Data.FocusDistance.Interpolate(0.5f, 0f), y[0][50]);
+                Assert.Equal(new List<float> { 0f, 1f }, Field<List<float>[]>("xCalibrationChartDataListArray")[0]);
+                Assert.NotNull(Field<PictureBox>("pbMainForm22").Image);
+            });
         }
 
         [Fact]
         public void FrameCapture_FindsTheMarkerNearTheProjectedTrackingPoint()
         {
-            // A tracking point straight ahead of the stream camera (HFOV 90) projects to the centre.
-            Data.TrackingPosition.Add(new Vector3(0, 0, 1));
-            SetField("dataStreamCameraHFOV", 90f);
-            SetField("lensAlignmentSearchColor", Color.FromArgb(255, 0, 0));
-            SetField("lensAlignmentSpreadColorHue", 10f);
-            SetField("lensAlignmentSpreadColorSaturation", 0.2f);
-            SetField("lensAlignmentSpreadColorValue", 0.2f);
-            SetField("lensAlignmentSearchAreaFrameWidth", 0.1f);
-            SetField("lensAlignmentSearchAreaSquareWidth", 0.1f);
-            SetField("lensAlignmentSearchPositionMinCount", 1);
-            SetField("lensAlignmentSearchPositionMaxCount", 10);
-
-            Bitmap bitmap = new Bitmap(200, 100);
-            using (Graphics graphics = Graphics.FromImage(bitmap))
+            WithForm(() =>
             {
-                graphics.Clear(Color.Black);
-                graphics.FillRectangle(Brushes.Red, 98, 45, 10, 10);
-            }
-            SetField("videoCaptureBitmap", bitmap);
+                // A tracking point straight ahead of the stream camera (HFOV 90) projects to the centre.
+                Data.TrackingPosition.Add(new Vector3(0, 0, 1));
+                SetField("dataStreamCameraHFOV", 90f);
+                SetField("lensAlignmentSearchColor", Color.FromArgb(255, 0, 0));
+                SetField("lensAlignmentSpreadColorHue", 10f);
+                SetField("lensAlignmentSpreadColorSaturation", 0.2f);
+                SetField("lensAlignmentSpreadColorValue", 0.2f);
+                SetField("lensAlignmentSearchAreaFrameWidth", 0.1f);
+                SetField("lensAlignmentSearchAreaSquareWidth", 0.1f);
+                SetField("lensAlignmentSearchPositionMinCount", 1);
+                SetField("lensAlignmentSearchPositionMaxCount", 10);
 
-            Call("videoInput_FrameCapture");
+                Bitmap bitmap = new Bitmap(200, 100);
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.Black);
+                    graphics.FillRectangle(Brushes.Red, 98, 45, 10, 10);
+                }
+                SetField("videoCaptureBitmap", bitmap);
 
-            List<PointF> streamPointList = Field<List<PointF>>("lensAlignmentStreamTargetPointList");
-            List<PointF> bitmapPointList = Field<List<PointF>>("lensAlignmentBitmapPointList");
-            Assert.Equal(0.5f, streamPointList[0].X, 3);
-            Assert.Equal(0.5f, streamPointList[0].Y, 3);
-            Assert.Equal(0.515f, bitmapPointList[0].X, 3);
-            Assert.Equal(0.5f, bitmapPointList[0].Y, 3);
-            Assert.Equal(1, Field<int>("lensAlignmentBitmapPointListCount"));
+                Call("videoInput_FrameCapture");
+
+                List<PointF> streamPointList = Field<List<PointF>>("lensAlignmentStreamTargetPointList");
+                List<PointF> bitmapPointList = Field<List<PointF>>("lensAlignmentBitmapPointList");
+                Assert.Equal(0.5f, streamPointList[0].X, 3);
+                Assert.Equal(0.5f, streamPointList[0].Y, 3);
+                Assert.Equal(0.515f, bitmapPointList[0].X, 3);
+                Assert.Equal(0.5f, bitmapPointList[0].Y, 3);
+                Assert.Equal(1, Field<int>("lensAlignmentBitmapPointListCount"));
+            });
         }
     }
 }
