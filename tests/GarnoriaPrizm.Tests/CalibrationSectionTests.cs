@@ -169,6 +169,37 @@ namespace GarnoriaPrizm.Tests
             });
         }
 
+        [X64Fact]
+        public void LensDistortion_CalibrateFromCapturedChessboardPhotos_AddsTheResult()
+        {
+            WithForm(() =>
+            {
+                MethodInfo boardPhoto = typeof(LensCalibrationTests).GetMethod("BoardPhoto", BindingFlags.NonPublic | BindingFlags.Static);
+                foreach (double[] angles in new[] { new[] { 0.5, 0 }, new[] { -0.5, 0.1 }, new[] { 0.1, 0.5 }, new[] { 0, -0.5 }, new[] { 0.35, 0.35 } })
+                {
+                    SetField("videoCaptureBitmap", boardPhoto.Invoke(null, new object[] { angles[0], angles[1] }));
+                    Click("btnLensDistortionCaptureAdd_Click");
+                }
+                Type("txtLensDistortionCalibrationWidth", "9");
+                Type("txtLensDistortionCalibrationHeight", "7");
+                Field<ComboBox>("cbLensDistortionCalibrationMode").SelectedIndex = 0;
+
+                Click("btnLensDistortionCalibrationAdd_Click");
+
+                // The calibration runs on a worker thread and hands its result back through Invoke.
+                DateTime timeout = DateTime.Now.AddSeconds(60);
+                while (Data.LensDistortion.DataList.Count == 0 && DateTime.Now < timeout)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+
+                Assert.Single(Data.LensDistortion.DataList);
+                Assert.InRange(Data.LensDistortion.DataList[0].Value.Fx, 1.22f, 1.28f);
+                Assert.Single(Field<DataGridView>("dgvLensDistortionCalibrationData").Rows);
+            });
+        }
+
         [Fact]
         public void CalibrationChart_DrawsTheInterpolationOfItsTable()
         {
