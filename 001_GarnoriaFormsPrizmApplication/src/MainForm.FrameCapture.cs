@@ -13,6 +13,7 @@ namespace Garnoria.Forms.PrizmApplication
 {
     /// <summary>
     /// Processing of each captured video frame: the centre pixel colour for the colour pick,
+    /// the camera alignment correction,
     /// the lens alignment marker search and the live view.
     /// </summary>
     public partial class MainForm : Form
@@ -87,6 +88,8 @@ namespace Garnoria.Forms.PrizmApplication
                     lensAlignmentBitmapPointList.AddRange(bitmapPointList);
                     lensAlignmentBitmapPointListCount = bitmapPointList.Count(t => t.X > 0f && t.Y > 0f);
                 }
+
+                videoInput_SetCameraAlignment(streamTargetPointList, bitmapPointList, w, h);
 
                 // Live view: the grid lines of the tracking points, each point as a cross, each
                 // found marker as a ring, and the centre crosshair.
@@ -165,6 +168,60 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 isFrameCaptureActive = false;
             }
+        }
+
+        /// <summary>
+        /// The correction btnCameraAlignmentCalibrationAdd_Click stores, from the same pairs of
+        /// projected points and found markers (the alignment search settings are shared): the
+        /// rotation that, applied after the stream camera's rotation, turns the seen directions
+        /// onto the found ones (mean direction, then roll about it), and the HFOV change that
+        /// matches their spread. Identity and 0 while fewer than two markers are found.
+        /// </summary>
+        private void videoInput_SetCameraAlignment(List<PointF> streamPointList, List<PointF> bitmapPointList, int width, int height)
+        {
+            float focal = (float)(0.5 / Math.Tan(dataStreamCameraHFOV * Math.PI / 360.0));
+            Func<PointF, Vector3> ray = t =>
+            {
+                PointF point = Distortion.Undistort(t, new Size(1, 1), dataStreamLensDistortion);
+                return new Vector3((point.X - 0.5f) / focal, -(point.Y - 0.5f) * height / (focal * width), 1f);
+            };
+
+            List<int> indexList = Enumerable.Range(0, streamPointList.Count).Where(i => !streamPointList[i].IsEmpty && !bitmapPointList[i].IsEmpty).ToList();
+
+            Quaternion rotation = Quaternion.Identity;
+            float hfov = 0f;
+
+            if (indexList.Count > 1 && dataStreamCameraHFOV > 0f && dataStreamCameraHFOV < 180f)
+            {
+                List<Vector3> streamRayList = indexList.Select(i => ray(streamPointList[i])).ToList();
+                List<Vector3> bitmapRayList = indexList.Select(i => ray(bitmapPointList[i])).ToList();
+                Vector3 streamRay = streamRayList.Aggregate(Vector3.Zero, (a, t) => a + t) / indexList.Count;
+                Vector3 bitmapRay = bitmapRayList.Aggregate(Vector3.Zero, (a, t) => a + t) / indexList.Count;
+
+                rotation = QuaternionUtilities.FromToRotation(bitmapRay, streamRay);
+
+                Vector3 axis = Vector3.Normalize(streamRay);
+                double roll = 0d;
+                for (int i = 0; i < indexList.Count; i++)
+                {
+                    Vector3 b = QuaternionUtilities.Rotate(bitmapRayList[i], rotation);
+                    b -= Vector3.Dot(b, axis) * axis;
+                    Vector3 s = streamRayList[i] - Vector3.Dot(streamRayList[i], axis) * axis;
+                    roll += Math.Atan2(Vector3.Dot(axis, Vector3.Cross(b, s)), Vector3.Dot(b, s));
+                }
+                rotation = Quaternion.CreateFromAxisAngle(axis, (float)(roll / indexList.Count)) * rotation;
+
+                double streamSpread = streamRayList.Average(t => new Vector2(t.X - streamRay.X, t.Y - streamRay.Y).Length());
+                double bitmapSpread = bitmapRayList.Average(t => new Vector2(t.X - bitmapRay.X, t.Y - bitmapRay.Y).Length());
+                if (streamSpread > 0d && bitmapSpread > 0d)
+                {
+                    hfov = (float)(2.0 * Math.Atan(Math.Tan(dataStreamCameraHFOV * Math.PI / 360.0) * streamSpread / bitmapSpread) * 180.0 / Math.PI) - dataStreamCameraHFOV;
+                }
+            }
+
+            cameraAlignmentPosition = Vector3.Zero;
+            cameraAlignmentRotation = QuaternionUtilities.IsNaN(rotation) ? Quaternion.Identity : rotation;
+            cameraAlignmentHFOV = float.IsNaN(hfov) ? 0f : hfov;
         }
 
         /// <summary>

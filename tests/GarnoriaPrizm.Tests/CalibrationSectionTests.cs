@@ -223,12 +223,13 @@ namespace GarnoriaPrizm.Tests
         }
 
         [Fact]
-        public void FrameCapture_FindsTheMarkerNearTheProjectedTrackingPoint()
+        public void FrameCapture_FindsTheMarkersNearTheProjectedTrackingPoints_AndTheCameraAlignment()
         {
             WithForm(() =>
             {
-                // A tracking point straight ahead of the stream camera (HFOV 90) projects to the centre.
-                Data.TrackingPosition.Add(new Vector3(0, 0, 1));
+                // Tracking points ahead of the stream camera (HFOV 90) project to x 0.4 and 0.6.
+                Data.TrackingPosition.Add(new Vector3(-0.2f, 0, 1));
+                Data.TrackingPosition.Add(new Vector3(0.2f, 0, 1));
                 SetField("dataStreamCameraHFOV", 90f);
                 SetField("lensAlignmentSearchColor", Color.FromArgb(255, 0, 0));
                 SetField("lensAlignmentSpreadColorHue", 10f);
@@ -239,11 +240,13 @@ namespace GarnoriaPrizm.Tests
                 SetField("lensAlignmentSearchPositionMinCount", 1);
                 SetField("lensAlignmentSearchPositionMaxCount", 10);
 
+                // The markers are seen 3 pixels to the right of where the stream puts them.
                 Bitmap bitmap = new Bitmap(200, 100);
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
                     graphics.Clear(Color.Black);
-                    graphics.FillRectangle(Brushes.Red, 98, 45, 10, 10);
+                    graphics.FillRectangle(Brushes.Red, 78, 45, 10, 10);
+                    graphics.FillRectangle(Brushes.Red, 118, 45, 10, 10);
                 }
                 SetField("videoCaptureBitmap", bitmap);
 
@@ -251,11 +254,16 @@ namespace GarnoriaPrizm.Tests
 
                 List<PointF> streamPointList = Field<List<PointF>>("lensAlignmentStreamTargetPointList");
                 List<PointF> bitmapPointList = Field<List<PointF>>("lensAlignmentBitmapPointList");
-                Assert.Equal(0.5f, streamPointList[0].X, 3);
+                Assert.Equal(0.4f, streamPointList[0].X, 3);
                 Assert.Equal(0.5f, streamPointList[0].Y, 3);
-                Assert.Equal(0.515f, bitmapPointList[0].X, 3);
+                Assert.Equal(0.415f, bitmapPointList[0].X, 3);
                 Assert.Equal(0.5f, bitmapPointList[0].Y, 3);
-                Assert.Equal(1, Field<int>("lensAlignmentBitmapPointListCount"));
+                Assert.Equal(2, Field<int>("lensAlignmentBitmapPointListCount"));
+
+                // The alignment turns the found direction onto the stream's; the spread is the same.
+                Quaternion rotation = Field<Quaternion>("cameraAlignmentRotation");
+                Assert.True(Vector3.Distance(Vector3.Normalize(QuaternionUtilities.Rotate(new Vector3(0.03f, 0, 1), rotation)), Vector3.UnitZ) < 1e-3f);
+                Assert.Equal(0f, Field<float>("cameraAlignmentHFOV"), 2);
             });
         }
     }
