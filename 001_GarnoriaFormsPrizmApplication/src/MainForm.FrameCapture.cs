@@ -13,8 +13,8 @@ namespace Garnoria.Forms.PrizmApplication
 {
     /// <summary>
     /// Processing of each captured video frame: the centre pixel colour for the colour pick,
-    /// the camera alignment correction,
-    /// the lens alignment marker search and the live view.
+    /// the lens alignment marker search, the camera alignment correction found from its markers,
+    /// and the live view.
     /// </summary>
     public partial class MainForm : Form
     {
