@@ -2196,82 +2196,82 @@ namespace Garnoria.Forms.PrizmApplication
         /// <summary>
         /// The client axes position X mode array.
         /// </summary>
-        private int[] clientAxesPositionXModeArray = new int[3];
+        private int[] clientAxesPositionXModeArray = new int[4];
 
         /// <summary>
         /// The client axes position Y mode array.
         /// </summary>
-        private int[] clientAxesPositionYModeArray = new int[3];
+        private int[] clientAxesPositionYModeArray = new int[4];
 
         /// <summary>
         /// The client axes position Z mode array.
         /// </summary>
-        private int[] clientAxesPositionZModeArray = new int[3];
+        private int[] clientAxesPositionZModeArray = new int[4];
 
         /// <summary>
         /// The client axes rotation X mode array.
         /// </summary>
-        private int[] clientAxesRotationXModeArray = new int[3];
+        private int[] clientAxesRotationXModeArray = new int[4];
 
         /// <summary>
         /// The client axes rotation Y mode array.
         /// </summary>
-        private int[] clientAxesRotationYModeArray = new int[3];
+        private int[] clientAxesRotationYModeArray = new int[4];
 
         /// <summary>
         /// The client axes rotation Z mode array.
         /// </summary>
-        private int[] clientAxesRotationZModeArray = new int[3];
+        private int[] clientAxesRotationZModeArray = new int[4];
 
         /// <summary>
         /// The client scale position X factor array.
         /// </summary>
-        private float[] clientScalePositionXArray = new float[3];
+        private float[] clientScalePositionXArray = new float[4];
 
         /// <summary>
         /// The client scale position Y factor array.
         /// </summary>
-        private float[] clientScalePositionYArray = new float[3];
+        private float[] clientScalePositionYArray = new float[4];
 
         /// <summary>
         /// The client scale position Z factor array.
         /// </summary>
-        private float[] clientScalePositionZArray = new float[3];
+        private float[] clientScalePositionZArray = new float[4];
 
         /// <summary>
         /// The client scale rotation X factor array.
         /// </summary>
-        private float[] clientScaleRotationXArray = new float[3];
+        private float[] clientScaleRotationXArray = new float[4];
 
         /// <summary>
         /// The client scale rotation Y factor array.
         /// </summary>
-        private float[] clientScaleRotationYArray = new float[3];
+        private float[] clientScaleRotationYArray = new float[4];
 
         /// <summary>
         /// The client scale rotation Z factor array.
         /// </summary>
-        private float[] clientScaleRotationZArray = new float[3];
+        private float[] clientScaleRotationZArray = new float[4];
 
         /// <summary>
         /// The client image expand factor array.
         /// </summary>
-        private float[] clientImageExpandFactorArray = new float[3];
+        private float[] clientImageExpandFactorArray = new float[4];
 
         /// <summary>
         /// The client lens distortion mode array.
         /// </summary>
-        private int[] clientLensDistortionModeArray = new int[3];
+        private int[] clientLensDistortionModeArray = new int[4];
 
         /// <summary>
         /// The client camera ID array.
         /// </summary>
-        private int[] clientCameraIdArray = new int[3];
+        private int[] clientCameraIdArray = new int[4];
 
         /// <summary>
         /// The client protocol mode array.
         /// </summary>
-        private int[] clientProtocolModeArray = new int[3];
+        private int[] clientProtocolModeArray = new int[4];
 
         #endregion Trading Fields - Network
 
