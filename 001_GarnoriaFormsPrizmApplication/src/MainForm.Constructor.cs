@@ -95,6 +95,8 @@ namespace Garnoria.Forms.PrizmApplication
                 focusSettingsNumericFilterSet.DataFilterList.Add(new AverageNumericFilter(appConfig.GetValue(0, "Streaming", "FocusSettings", "AverageFilter", "Amount")));
                 focusSettingsNumericFilterSet.DataFilterList.Add(new LerpNumericFilter(appConfig.GetValue(0f, "Streaming", "FocusSettings", "LerpFilter", "Amount")));
 
+                // An empty calibration, as Reset makes, until the settings open the saved file.
+                cameraCalibration = new CameraCalibration();
                 MainForm_ConfigurationLoad();
 
                 // The calibration handlers index the layout slots directly.

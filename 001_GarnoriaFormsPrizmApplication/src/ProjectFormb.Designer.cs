@@ -831,14 +831,16 @@ namespace Garnoria.Forms.PrizmApplication
 
                     if (Directory.Exists(projectPath) && !Directory.Exists(newProjectPath))
                     {
+                        // The listing may write the folder with other separators (Mono), so only the part
+                        // below the project folder is kept.
                         foreach (string dirPath in Directory.GetDirectories(projectPath, "*", SearchOption.AllDirectories))
                         {
-                            Directory.CreateDirectory(dirPath.Replace(projectPath, newProjectPath));
+                            Directory.CreateDirectory(newProjectPath + dirPath.Substring(projectPath.Length));
                         }
 
                         foreach (string newPath in Directory.GetFiles(projectPath, "*.*", SearchOption.AllDirectories))
                         {
-                            File.Copy(newPath, newPath.Replace(projectPath, newProjectPath), true);
+                            File.Copy(newPath, newProjectPath + newPath.Substring(projectPath.Length), true);
                         }
 
                         this.dgvProjectData_Load();
