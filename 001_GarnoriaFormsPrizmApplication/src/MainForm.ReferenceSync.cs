@@ -232,9 +232,20 @@ namespace Garnoria.Forms.PrizmApplication
             lensDistortion = dataStreamLensDistortion;
             cameraHFOV = dataStreamCameraHFOV;
             dataStreamImageCrop(ref lensDistortion, ref cameraHFOV, 1f / (1f + clientImageExpandFactorArray[client]));
-            if (clientLensDistortionModeArray[client] != 0)
+            // Lens distortion mode: 0 none, 1 distortion, 2 undistortion (the inverse series of the
+            // radial terms, as the MoSys and Stype conversions use for K1 and K2).
+            float k1 = lensDistortion.K1, k2 = lensDistortion.K2, k3 = lensDistortion.K3;
+            if (clientLensDistortionModeArray[client] == 0)
             {
                 lensDistortion.K1 = lensDistortion.K2 = lensDistortion.K3 = lensDistortion.P1 = lensDistortion.P2 = 0f;
+            }
+            else if (clientLensDistortionModeArray[client] == 2)
+            {
+                lensDistortion.K1 = -k1;
+                lensDistortion.K2 = 3f * k1 * k1 - k2;
+                lensDistortion.K3 = -12f * k1 * k1 * k1 + 8f * k1 * k2 - k3;
+                lensDistortion.P1 = -lensDistortion.P1;
+                lensDistortion.P2 = -lensDistortion.P2;
             }
 
             float tangent = (float)Math.Tan(0.5f * cameraHFOV * 0.017453292f);
