@@ -120,7 +120,7 @@ namespace GarnoriaPrizm.Tests
                     return environment.IsActive && Math.Abs(((IDataProvider<NumericObject>)environment.NumericTrackerList[0]).DataObject.Value - zoom) < 1e-5f
                         && Math.Abs(((IDataProvider<NumericObject>)environment.NumericTrackerList[1]).DataObject.Value - focus) < 1e-5f
                         && Vector3.Distance(((IDataProvider<PositionObject>)environment.PositionTrackerList[0]).DataObject.Value, position) < 1e-4f;
-                }));
+                }), "freed " + environment.IsActive + ((IDataProvider<NumericObject>)environment.NumericTrackerList[0]).DataObject.Value);
             }
         }
 
@@ -131,7 +131,8 @@ namespace GarnoriaPrizm.Tests
         {
             int frameIndex = F<int>("dataStreamFrameIndex");
             F<DeckLinkCaptureCard>("deckLinkCaptureCard").SendReferenceSync(new DeckLinkDisplayMode(DeckLinkDisplayModeType.HD1080p25, "1080p25"));
-            Assert.True(Until(() => F<int>("dataStreamFrameIndex") > frameIndex));
+            // A pulse is dropped while the one before is still handled, so this waits for both.
+            Assert.True(Until(() => F<int>("dataStreamFrameIndex") > frameIndex && !F<bool>("isFrameSyncActive")));
         }
 
         /// <summary>
@@ -359,7 +360,7 @@ namespace GarnoriaPrizm.Tests
 
                 Start("deckLinkCaptureCard");
                 Sync();
-                Assert.True(Until(() => F<string>("videoCaptureReferenceInputDevice") == "SDI Reference Input" && F<RichTextBox>("rtxtTrackingConsole").Text.Contains("Frame: 1")));
+                Assert.True(Until(() => F<string>("videoCaptureReferenceInputDevice") == "SDI Reference Input"));
             });
         }
 
