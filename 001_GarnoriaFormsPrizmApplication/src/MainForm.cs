@@ -1670,7 +1670,7 @@ namespace Garnoria.Forms.PrizmApplication
         /// <summary>
         /// The camera calibrator.
         /// </summary>
-        private CameraCalibration cameraCalibration = new CameraCalibration();
+        private CameraCalibration cameraCalibration;
 
         /// <summary>
         /// The lens distortion image list.
