@@ -166,10 +166,16 @@ namespace GarnoriaPrizm.Tests
                     Assert.Equal(60f, message.GetValue(0f, "Garnoria", "CameraHFOV"), 2);
                     Assert.Equal(0.25f, message.GetValue(0f, "Garnoria", "Focus"), 3);
 
-                    Click("btnDataTransferUpdate_Click");
-                    Until(() => Idle("btnDataTransferUpdate"));
+                    // The unlicensed (demo) product: after 3000 streamed frames the next 250 are not sent.
+                    typeof(MainForm).GetField("appDemoVersionDataStreamCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, 3000);
                     Sync();
                     receiver.Client.ReceiveTimeout = 500;
+                    Assert.Throws<SocketException>(() => receiver.Receive(ref sender));
+
+                    Click("btnDataTransferUpdate_Click");
+                    Until(() => Idle("btnDataTransferUpdate"));
+                    typeof(MainForm).GetField("isAppDemoVersionDataStreamActive", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
+                    Sync();
                     Assert.Throws<SocketException>(() => receiver.Receive(ref sender));
                 }
             });
