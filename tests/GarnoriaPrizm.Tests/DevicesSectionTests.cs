@@ -365,17 +365,16 @@ namespace GarnoriaPrizm.Tests
         }
 
         [Fact]
-        public void DeviceConfiguration_Saved_AndTheWindowCreatedAgainStartsAFreeDClientOnTheNewPort()
+        public void DeviceConfiguration_FreeDAsReferenceAndEncoder_AfterRestartItsPacketsRunTheSync()
         {
             WithForm(() =>
             {
                 Configure(4);
                 Choose("cbEmulatorSyncMode", 7);
                 Click("btnEmulatorSyncModeUpdate");
-                Assert.Contains("Application restart required!", Console);
-                Assert.True(Saved<bool>("Devices", "CameraTracking", "FreeDClient0", "Enabled"));
-                Assert.Equal(port1, Saved<int>("Devices", "CameraTracking", "FreeDClient1", "Port"));
                 Assert.Equal(7, Saved<int>("Devices", "ReferenceInput", "Emulator", "SyncMode"));
+                Assert.True(Saved<bool>("Devices", "ZoomEncoder", "FreeDClient0", "Enabled"));
+                Assert.True(Saved<bool>("Devices", "ReferenceInput", "FreeDClient0", "Enabled"));
 
                 form.Dispose();
                 form = new MainForm(project);
@@ -383,7 +382,6 @@ namespace GarnoriaPrizm.Tests
                 {
                     // The window's own device refresh starts the client; its packets sync the stream.
                     FreeD(new Vector3(1f, 2f, 3f), Vector3.Zero, 0.5f, 0.25f);
-                    Assert.Equal(6, F<ComboBox>("cbCameraTargetTrackingDevice").SelectedIndex);
                     Assert.True(Until(() => F<int>("dataStreamFrameIndex") > 0 && F<string>("videoCaptureReferenceInputDevice") == "FreeD Client"));
                     ChooseDevice("cbZoomEncoderDevice", "Zoom", "btnZoomEncoderDeviceUpdate");
                 }
