@@ -120,7 +120,7 @@ namespace GarnoriaPrizm.Tests
                     return environment.IsActive && Math.Abs(((IDataProvider<NumericObject>)environment.NumericTrackerList[0]).DataObject.Value - zoom) < 1e-5f
                         && Math.Abs(((IDataProvider<NumericObject>)environment.NumericTrackerList[1]).DataObject.Value - focus) < 1e-5f
                         && Vector3.Distance(((IDataProvider<PositionObject>)environment.PositionTrackerList[0]).DataObject.Value, position) < 1e-4f;
-                }), "freed " + environment.IsActive + ((IDataProvider<NumericObject>)environment.NumericTrackerList[0]).DataObject.Value);
+                }));
             }
         }
 
@@ -154,7 +154,7 @@ namespace GarnoriaPrizm.Tests
         /// </summary>
         void Encoder(string encoder)
         {
-            string tab = encoder + "Encoder";
+            string tab = encoder + "Encoder", field = encoder.ToLower() + "Encoder";
             WithForm(() =>
             {
                 Start("deckLinkCaptureCard");
@@ -162,7 +162,7 @@ namespace GarnoriaPrizm.Tests
                 FreeD(Vector3.Zero, Vector3.Zero, 0.2f, 0.2f);
                 IDataProvider device = ChooseDevice("cb" + tab + "Device", encoder, "btn" + tab + "DeviceUpdate");
                 Assert.Equal(device.Id, Saved<Guid>("Devices", tab, "Device", "DeviceId"));
-                Assert.Same(device, F<object>(char.ToLower(encoder[0]) + encoder.Substring(1) + "EncoderNumericProvider"));
+                Assert.Same(device, F<object>(field + "NumericProvider"));
 
                 // A sweep from 0.2 to 0.6, one value per sync.
                 Click("btn" + tab + "LinearFilterUpdate");
@@ -178,8 +178,8 @@ namespace GarnoriaPrizm.Tests
                 Assert.Equal(0.6f, Parse(F<TextBox>("txt" + tab + "LinearFilterMaximum").Text), 4);
                 Assert.Equal(0.6f, Saved<float>("Devices", tab, "ClampFilter", "Maximum"), 4);
 
-                var filters = F<DataFilterSet<float>>(char.ToLower(encoder[0]) + encoder.Substring(1) + "EncoderNumericFilterSet");
-                var output = F<NumericObject>(char.ToLower(encoder[0]) + encoder.Substring(1) + "EncoderNumericObject");
+                var filters = F<DataFilterSet<float>>(field + "NumericFilterSet");
+                var output = F<NumericObject>(field + "NumericObject");
                 // Mapped by the sweep, then 0.2..0.6 rescaled to 0..1.
                 FreeD(Vector3.Zero, Vector3.Zero, 0.4f, 0.4f);
                 Sync();
