@@ -535,15 +535,11 @@ namespace Garnoria.Forms.PrizmApplication
             catch (Exception exception)
             {
                 // If Invoke fails, the error goes to AppendExceptionMessage, which itself calls
-                // Invoke again. When the form's handle is gone, that call would fail the same way,
-                // so the error goes to the message box fallback instead.
+                // Invoke again. When the form's handle is gone (the window is closed), that call
+                // would fail the same way without end, and there is no console left to show it.
                 if (IsHandleCreated)
                 {
                     txtCalibrationConsole_AppendExceptionMessage(exception);
-                }
-                else
-                {
-                    MessageBox.Show(exception.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 }
             }
         }
