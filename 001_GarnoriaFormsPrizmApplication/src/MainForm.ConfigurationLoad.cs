@@ -275,11 +275,11 @@ namespace Garnoria.Forms.PrizmApplication
 
                 // The saved name is relative to the project's CalibrationData folder (empty for a
                 // file opened elsewhere); that file is opened again as btnCalibrationDataOpen_Click
-                // does, else the calibration starts empty as btnCalibrationDataReset_Click leaves it.
+                // does.
                 txtCalibrationData.Text = appConfig.GetValue(string.Empty, "Calibration", "CalibrationData", "File", "FileName");
-                cameraCalibration = new CameraCalibration();
                 if (txtCalibrationData.Text != string.Empty && File.Exists(string.Format(@"{0}\{1}", projectCalibrationDataPath, txtCalibrationData.Text)))
                 {
+                    cameraCalibration = new CameraCalibration();
                     cameraCalibration.Deserialize(File.ReadAllText(string.Format(@"{0}\{1}", projectCalibrationDataPath, txtCalibrationData.Text)));
                 }
 
