@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Numerics;
 using System.Reflection;
 using System.Threading;
@@ -21,8 +20,8 @@ namespace GarnoriaPrizm.Tests
         private MainForm form;
 
         /// <summary>
-        /// Runs a test on its own STA thread with a large stack (MainForm's InitializeComponent
-        /// is one very long method), where the form is created, so its Invoke calls run inline.
+        /// Runs a test on its own STA thread, where the form is created, so its Invoke calls run
+        /// inline; the calibration starts from a reset (new) calibration.
         /// </summary>
         private void WithForm(Action test)
         {
@@ -31,12 +30,10 @@ namespace GarnoriaPrizm.Tests
             {
                 try
                 {
-                    string home = Path.Combine(Path.GetTempPath(), "prizm-calibration-" + Guid.NewGuid().ToString("N"));
-                    Directory.CreateDirectory(home);
-                    Environment.SetEnvironmentVariable("HOME", home);
                     using (form = new MainForm("CalibrationTest"))
                     {
                         IntPtr handle = form.Handle;
+                        Click("btnCalibrationDataReset_Click");
                         test();
                     }
                 }
@@ -44,13 +41,23 @@ namespace GarnoriaPrizm.Tests
                 {
                     error = ex;
                 }
-            }, 256 * 1024 * 1024);
+            });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
             if (error != null)
             {
                 throw new Exception(error.Message, error);
+            }
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            DateTime timeout = DateTime.Now.AddSeconds(60);
+            while (!condition() && DateTime.Now < timeout)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
             }
         }
 
@@ -184,15 +191,11 @@ namespace GarnoriaPrizm.Tests
                 Type("txtLensDistortionCalibrationHeight", "7");
                 Field<ComboBox>("cbLensDistortionCalibrationMode").SelectedIndex = 0;
 
+                // The start-up device refresh greys the button (busy) for a while; the calibration
+                // runs on a worker thread and hands its result back through Invoke.
+                WaitFor(() => Field<Button>("btnLensDistortionCalibrationAdd").BackColor != Field<Color>("grey600Color"));
                 Click("btnLensDistortionCalibrationAdd_Click");
-
-                // The calibration runs on a worker thread and hands its result back through Invoke.
-                DateTime timeout = DateTime.Now.AddSeconds(60);
-                while (Data.LensDistortion.DataList.Count == 0 && DateTime.Now < timeout)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
+                WaitFor(() => Data.LensDistortion.DataList.Count > 0);
 
                 Assert.Single(Data.LensDistortion.DataList);
                 Assert.InRange(Data.LensDistortion.DataList[0].Value.Fx, 1.22f, 1.28f);
