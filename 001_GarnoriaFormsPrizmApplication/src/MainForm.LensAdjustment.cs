@@ -37,6 +37,16 @@ namespace Garnoria.Forms.PrizmApplication
             lensTable_ValueUpdate(sender, cameraCalibration.CalibrationData.LensAlignmentDistortion, dgvLensAlignmentCalibrationData, txtLensAlignmentCalibrationValueArray, "Lens alignment", dgvLensAlignmentCalibrationData_Graph, btnLensAlignmentTab_Refresh);
         }
 
+        private void txtLensAlignmentCalibrationValue_KeyDown(object sender, KeyEventArgs e)
+        {
+            lensTable_ValueKeyDown(sender, e, btnLensAlignmentCalibrationValueUpdate, btnLensAlignmentCalibrationValueUpdate_Click);
+        }
+
+        private void dgvLensAlignmentCalibrationData_KeyDown(object sender, KeyEventArgs e)
+        {
+            lensTable_DataKeyDown(e, btnLensAlignmentCalibrationDataDelete_Click);
+        }
+
         private void btnLensAlignmentUsageChart_Click(object sender, EventArgs e)
         {
             btnCalibrationCharts_Show(10, cameraCalibration.CalibrationData.LensAlignmentDistortion.UsageMode);
@@ -102,6 +112,16 @@ namespace Garnoria.Forms.PrizmApplication
         private void btnLensAdjustmentCalibrationValueUpdate_Click(object sender, EventArgs e)
         {
             lensTable_ValueUpdate(sender, cameraCalibration.CalibrationData.LensAdjustmentDistortion, dgvLensAdjustmentCalibrationData, txtLensAdjustmentCalibrationValueArray, "Lens adjustment", dgvLensAdjustmentCalibrationData_Graph, btnLensAdjustmentTab_Refresh);
+        }
+
+        private void txtLensAdjustmentCalibrationValue_KeyDown(object sender, KeyEventArgs e)
+        {
+            lensTable_ValueKeyDown(sender, e, btnLensAdjustmentCalibrationValueUpdate, btnLensAdjustmentCalibrationValueUpdate_Click);
+        }
+
+        private void dgvLensAdjustmentCalibrationData_KeyDown(object sender, KeyEventArgs e)
+        {
+            lensTable_DataKeyDown(e, btnLensAdjustmentCalibrationDataDelete_Click);
         }
 
         private void btnLensAdjustmentUsageUpdate_Click(object sender, EventArgs e)
@@ -365,6 +385,54 @@ namespace Garnoria.Forms.PrizmApplication
             catch (Exception ex)
             {
                 txtCalibrationConsole_AppendExceptionMessage(ex);
+            }
+        }
+
+        /// <summary>
+        /// As txtLensDistortionCalibrationValuePosition_KeyDown: Up/Down step the value by
+        /// zoomFocusTickSpread and apply it without redrawing the graph, Enter applies it.
+        /// </summary>
+        private void lensTable_ValueKeyDown(object sender, KeyEventArgs e, Button btnUpdate, EventHandler update)
+        {
+            try
+            {
+                if (sender is TextBox)
+                {
+                    TextBox txtBox = (TextBox)sender;
+                    if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+                    {
+                        if (!StringUtilities.TryParseFloat(txtBox.Text, out float value))
+                        {
+                            value = 0.0f;
+                        }
+                        value += e.KeyCode == Keys.Up ? zoomFocusTickSpread : -zoomFocusTickSpread;
+                        txtBox.Text = SingleUtilities.ToFloatString(value);
+                        update(null, EventArgs.Empty);
+                    }
+                    if (e.KeyCode == Keys.Enter)
+                    {
+                        update(btnUpdate, EventArgs.Empty);
+                        e.Handled = true;
+                        e.SuppressKeyPress = true;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                txtCalibrationConsole_AppendExceptionMessage(ex);
+            }
+        }
+
+        /// <summary>
+        /// The Delete key removes the selected row.
+        /// </summary>
+        private void lensTable_DataKeyDown(KeyEventArgs e, EventHandler delete)
+        {
+            if (e.KeyCode == Keys.Delete)
+            {
+                delete(null, EventArgs.Empty);
+                e.Handled = true;
+                e.SuppressKeyPress = true;
             }
         }
 
