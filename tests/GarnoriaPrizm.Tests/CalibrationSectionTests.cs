@@ -21,7 +21,7 @@ namespace GarnoriaPrizm.Tests
 
         /// <summary>
         /// Runs a test on its own STA thread, where the form is created, so its Invoke calls run
-        /// inline; the calibration starts from a reset (new) calibration.
+        /// inline.
         /// </summary>
         private void WithForm(Action test)
         {
@@ -33,7 +33,6 @@ namespace GarnoriaPrizm.Tests
                     using (form = new MainForm("CalibrationTest"))
                     {
                         IntPtr handle = form.Handle;
-                        Click("btnCalibrationDataReset_Click");
                         test();
                     }
                 }
