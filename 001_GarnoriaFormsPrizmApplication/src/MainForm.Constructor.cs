@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -26,12 +25,9 @@ namespace Garnoria.Forms.PrizmApplication
         {
             try
             {
+                // Timer, culture and priority are already set for the process by the license and
+                // project windows.
                 SetThreadExecutionState(ES_CONTINUOUS | ES_SYSTEM_REQUIRED | ES_DISPLAY_REQUIRED | ES_AWAYMODE_REQUIRED);
-                WinApiUtilities.SetMaximumTimerResolution();
-                WinApiUtilities.SetTimeBeginPeriod(receiveWinMNTimeout);
-                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-                Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.High;
-                Thread.CurrentThread.Priority = ThreadPriority.Normal;
 
                 this.projectName = projectName;
                 applicationPath = Path.GetDirectoryName(Application.ExecutablePath);
