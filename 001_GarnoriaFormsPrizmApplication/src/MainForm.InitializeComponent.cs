@@ -13375,6 +13375,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueP1.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueP1.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueP1.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueP1.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             pnlLensAlignmentCalibrationValueP2.BackColor = grey800;
             pnlLensAlignmentCalibrationValueP2.Controls.Add(txtLensAlignmentCalibrationValueP2);
             pnlLensAlignmentCalibrationValueP2.Dock = DockStyle.Fill;
@@ -13384,6 +13385,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueP2.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueP2.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueP2.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueP2.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             tlpLensAlignmentCalibrationValueFxFyLabel.Anchor = topLeftRight;
             tlpLensAlignmentCalibrationValueFxFyLabel.ColumnCount = 2;
             tlpLensAlignmentCalibrationValueFxFyLabel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
@@ -13421,6 +13423,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueFx.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueFx.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueFx.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueFx.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             pnlLensAlignmentCalibrationValueFy.BackColor = grey800;
             pnlLensAlignmentCalibrationValueFy.Controls.Add(txtLensAlignmentCalibrationValueFy);
             pnlLensAlignmentCalibrationValueFy.Dock = DockStyle.Fill;
@@ -13430,6 +13433,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueFy.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueFy.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueFy.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueFy.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             tlpLensAlignmentCalibrationValueCxCyLabel.Anchor = topLeftRight;
             tlpLensAlignmentCalibrationValueCxCyLabel.ColumnCount = 2;
             tlpLensAlignmentCalibrationValueCxCyLabel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
@@ -13492,6 +13496,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueFocus.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueFocus.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueFocus.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueFocus.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             tlpLensAlignmentCalibrationValueCxCy.Anchor = topLeftRight;
             tlpLensAlignmentCalibrationValueCxCy.ColumnCount = 2;
             tlpLensAlignmentCalibrationValueCxCy.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
@@ -13511,6 +13516,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueCx.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueCx.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueCx.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueCx.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             pnlLensAlignmentCalibrationValueCy.BackColor = grey800;
             pnlLensAlignmentCalibrationValueCy.Controls.Add(txtLensAlignmentCalibrationValueCy);
             pnlLensAlignmentCalibrationValueCy.Dock = DockStyle.Fill;
@@ -13520,6 +13526,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueCy.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueCy.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueCy.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueCy.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             lblLensAlignmentCalibrationValueFocus.AutoSize = true;
             lblLensAlignmentCalibrationValueFocus.Location = new Point(8, 86);
             lblLensAlignmentCalibrationValueFocus.Text = "Focus";
@@ -13544,6 +13551,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueK1.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueK1.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueK1.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueK1.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             pnlLensAlignmentCalibrationValueK2.BackColor = grey800;
             pnlLensAlignmentCalibrationValueK2.Controls.Add(txtLensAlignmentCalibrationValueK2);
             pnlLensAlignmentCalibrationValueK2.Dock = DockStyle.Fill;
@@ -13553,6 +13561,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueK2.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueK2.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueK2.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueK2.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             pnlLensAlignmentCalibrationValueK3.BackColor = grey800;
             pnlLensAlignmentCalibrationValueK3.Controls.Add(txtLensAlignmentCalibrationValueK3);
             pnlLensAlignmentCalibrationValueK3.Dock = DockStyle.Fill;
@@ -13562,6 +13571,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueK3.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueK3.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueK3.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueK3.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             lblLensAlignmentCalibrationValueZoom.AutoSize = true;
             lblLensAlignmentCalibrationValueZoom.Location = new Point(8, 21);
             lblLensAlignmentCalibrationValueZoom.Text = "Zoom";
@@ -13575,6 +13585,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAlignmentCalibrationValueZoom.BorderStyle = BorderStyle.None;
             txtLensAlignmentCalibrationValueZoom.Dock = DockStyle.Fill;
             txtLensAlignmentCalibrationValueZoom.ForeColor = Color.White;
+            txtLensAlignmentCalibrationValueZoom.KeyDown += txtLensAlignmentCalibrationValue_KeyDown;
             btnLensAlignmentCalibrationValueUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAlignmentCalibrationValueUpdate.BackColor = blue700;
             btnLensAlignmentCalibrationValueUpdate.FlatAppearance.BorderSize = 0;
@@ -13798,6 +13809,7 @@ namespace Garnoria.Forms.PrizmApplication
             dgvLensAlignmentCalibrationData.RowTemplate.Height = 24;
             dgvLensAlignmentCalibrationData.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             dgvLensAlignmentCalibrationData.DoubleClick += dgvLensAlignmentCalibrationData_DoubleClick;
+            dgvLensAlignmentCalibrationData.KeyDown += dgvLensAlignmentCalibrationData_KeyDown;
             dgvLensAlignmentCalibrationData.SelectionChanged += dgvLensAlignmentCalibrationData_SelectionChanged;
             dgvLensAlignmentCalibrationDataIndex.Name = "dgvLensAlignmentCalibrationDataIndex";
             dgvLensAlignmentCalibrationDataIndex.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
@@ -14018,6 +14030,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueP1.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueP1.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueP1.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueP1.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             pnlLensAdjustmentCalibrationValueP2.BackColor = grey800;
             pnlLensAdjustmentCalibrationValueP2.Controls.Add(txtLensAdjustmentCalibrationValueP2);
             pnlLensAdjustmentCalibrationValueP2.Dock = DockStyle.Fill;
@@ -14027,6 +14040,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueP2.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueP2.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueP2.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueP2.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             tlpLensAdjustmentCalibrationValueFxFyLabel.Anchor = topLeftRight;
             tlpLensAdjustmentCalibrationValueFxFyLabel.ColumnCount = 2;
             tlpLensAdjustmentCalibrationValueFxFyLabel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
@@ -14064,6 +14078,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueFx.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueFx.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueFx.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueFx.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             pnlLensAdjustmentCalibrationValueFy.BackColor = grey800;
             pnlLensAdjustmentCalibrationValueFy.Controls.Add(txtLensAdjustmentCalibrationValueFy);
             pnlLensAdjustmentCalibrationValueFy.Dock = DockStyle.Fill;
@@ -14073,6 +14088,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueFy.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueFy.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueFy.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueFy.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             tlpLensAdjustmentCalibrationValueCxCyLabel.Anchor = topLeftRight;
             tlpLensAdjustmentCalibrationValueCxCyLabel.ColumnCount = 2;
             tlpLensAdjustmentCalibrationValueCxCyLabel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
@@ -14135,6 +14151,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueFocus.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueFocus.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueFocus.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueFocus.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             tlpLensAdjustmentCalibrationValueCxCy.Anchor = topLeftRight;
             tlpLensAdjustmentCalibrationValueCxCy.ColumnCount = 2;
             tlpLensAdjustmentCalibrationValueCxCy.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
@@ -14154,6 +14171,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueCx.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueCx.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueCx.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueCx.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             pnlLensAdjustmentCalibrationValueCy.BackColor = grey800;
             pnlLensAdjustmentCalibrationValueCy.Controls.Add(txtLensAdjustmentCalibrationValueCy);
             pnlLensAdjustmentCalibrationValueCy.Dock = DockStyle.Fill;
@@ -14163,6 +14181,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueCy.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueCy.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueCy.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueCy.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             lblLensAdjustmentCalibrationValueFocus.AutoSize = true;
             lblLensAdjustmentCalibrationValueFocus.Location = new Point(8, 86);
             lblLensAdjustmentCalibrationValueFocus.Text = "Focus";
@@ -14187,6 +14206,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueK1.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueK1.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueK1.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueK1.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             pnlLensAdjustmentCalibrationValueK2.BackColor = grey800;
             pnlLensAdjustmentCalibrationValueK2.Controls.Add(txtLensAdjustmentCalibrationValueK2);
             pnlLensAdjustmentCalibrationValueK2.Dock = DockStyle.Fill;
@@ -14196,6 +14216,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueK2.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueK2.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueK2.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueK2.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             pnlLensAdjustmentCalibrationValueK3.BackColor = grey800;
             pnlLensAdjustmentCalibrationValueK3.Controls.Add(txtLensAdjustmentCalibrationValueK3);
             pnlLensAdjustmentCalibrationValueK3.Dock = DockStyle.Fill;
@@ -14205,6 +14226,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueK3.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueK3.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueK3.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueK3.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             lblLensAdjustmentCalibrationValueZoom.AutoSize = true;
             lblLensAdjustmentCalibrationValueZoom.Location = new Point(8, 21);
             lblLensAdjustmentCalibrationValueZoom.Text = "Zoom";
@@ -14218,6 +14240,7 @@ namespace Garnoria.Forms.PrizmApplication
             txtLensAdjustmentCalibrationValueZoom.BorderStyle = BorderStyle.None;
             txtLensAdjustmentCalibrationValueZoom.Dock = DockStyle.Fill;
             txtLensAdjustmentCalibrationValueZoom.ForeColor = Color.White;
+            txtLensAdjustmentCalibrationValueZoom.KeyDown += txtLensAdjustmentCalibrationValue_KeyDown;
             btnLensAdjustmentCalibrationValueUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             btnLensAdjustmentCalibrationValueUpdate.BackColor = blue700;
             btnLensAdjustmentCalibrationValueUpdate.FlatAppearance.BorderSize = 0;
@@ -14293,6 +14316,7 @@ namespace Garnoria.Forms.PrizmApplication
             dgvLensAdjustmentCalibrationData.RowTemplate.Height = 24;
             dgvLensAdjustmentCalibrationData.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             dgvLensAdjustmentCalibrationData.DoubleClick += dgvLensAdjustmentCalibrationData_DoubleClick;
+            dgvLensAdjustmentCalibrationData.KeyDown += dgvLensAdjustmentCalibrationData_KeyDown;
             dgvLensAdjustmentCalibrationData.SelectionChanged += dgvLensAdjustmentCalibrationData_SelectionChanged;
             dgvLensAdjustmentCalibrationDataIndex.Name = "dgvLensAdjustmentCalibrationDataIndex";
             dgvLensAdjustmentCalibrationDataIndex.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
