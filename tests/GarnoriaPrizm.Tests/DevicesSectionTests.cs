@@ -315,6 +315,8 @@ namespace GarnoriaPrizm.Tests
                 var preview = F<PictureBox>("pbMainForm21");
                 IntPtr handle = preview.Handle;
                 Start("uwpVideoInput");
+                // Streaming is off at start, so the chosen camera captures (as the stream toggle sets it).
+                Assert.True(F<UWPVideoInput>("uwpVideoInput").IsFrameCaptureActive, "the window leaves the camera's frame capture off");
                 var frame = new Bitmap(320, 180);
                 using (var graphics = Graphics.FromImage(frame)) graphics.Clear(Color.Red);
                 // With the delay of one frame, the first frame shows on the second.
