@@ -319,7 +319,7 @@ namespace GarnoriaPrizm.Tests
                 Assert.True(F<UWPVideoInput>("uwpVideoInput").IsFrameCaptureActive, "the window leaves the camera's frame capture off");
                 var frame = new Bitmap(320, 180);
                 using (var graphics = Graphics.FromImage(frame)) graphics.Clear(Color.Red);
-                // With the delay of one frame, the first frame shows on the second.
+                // Frames are handed in until the preview shows one (the handler runs on the device thread).
                 Assert.True(Until(() =>
                 {
                     F<UWPVideoInput>("uwpVideoInput").SendFrame(frame);
