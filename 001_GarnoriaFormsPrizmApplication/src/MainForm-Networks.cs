@@ -583,7 +583,7 @@ namespace Garnoria.Forms.PrizmApplication
                                             // message. The first and last elements are then used
                                             // for the timecodes, which is only reached because
                                             // Count > 0 was checked above.
-                                            List<JSONMessage> tempList = this.dataStreamByteArrayList.Select( (u) => JSONMessage.Deserialize( u )).ToList();
+                                            List<JSONMessage> tempList = this.dataStreamByteArrayList.Select( (u) => JSONMessage.Deserialize( u, System.Text.Encoding.UTF8 )).ToList();
                                             targetObject.SetValue<JSONMessage[]>( tempList.ToArray(),new String[]{"Data"});
                                             // A frame without Garnoria/FrameTimecode falls back to
                                             // "00:00:00:00" rather than failing.

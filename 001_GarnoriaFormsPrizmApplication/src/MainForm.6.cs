@@ -65,7 +65,7 @@ namespace Garnoria.Forms.PrizmApplication
                         message1.SetValue(objectDataArray[39], "Garnoria", "Focus");
                         message1.SetValue(objectDataArray[40], "Garnoria", "FrameTimecode");
                         message1.SetValue(objectDataArray[41], "Garnoria", "FrameIndex");
-                        return message1.Serialize();
+                        return message1.Serialize(System.Text.Encoding.UTF8);
                     }
                 case 2:
                     {

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Numerics;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Garnoria.Data;
@@ -36,7 +37,10 @@ namespace GarnoriaPrizm.Tests
             {
                 try
                 {
-                    using (form = new MainForm("TrackingTest" + Guid.NewGuid().ToString("N")))
+                    // The project folder, as the project window creates it.
+                    string project = "TrackingTest" + Guid.NewGuid().ToString("N");
+                    Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Garnoria", "ProjectData", project));
+                    using (form = new MainForm(project))
                     {
                         IntPtr handle = form.Handle;
                         test();
@@ -61,19 +65,50 @@ namespace GarnoriaPrizm.Tests
             return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
+        private object Call(string method, params object[] args)
+        {
+            return typeof(MainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+        }
+
         private void Click(string handler)
         {
-            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            Call(handler, null, EventArgs.Empty);
         }
 
         private void Sync()
         {
-            typeof(MainForm).GetMethod("videoInput_ReferenceSync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+            Call("videoInput_ReferenceSync");
+        }
+
+        /// <summary>
+        /// Types the values into the text boxes, then clicks the Update button.
+        /// </summary>
+        private void Type(string button, params string[] boxAndText)
+        {
+            for (int i = 0; i < boxAndText.Length; i += 2)
+            {
+                Field<TextBox>(boxAndText[i]).Text = boxAndText[i + 1];
+            }
+            Click(button);
+        }
+
+        /// <summary>
+        /// A JSON packet, read as UTF-8 like the JSON client device of another instance reads it.
+        /// </summary>
+        private static JSONMessage ReceiveJson(UdpClient receiver)
+        {
+            IPEndPoint sender = null;
+            return JSONMessage.Deserialize(receiver.Receive(ref sender), Encoding.UTF8);
         }
 
         /// <summary>
         /// Start/Stop and Record turn grey while they switch over and take no click then.
         /// </summary>
+        private ApplicationConfiguration Saved()
+        {
+            return new ApplicationConfiguration(Field<string>("projectPath") + "\\Garnoria Prizm.app.config");
+        }
+
         private bool Idle(string button)
         {
             return Field<Button>(button).BackColor != Field<System.Drawing.Color>("grey600Color");
@@ -141,7 +176,7 @@ namespace GarnoriaPrizm.Tests
                     Func<byte[], float[]>[] decode =
                     {
                         p => { var m = OSCBundle.Deserialize(p).Messages; return new[] { (int)m["/garnoria/cameraid"].Arguments[0], (float)m["/garnoria/cameraposition/x"].Arguments[0], (float)m["/garnoria/zoom"].Arguments[0] }; },
-                        p => { var m = JSONMessage.Deserialize(p); return new[] { m.GetValue(0, "Garnoria", "CameraId"), m.GetValue(0f, "Garnoria", "CameraPosition", "X"), m.GetValue(0f, "Garnoria", "Zoom") }; },
+                        p => { var m = JSONMessage.Deserialize(p, Encoding.UTF8); return new[] { m.GetValue(0, "Garnoria", "CameraId"), m.GetValue(0f, "Garnoria", "CameraPosition", "X"), m.GetValue(0f, "Garnoria", "Zoom") }; },
                         p => { var m = XMLMessage.Deserialize(p); return new[] { m.GetValue(0, "Garnoria", "CameraId"), m.GetValue(0f, "Garnoria", "CameraPosition", "X"), m.GetValue(0f, "Garnoria", "Zoom") }; },
                         p => { var m = FreeDD1Message.Deserialize(p); return new[] { m.CameraId, m.PositionX / 64000f, m.Zoom / 524288f }; },
                         p => { var m = MoSysF4Message.Deserialize(p); return new[] { m.CameraId, m.PositionX / 100000f, m.Zoom / 65535f }; },
@@ -160,7 +195,7 @@ namespace GarnoriaPrizm.Tests
                     Field<ComboBox>("cbNetwork0DataProtocol").SelectedIndex = 1;
                     Click("btnNetwork0DataUpdate_Click");
                     Sync();
-                    JSONMessage message = JSONMessage.Deserialize(receiver.Receive(ref sender));
+                    JSONMessage message = ReceiveJson(receiver);
                     Assert.Equal(position.Z, message.GetValue(0f, "Garnoria", "CameraPosition", "Z"), 3);
                     Assert.Equal(30f, message.GetValue(0f, "Garnoria", "CameraRotation", "Y"), 2);
                     Assert.Equal(60f, message.GetValue(0f, "Garnoria", "CameraHFOV"), 2);
@@ -203,6 +238,139 @@ namespace GarnoriaPrizm.Tests
                     Assert.Contains(timecodes[0].Replace('_', ':'), text);
                     Assert.Contains(timecodes[1].Replace('_', ':'), text);
                     Assert.Equal(3, text.Split(new[] { "\"CameraHFOV\"" }, StringSplitOptions.None).Length - 1);
+                }
+            });
+        }
+
+        [Fact]
+        public void NetworkClient1_AxesScaleImageAndCameraId_ShapeItsPacket_AndAreSaved()
+        {
+            WithForm(() =>
+            {
+                using (UdpClient receiver0 = StartStreaming())
+                using (UdpClient receiver = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                {
+                    receiver.Client.ReceiveTimeout = 2000;
+                    CalibrationData data = Field<CameraCalibration>("cameraCalibration").CalibrationData;
+                    data.LensDistortion.DataList.Add(new BiaxialData<Distortion>(0.25, 0.25, new Distortion(1, 1, 0.5f, 0.5f, 0.1f, 0, 0, 0, 0)));
+                    data.LensDistortion.Update();
+
+                    Type("btnNetwork1UDPUpdate_Click", "txtNetwork1UDPIPAddress", "127.0.0.1", "txtNetwork1UDPPort", ((IPEndPoint)receiver.Client.LocalEndPoint).Port.ToString());
+                    // Position X from Z and Z from -X, scaled 2; rotations halved.
+                    Field<ComboBox>("cbNetwork1AxesTransformPositionX").SelectedIndex = 2;
+                    Field<ComboBox>("cbNetwork1AxesTransformPositionZ").SelectedIndex = 3;
+                    Click("btnNetwork1AxesTransformUpdate_Click");
+                    Type("btnNetwork1ScaleUpdate_Click", "txtNetwork1ScalePosition", "2", "txtNetwork1ScaleRotation", "0.5");
+                    Field<ComboBox>("cbNetwork1ImageTransformLens").SelectedIndex = 2;
+                    Type("btnNetwork1ImageTransformUpdate_Click", "txtNetwork1ImageTransformExpand", "0.25");
+                    Field<ComboBox>("cbNetwork1DataProtocol").SelectedIndex = 1;
+                    Type("btnNetwork1DataUpdate_Click", "txtNetwork1DataCameraId", "9");
+                    Sync();
+
+                    Vector3 position = new Vector3(1, 2, 3) + QuaternionUtilities.Rotate(new Vector3(0.1f, 0, 0), QuaternionUtilities.Euler(0, 30, 0));
+                    JSONMessage message = ReceiveJson(receiver);
+                    Assert.Equal(9, message.GetValue(0, "Garnoria", "CameraId"));
+                    Assert.Equal(2 * position.Z, message.GetValue(0f, "Garnoria", "CameraPosition", "X"), 3);
+                    Assert.Equal(2 * position.Y, message.GetValue(0f, "Garnoria", "CameraPosition", "Y"), 3);
+                    Assert.Equal(-2 * position.X, message.GetValue(0f, "Garnoria", "CameraPosition", "Z"), 3);
+                    Assert.Equal(15f, message.GetValue(0f, "Garnoria", "CameraRotation", "Y"), 2);
+                    // The image grows by a quarter (crop 0.8); undistortion negates K1.
+                    Assert.Equal(0.25f, message.GetValue(0f, "Garnoria", "ImageExpandFactor"), 4);
+                    Assert.Equal(-0.1f / 0.64f, message.GetValue(0f, "Garnoria", "LensDistortion", "K1"), 4);
+                    Assert.Equal(2 * Math.Atan(Math.Tan(Math.PI / 6) / 0.8) * 180 / Math.PI, message.GetValue(0f, "Garnoria", "CameraHFOV"), 2);
+
+                    ApplicationConfiguration saved = Saved();
+                    Assert.Equal(2, saved.GetValue(0, "Streaming", "Client1", "Axes", "PositionX"));
+                    Assert.Equal(0.5f, saved.GetValue(0f, "Streaming", "Client1", "Scale", "RotationY"));
+                    Assert.Equal(2, saved.GetValue(0, "Streaming", "Client1", "Image", "LensDistortion"));
+                    Assert.Equal(9, saved.GetValue(0, "Streaming", "Client1", "Data", "CameraId"));
+                    Assert.Equal(((IPEndPoint)receiver.Client.LocalEndPoint).Port, saved.GetValue(0, "Streaming", "Client1", "UDPClient", "Port"));
+                }
+            });
+        }
+
+        [Fact]
+        public void TransformPreset_SavedInTheProject_IsListedAndApplied()
+        {
+            WithForm(() =>
+            {
+                string folder = Field<string>("projectDataTransformPath");
+                Directory.CreateDirectory(folder);
+                ApplicationConfiguration preset = new ApplicationConfiguration(folder + "\\Crane.config");
+                preset.SetValue(1, "Axes", "PositionX");
+                preset.SetValue(0, "Axes", "PositionY");
+                preset.SetValue(100f, "Position", "ScaleFactor");
+                preset.Save();
+
+                Call("cbNetworkDataTransformPreset_Refresh");
+                ComboBox presets = Field<ComboBox>("cbNetwork2DataTransformPreset");
+                presets.SelectedIndex = presets.Items.IndexOf("Crane");
+                Click("btnNetwork2DataTransform_Click");
+
+                Assert.Equal(0, presets.SelectedIndex);
+                Assert.Equal(new[] { 1, 0, 2 }, new[] { "X", "Y", "Z" }.Select(a => Field<ComboBox>("cbNetwork2AxesTransformPosition" + a).SelectedIndex));
+                Assert.Equal("100", Field<TextBox>("txtNetwork2ScalePosition").Text);
+                Assert.Equal(1, Field<int[]>("clientAxesPositionXModeArray")[2]);
+                Assert.Equal(100f, Field<float[]>("clientScalePositionZArray")[2]);
+                Assert.Equal(100f, Saved().GetValue(0f, "Streaming", "Client2", "Scale", "PositionX"));
+            });
+        }
+
+        [Fact]
+        public void CameraZoomAndFocusSettings_AreSaved_Streamed_AndInTheUlensExport()
+        {
+            WithForm(() =>
+            {
+                using (UdpClient receiver = StartStreaming())
+                {
+                    CalibrationData data = Field<CameraCalibration>("cameraCalibration").CalibrationData;
+                    data.FocusDistance.DataList.Add(new BiaxialData<float>(0.25, 0.25, 4f));
+                    data.FocusDistance.Update();
+                    data.LensDistortion.DataList.Add(new BiaxialData<Distortion>(0.25, 0.25, new Distortion(1, 1, 0.6f, 0.5f, 0, 0, 0, 0, 0)));
+                    data.LensDistortion.Update();
+
+                    Type("btnCameraSettingsSensorUpdate_Click", "txtCameraSettingsPixelWidth", "1280", "txtCameraSettingsPixelHeight", "720", "txtCameraSettingsMatrixWidth", "0.024", "txtCameraSettingsMatrixHeight", "0.0135");
+                    Type("btnCameraSettingsImageUpdate_Click", "txtCameraSettingsIso", "800", "txtCameraSettingsAperture", "4", "txtCameraSettingsShutter", "0.02", "txtCameraSettingsBladeCount", "9");
+                    Type("btnCameraSettingsOffsetUpdate_Click", "txtCameraSettingsOffsetPositionX", "0", "txtCameraSettingsOffsetPositionY", "0.5", "txtCameraSettingsOffsetPositionZ", "0", "txtCameraSettingsOffsetRotationX", "0", "txtCameraSettingsOffsetRotationY", "0", "txtCameraSettingsOffsetRotationZ", "0");
+                    Type("btnDataTransformCropFactor_Click", "txtDataTransformCropFactor", "2");
+                    foreach (string settings in new[] { "Camera", "Zoom", "Focus" })
+                    {
+                        Type("btn" + settings + "SettingsAverageFilterUpdate_Click", "txt" + settings + "SettingsAverageFilter", "3");
+                        Type("btn" + settings + "SettingsLerpFilterUpdate_Click", "txt" + settings + "SettingsLerpFilter", "0.5");
+                    }
+                    Field<ComboBox>("cbNetwork0DataProtocol").SelectedIndex = 1;
+                    Click("btnNetwork0DataUpdate_Click");
+                    Sync();
+
+                    // The first frame through a lerp of 0.5 is half the value: position, HFOV
+                    // (then cropped by 2) and focus distance.
+                    JSONMessage message = ReceiveJson(receiver);
+                    Assert.Equal(1280, message.GetValue(0, "Garnoria", "CameraPixelSize", "Width"));
+                    Assert.Equal(0.0135f, message.GetValue(0f, "Garnoria", "CameraMatrixSize", "Height"), 5);
+                    Assert.Equal(800, message.GetValue(0, "Garnoria", "CameraISO"));
+                    Assert.Equal(4f, message.GetValue(0f, "Garnoria", "CameraAperture"), 4);
+                    Assert.Equal(0.02f, message.GetValue(0f, "Garnoria", "CameraShutterSpeed"), 4);
+                    Assert.Equal(9, message.GetValue(0, "Garnoria", "CameraDiaphragmBladeCount"));
+                    Assert.Equal(2f, message.GetValue(0f, "Garnoria", "ImageCropFactor"), 4);
+                    Assert.Equal(0.5f * 2.5f, message.GetValue(0f, "Garnoria", "CameraPosition", "Y"), 3);
+                    Assert.Equal(2 * Math.Atan(Math.Tan(Math.PI / 12) / 2) * 180 / Math.PI, message.GetValue(0f, "Garnoria", "CameraHFOV"), 2);
+                    Assert.Equal(2f, message.GetValue(0f, "Garnoria", "CameraFocusPlaneDistance"), 3);
+
+                    ApplicationConfiguration saved = Saved();
+                    Assert.Equal(720, saved.GetValue(0, "Streaming", "CameraSettings", "Sensor", "PixelHeight"));
+                    Assert.Equal(800, saved.GetValue(0, "Streaming", "CameraSettings", "Properties", "ISO"));
+                    Assert.Equal(2f, saved.GetValue(0f, "Streaming", "ZoomSettings", "Image", "CropFactor"));
+                    Assert.Equal(new[] { 3, 3, 3 }, new[] { "Camera", "Zoom", "Focus" }.Select(t => saved.GetValue(0, "Streaming", t + "Settings", "AverageFilter", "Amount")));
+                    Assert.Equal(new[] { 0.5f, 0.5f, 0.5f }, new[] { "Camera", "Zoom", "Focus" }.Select(t => saved.GetValue(0f, "Streaming", t + "Settings", "LerpFilter", "Amount")));
+
+                    // The export: sensor in mm, image in pixels, the offset in cm with Y mirrored,
+                    // the image centre moved by the crop.
+                    string ulens = (string)Call("cameraCalibrationSerializeUlens");
+                    JSONMessage lensFile = JSONMessage.Deserialize(ulens);
+                    Assert.Equal(24f, lensFile.GetValue(0f, "sensorDimensions", "width"), 3);
+                    Assert.Equal(1280, lensFile.GetValue(0, "imageDimensions", "width"));
+                    Assert.Contains(", 10, -50, 0;", ulens);
+                    Assert.Contains("0, 0, 0.7, 0.5;", ulens);
                 }
             });
         }
