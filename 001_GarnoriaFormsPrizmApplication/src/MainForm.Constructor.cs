@@ -283,6 +283,11 @@ namespace Garnoria.Forms.PrizmApplication
             if (isSDIVideoInputVideoEnabled || isSDIReferenceInputReferenceEnabled || isSDIVideoInputReferenceEnabled)
             {
                 deckLinkCaptureCard = new Garnoria.Devices.DeckLink.DeckLinkCaptureCard(SDIReferenceInputReferenceSyncMode, SDIVideoInputReferenceSyncMode);
+                // Frames are captured while nothing streams, as the stream button leaves them.
+                deckLinkCaptureCard.IsFrameCaptureActive = isSDIVideoInputVideoEnabled;
+                deckLinkCaptureCard.FrameBrightness = frameBrightness;
+                deckLinkCaptureCard.FrameContrast = frameContrast;
+                deckLinkCaptureCard.FrameTimecodeMode = referenceInputSDIVideoInputTimecodeMode;
                 deckLinkCaptureCard.StateChanged += DeckLinkCaptureCard_StateChanged;
                 deckLinkCaptureCard.FrameCapture += DeckLinkCaptureCard_FrameCapture;
                 if (isSDIReferenceInputReferenceEnabled)
@@ -297,6 +302,9 @@ namespace Garnoria.Forms.PrizmApplication
             if (isUWPVideoInputVideoEnabled || isUWPVideoInputReferenceEnabled)
             {
                 uwpVideoInput = new Garnoria.Devices.UWP.UWPVideoInput(uwpVideoInputName);
+                uwpVideoInput.IsFrameCaptureActive = isUWPVideoInputVideoEnabled;
+                uwpVideoInput.FrameBrightness = frameBrightness;
+                uwpVideoInput.FrameContrast = frameContrast;
                 uwpVideoInput.StateChanged += UWPVideoInput_StateChanged;
                 uwpVideoInput.FrameCapture += UWPCaptureDevice_FrameCapture;
                 if (isUWPVideoInputReferenceEnabled)
@@ -307,6 +315,9 @@ namespace Garnoria.Forms.PrizmApplication
             if (isDSVideoInputVideoEnabled)
             {
                 dsVideoInput = new Garnoria.Devices.DirectShow.DirectShowVideoInput(dsVideoInputName);
+                dsVideoInput.IsFrameCaptureActive = isDSVideoInputVideoEnabled;
+                dsVideoInput.FrameBrightness = frameBrightness;
+                dsVideoInput.FrameContrast = frameContrast;
                 dsVideoInput.StateChanged += DirectShowVideoInput_StateChanged;
                 dsVideoInput.FrameCapture += DirectShowCaptureDevice_FrameCapture;
             }
