@@ -22,8 +22,8 @@ namespace Garnoria.Utilities
 
         public static void SetForeColor(DataGridViewRow row, Color foreColor, Color selectionForeColor)
         {
-            row.DefaultCellStyle.ForeColor = foreColor;
-            row.DefaultCellStyle.SelectionForeColor = selectionForeColor;
+            // A copy: under Mono the rows share their template's style, so one row's colour would colour all.
+            row.DefaultCellStyle = new DataGridViewCellStyle(row.DefaultCellStyle) { ForeColor = foreColor, SelectionForeColor = selectionForeColor };
         }
     }
 

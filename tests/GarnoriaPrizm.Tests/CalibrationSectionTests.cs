@@ -15,81 +15,8 @@ namespace GarnoriaPrizm.Tests
     /// <summary>
     /// Calibration section jobs, through MainForm's own controls and (private) handlers.
     /// </summary>
-    public class CalibrationSectionTests
+    public class CalibrationSectionTests : MainFormTests
     {
-        private MainForm form;
-
-        /// <summary>
-        /// Runs a test on its own STA thread, where the form is created, so its Invoke calls run
-        /// inline.
-        /// </summary>
-        private void WithForm(Action test)
-        {
-            Exception error = null;
-            Thread thread = new Thread(() =>
-            {
-                try
-                {
-                    using (form = new MainForm("CalibrationTest"))
-                    {
-                        IntPtr handle = form.Handle;
-                        test();
-                    }
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (error != null)
-            {
-                throw new Exception(error.Message, error);
-            }
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            DateTime timeout = DateTime.Now.AddSeconds(60);
-            while (!condition() && DateTime.Now < timeout)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
-
-        private T Field<T>(string name)
-        {
-            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        private void SetField(string name, object value)
-        {
-            typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, value);
-        }
-
-        private object Call(string name, params object[] args)
-        {
-            return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
-        }
-
-        private void Click(string handler)
-        {
-            Call(handler, null, EventArgs.Empty);
-        }
-
-        private void Type(string textBox, string text)
-        {
-            Field<TextBox>(textBox).Text = text;
-        }
-
-        private CalibrationData Data
-        {
-            get { return Field<CameraCalibration>("cameraCalibration").CalibrationData; }
-        }
-
         [Fact]
         public void SpacePoints_AddBySpaceAndTargetValue_ShowTargetValue_Delete()
         {

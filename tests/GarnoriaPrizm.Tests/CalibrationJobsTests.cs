@@ -1,0 +1,445 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Numerics;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Garnoria.Data;
+using Garnoria.Forms.PrizmApplication;
+using Garnoria.Utilities;
+using Xunit;
+
+namespace GarnoriaPrizm.Tests
+{
+    /// <summary>
+    /// A MainForm on its own STA thread, where the form is created, so its Invoke calls run
+    /// inline; its private members are reached by reflection.
+    /// </summary>
+    public abstract class MainFormTests
+    {
+        protected MainForm form;
+
+        protected void WithForm(Action test)
+        {
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try
+                {
+                    using (form = new MainForm("CalibrationTest"))
+                    {
+                        IntPtr handle = form.Handle;
+                        test();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null)
+            {
+                throw new Exception(error.Message, error);
+            }
+        }
+
+        protected static void WaitFor(Func<bool> condition)
+        {
+            DateTime timeout = DateTime.Now.AddSeconds(60);
+            while (!condition() && DateTime.Now < timeout)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        protected T Field<T>(string name)
+        {
+            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        protected void SetField(string name, object value)
+        {
+            typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, value);
+        }
+
+        protected object Call(string name, params object[] args)
+        {
+            return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+        }
+
+        protected void Click(string handler)
+        {
+            Call(handler, null, EventArgs.Empty);
+        }
+
+        protected void Type(string textBox, string text)
+        {
+            Field<TextBox>(textBox).Text = text;
+        }
+
+        protected CalibrationData Data
+        {
+            get { return Field<CameraCalibration>("cameraCalibration").CalibrationData; }
+        }
+    }
+
+    /// <summary>
+    /// The Calibration section's table, file and layout jobs, with the live zoom, focus and pose
+    /// fed through the device providers.
+    /// </summary>
+    public class CalibrationJobsTests : MainFormTests
+    {
+        private static string Text(float value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        private float Number(string textBox)
+        {
+            return float.Parse(Field<TextBox>(textBox).Text, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Feeds the tracker pose and the zoom and focus through the device (the empty device gives
+        /// both) and runs the data ticks that a reference sync runs until they are passed on.
+        /// </summary>
+        private void Live(Vector3 position, Quaternion rotation, float zoomFocus = 0.5f)
+        {
+            Field<IDataProvider<PositionObject>>("cameraTrackingPositionProvider").DataObject.Value = position;
+            Field<IDataProvider<RotationObject>>("cameraTrackingRotationProvider").DataObject.Value = rotation;
+            Field<IDataProvider<NumericObject>>("zoomEncoderNumericProvider").DataObject.Value = zoomFocus;
+            for (int i = 0; i < 100 && (Vector3.Distance(Field<PositionObject>("cameraTrackingPositionObject").Value, position) > 1e-4f
+                || Math.Abs(Field<NumericObject>("focusEncoderNumericObject").Value - zoomFocus) > 1e-6f); i++)
+            {
+                form.DataThreadDelegate_Update();
+            }
+        }
+
+        /// <summary>
+        /// Answers the next file dialog the way a user does: picks the file type, types the file
+        /// name and presses Open or Save.
+        /// </summary>
+        private static void AnswerFileDialog(string fileName, int filterIndex = 1)
+        {
+            new Thread(() =>
+            {
+                DateTime timeout = DateTime.Now.AddSeconds(30);
+                while (DateTime.Now < timeout)
+                {
+                    Thread.Sleep(50);
+                    Form dialog;
+                    try
+                    {
+                        dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue;
+                    }
+                    if (dialog == null)
+                    {
+                        continue;
+                    }
+                    object fileDialog = dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    Func<string, object> control = name => typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fileDialog);
+                    dialog.Invoke(new Action(() =>
+                    {
+                        ((ComboBox)control("fileTypeComboBox")).SelectedIndex = filterIndex - 1;
+                        ((ComboBox)control("fileNameComboBox")).Text = fileName;
+                        ((Button)control("openSaveButton")).PerformClick();
+                    }));
+                    return;
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        [Fact]
+        public void CalibrationFile_SaveAsVccAndUlens_Reset_OpenRestoresGridsAndFileInfo()
+        {
+            WithForm(() =>
+            {
+                string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                Directory.CreateDirectory(folder);
+                Type("txtFileInfoFilePropertiesDescription", "Studio A");
+                Click("btnFileInfoFilePropertiesUpdate_Click");
+                Type("txtFileInfoCameraPropertiesManufacturer", "CamMaker");
+                Type("txtFileInfoCameraPropertiesModel", "C1");
+                Type("txtFileInfoCameraPropertiesSerialNumber", "S1");
+                Click("btnFileInfoCameraPropertiesUpdate_Click");
+                Type("txtFileInfoLensPropertiesManufacturer", "LensMaker");
+                Type("txtFileInfoLensPropertiesModel", "L1");
+                Type("txtFileInfoLensPropertiesSerialNumber", "S2");
+                Click("btnFileInfoLensPropertiesUpdate_Click");
+                Type("txtTargetPointsTargetPositionX", "1.5");
+                Click("btnTargetPointsTargetUpdate_Click");
+                Live(Vector3.Zero, Quaternion.Identity);
+                Click("btnCameraAdjustmentCalibrationDataInterpolate_Click");
+
+                AnswerFileDialog(Path.Combine(folder, "a.vcc"));
+                Click("btnCalibrationDataSaveAs_Click");
+                AnswerFileDialog(Path.Combine(folder, "a.ulens"), 2);
+                Click("btnCalibrationDataSaveAs_Click");
+                Assert.True(File.Exists(Path.Combine(folder, "a.vcc")));
+                Assert.Contains("LensFile", File.ReadAllText(Path.Combine(folder, "a.ulens")));
+
+                Click("btnCalibrationDataReset_Click");
+                Assert.Empty(Field<DataGridView>("dgvTargetPointsData").Rows);
+                Assert.Empty(Field<DataGridView>("dgvCameraAdjustmentCalibrationData").Rows);
+                Assert.Equal(string.Empty, Field<TextBox>("txtFileInfoLensPropertiesModel").Text);
+
+                AnswerFileDialog(Path.Combine(folder, "a.vcc"));
+                Click("btnCalibrationDataOpen_Click");
+                Assert.Single(Field<DataGridView>("dgvTargetPointsData").Rows);
+                Assert.Single(Field<DataGridView>("dgvCameraAdjustmentCalibrationData").Rows);
+                Assert.Equal(1.5f, Data.TrackingPosition[0].X);
+                Assert.Equal("Studio A", Field<TextBox>("txtFileInfoFilePropertiesDescription").Text);
+                Assert.Equal("CamMaker C1 S1 LensMaker L1 S2", string.Join(" ", new[] { "Camera", "Lens" }.SelectMany(
+                    part => new[] { "Manufacturer", "Model", "SerialNumber" }.Select(name => Field<TextBox>("txtFileInfo" + part + "Properties" + name).Text))));
+            });
+        }
+
+        [Fact]
+        public void TargetPoints_AddTypedArrayTrackerToolImport_DeleteClear()
+        {
+            WithForm(() =>
+            {
+                Live(new Vector3(1, 2, 3), QuaternionUtilities.Euler(0, 90, 0));
+
+                Type("txtTargetPointsTargetPositionX", "0.5");
+                Type("txtTargetPointsTargetPositionY", "x");
+                Click("btnTargetPointsTargetUpdate_Click");
+                Assert.Equal(new Vector3(0.5f, 0, 0), Data.TrackingPosition[0]);
+
+                // Start 0, end 3, count 3 on X gives the inner points 1 and 2.
+                Type("txtTargetPointsTargetEndPositionX", "3");
+                Type("txtTargetPointsTargetCountPositionX", "3");
+                Type("txtTargetPointsTargetCountPositionY", "2");
+                Type("txtTargetPointsTargetCountPositionZ", "2");
+                Click("btnTargetPointsTargetArrayPositionUpdate_Click");
+                Assert.Equal(3, Data.TrackingPosition.Count);
+
+                Click("btnTargetPointsCameraTrackingUpdate_Click");
+                Assert.Equal(new Vector3(1, 2, 3), Data.TrackingPosition[3]);
+
+                // The tool points along the tracker's Z (turned to +X): 2 units away.
+                Type("txtTargetPointsCameraTrackingToolDistance", "2");
+                Click("btnTargetPointsCameraTrackingToolUpdate_Click");
+                Assert.True(Vector3.Distance(new Vector3(3, 2, 3), Data.TrackingPosition[4]) < 1e-4f);
+
+                string file = Path.GetTempFileName();
+                File.WriteAllText(file, "1;2;3\r\n4;5;6\r\n");
+                AnswerFileDialog(file);
+                Click("btnTargetPointsTargetImport_Click");
+                Assert.Equal(new Vector3(4, 5, 6), Data.TrackingPosition[6]);
+
+                DataGridView dgv = Field<DataGridView>("dgvTargetPointsData");
+                Assert.Equal(7, dgv.Rows.Count);
+                Assert.Equal(7, Field<ComboBox>("cbFocusPositionLayoutPoint").Items.Count);
+                dgv.ClearSelection();
+                dgv.Rows[0].Selected = true;
+                Click("btnTargetPointsDataDelete_Click");
+                Assert.Equal(new Vector3(1, 0, 0), Data.TrackingPosition[0]);
+                Click("btnTargetPointsDataClear_Click");
+                Assert.Empty(Data.TrackingPosition);
+                Assert.Empty(dgv.Rows);
+            });
+        }
+
+        /// <summary>
+        /// The tables keyed by the live zoom and focus (or position): interpolate and extrapolate
+        /// add rows there, a typed value updates the selected row, copy, delete, clear.
+        /// </summary>
+        [Theory]
+        [InlineData("CameraPosition", "HFOV")]
+        [InlineData("CameraAlignment", "HFOV")]
+        [InlineData("CameraAdjustment", "HFOV")]
+        [InlineData("FocusPosition", "Position")]
+        [InlineData("FocusAdjustment", "PositionZ")]
+        [InlineData("EnvironmentAlignment", "PositionX")]
+        [InlineData("EnvironmentReadjustment", "PositionX")]
+        public void Table_InterpolateExtrapolateUpdateCopyDeleteClear(string tab, string value)
+        {
+            WithForm(() =>
+            {
+                Live(new Vector3(1, 2, 3), Quaternion.Identity);
+                DataGridView dgv = Field<DataGridView>("dgv" + tab + "CalibrationData");
+                string textBox = "txt" + tab + "CalibrationValue" + value;
+                Click("btn" + tab + "CalibrationDataClear_Click");
+
+                Click("btn" + tab + "CalibrationDataInterpolate_Click");
+                Click("btn" + tab + "CalibrationDataExtrapolate_Click");
+                Assert.Equal(2, dgv.Rows.Count);
+
+                dgv.ClearSelection();
+                dgv.Rows[1].Selected = true;
+                Call("dgv" + tab + "CalibrationData_SelectionChanged", null, EventArgs.Empty);
+                if (tab.StartsWith("Environment"))
+                {
+                    Assert.Equal(1f, Number("txt" + tab + "CalibrationValueSpacePositionX"));
+                }
+                else
+                {
+                    Assert.Equal(0.5f, Number("txt" + tab + "CalibrationValueZoom"));
+                    Assert.Equal(0.5f, Number("txt" + tab + "CalibrationValueFocus"));
+                }
+                Type(textBox, "0.75");
+                Click("btn" + tab + "CalibrationValueUpdate_Click");
+                Click("btn" + tab + "CalibrationValueCopy_Click");
+                Assert.Equal(3, dgv.Rows.Count);
+
+                dgv.ClearSelection();
+                dgv.Rows[2].Selected = true;
+                Type(textBox, string.Empty);
+                Call("dgv" + tab + "CalibrationData_SelectionChanged", null, EventArgs.Empty);
+                Assert.Equal(0.75f, Number(textBox));
+
+                Click("btn" + tab + "CalibrationDataDelete_Click");
+                Assert.Equal(2, dgv.Rows.Count);
+                Click("btn" + tab + "CalibrationDataClear_Click");
+                Assert.Empty(dgv.Rows);
+            });
+        }
+
+        private void AddTargetPoint(Vector3 point)
+        {
+            Type("txtTargetPointsTargetPositionX", Text(point.X));
+            Type("txtTargetPointsTargetPositionY", Text(point.Y));
+            Type("txtTargetPointsTargetPositionZ", Text(point.Z));
+            Click("btnTargetPointsTargetUpdate_Click");
+        }
+
+        private void Select(string grid, int row)
+        {
+            DataGridView dgv = Field<DataGridView>(grid);
+            dgv.ClearSelection();
+            dgv.Rows[row].Selected = true;
+            Call(grid + "_SelectionChanged", null, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void Environment_PositionFromThreePoints_AdjustmentTypedCopyUpdateDeleteClear()
+        {
+            WithForm(() =>
+            {
+                AddTargetPoint(new Vector3(1, 0, 1));
+                AddTargetPoint(new Vector3(2, 0, 1));
+                AddTargetPoint(new Vector3(1, 0, 0));
+                Field<ComboBox>("cbEnvironmentPositionLayoutZeroPoint").SelectedIndex = 0;
+                Field<ComboBox>("cbEnvironmentPositionLayoutForwardPoint").SelectedIndex = 1;
+                Field<ComboBox>("cbEnvironmentPositionLayoutRightPoint").SelectedIndex = 2;
+                Click("btnEnvironmentPositionCalibrationAdd_Click");
+
+                // The space looks along the zero-to-forward line, with its X towards the right point.
+                Assert.Equal(new Vector3(1, 0, 1), Data.SpacePositionPosition.Single());
+                Assert.True(Vector3.Distance(Vector3.UnitX, QuaternionUtilities.Rotate(Vector3.UnitZ, Data.SpacePositionRotation[0])) < 1e-4f);
+                Assert.True(Vector3.Distance(-Vector3.UnitZ, QuaternionUtilities.Rotate(Vector3.UnitX, Data.SpacePositionRotation[0])) < 1e-4f);
+                Select("dgvEnvironmentPositionCalibrationData", 0);
+                Type("txtEnvironmentPositionCalibrationValuePositionY", "2");
+                Click("btnEnvironmentPositionCalibrationValueUpdate_Click");
+                Assert.Equal(new Vector3(1, 2, 1), Data.SpacePositionPosition[0]);
+                Click("btnEnvironmentPositionCalibrationDataDelete_Click");
+                Assert.Empty(Field<DataGridView>("dgvEnvironmentPositionCalibrationData").Rows);
+
+                Type("txtEnvironmentAdjustmentValuePositionX", "0.5");
+                Type("txtEnvironmentAdjustmentValueRotationY", "90");
+                Click("btnEnvironmentAdjustmentValueUpdate_Click");
+                Select("dgvEnvironmentAdjustmentCalibrationData", 0);
+                Assert.Equal(90f, Number("txtEnvironmentAdjustmentCalibrationValueRotationY"), 3);
+                Click("btnEnvironmentAdjustmentCalibrationValueCopy_Click");
+                Select("dgvEnvironmentAdjustmentCalibrationData", 1);
+                Type("txtEnvironmentAdjustmentCalibrationValuePositionX", "3");
+                Click("btnEnvironmentAdjustmentCalibrationValueUpdate_Click");
+                Assert.Equal(new[] { 0.5f, 3f }, Data.SpaceRepositionPosition.Select(p => p.X));
+                Click("btnEnvironmentAdjustmentCalibrationDataDelete_Click");
+                Assert.Single(Data.SpaceRepositionRotation);
+                Click("btnEnvironmentAdjustmentCalibrationDataClear_Click");
+                Assert.Empty(Field<DataGridView>("dgvEnvironmentAdjustmentCalibrationData").Rows);
+            });
+        }
+
+        [Fact]
+        public void TrackingTool_FourMeasurementsOfOnePointGiveTheToolRotation()
+        {
+            WithForm(() =>
+            {
+                // The tool is turned 10 degrees about Y on the tracker; from four poses it points
+                // at the same target point.
+                Quaternion tool = QuaternionUtilities.Euler(0, 10, 0);
+                Vector3 target = new Vector3(0, 1, 5);
+                AddTargetPoint(target);
+                for (int i = 0; i < 4; i++)
+                {
+                    Quaternion rotation = QuaternionUtilities.Euler(5 * i, 20 * i - 30, 0);
+                    Live(target - QuaternionUtilities.Rotate(Vector3.UnitZ * (2 + i), rotation * tool), rotation);
+                    Field<ComboBox>("cbTrackingToolLayoutMeasurement").SelectedIndex = i;
+                    Click("btnTrackingToolLayoutAdd_Click");
+                }
+                Click("btnTrackingToolCalibrationAdd_Click");
+
+                Assert.Equal(10f, Number("txtCameraTrackingToolOffsetRotationY"), 2);
+                Assert.True(Math.Abs(Quaternion.Dot(tool, Field<Quaternion>("cameraTrackingToolOffsetRotation"))) > 0.99999f);
+            });
+        }
+
+        [Fact]
+        public void TrackingOffset_FourQuarterTurnsAboutThePivotGiveTheOffset_ADistanceNotANumberChangesNothing()
+        {
+            WithForm(() =>
+            {
+                // The tracker sits at (0.1, 0, 0.2) from the camera's pivot and turns about it.
+                Vector3 offset = new Vector3(0.1f, 0, 0.2f), pivot = new Vector3(1, 1.5f, 2);
+                for (int i = 0; i < 4; i++)
+                {
+                    Quaternion rotation = QuaternionUtilities.Euler(0, 90 * i, 0);
+                    Live(pivot - QuaternionUtilities.Rotate(offset, rotation), rotation);
+                    Field<ComboBox>("cbTrackingOffsetLayoutMeasurement").SelectedIndex = i;
+                    Click("btnTrackingOffsetLayoutAdd_Click");
+                }
+                Click("btnTrackingOffsetCalibrationAdd_Click");
+                Assert.True(Vector3.Distance(offset, Field<Vector3>("cameraTrackingOffsetPosition")) < 1e-4f);
+                Assert.Equal(0.2f, Number("txtCameraTrackingOffsetPositionZ"), 4);
+
+                // The pan/tilt calibration needs every distance; text that is not a number stops it.
+                Quaternion toolRotation = Field<Quaternion>("cameraTrackingToolOffsetRotation");
+                foreach (string axis in new[] { "X", "Y" })
+                {
+                    Type("txtTrackingOffsetPTZCalibration" + axis + "OffsetA", "0.1");
+                    Type("txtTrackingOffsetPTZCalibration" + axis + "OffsetC", "0.1");
+                    Type("txtTrackingOffsetPTZCalibration" + axis + "DistanceA", "2");
+                    Type("txtTrackingOffsetPTZCalibration" + axis + "DistanceB", "1");
+                    Type("txtTrackingOffsetPTZCalibration" + axis + "DistanceC", "2");
+                }
+                Type("txtTrackingOffsetPTZCalibrationXDistanceB", "one");
+                Click("btnTrackingOffsetPTZCalibrationAdd_Click");
+                Assert.Equal(toolRotation, Field<Quaternion>("cameraTrackingToolOffsetRotation"));
+            });
+        }
+
+        [Fact]
+        public void LiveView_ShowsTheRowsAtTheLiveZoomAndFocusGreen()
+        {
+            WithForm(() =>
+            {
+                form.Show();
+                Click("btnCalibrationTab_Click");
+                Click("btnCameraAdjustmentTab_Click");
+                Live(Vector3.Zero, Quaternion.Identity, 0.2f);
+                Click("btnCameraAdjustmentCalibrationDataInterpolate_Click");
+                Live(Vector3.Zero, Quaternion.Identity, 0.8f);
+                Click("btnCameraAdjustmentCalibrationDataInterpolate_Click");
+
+                DataGridViewRowCollection rows = Field<DataGridView>("dgvCameraAdjustmentCalibrationData").Rows;
+                WaitFor(() => rows[1].DefaultCellStyle.ForeColor == Field<Color>("green700Color"));
+                Assert.Equal(Field<Color>("green700Color"), rows[1].DefaultCellStyle.ForeColor);
+                Assert.NotEqual(Field<Color>("green700Color"), rows[0].DefaultCellStyle.ForeColor);
+            });
+        }
+    }
+}
