@@ -300,6 +300,15 @@ namespace GarnoriaPrizm.Tests
                 Call("dgv" + tab + "CalibrationData_SelectionChanged", null, EventArgs.Empty);
                 Assert.Equal(0.75f, Number(textBox));
 
+                // The interpolation mode is kept in the data: a refresh shows it again.
+                ComboBox mode = Field<ComboBox>("cb" + tab + "InterpolationMode");
+                int index = (mode.SelectedIndex + 1) % mode.Items.Count;
+                mode.SelectedIndex = index;
+                Click("btn" + tab + "InterpolationUpdate_Click");
+                mode.SelectedIndex = (index + 1) % mode.Items.Count;
+                Call("pnlCalibration_Refresh");
+                Assert.Equal(index, mode.SelectedIndex);
+
                 Click("btn" + tab + "CalibrationDataDelete_Click");
                 Assert.Equal(2, dgv.Rows.Count);
                 Click("btn" + tab + "CalibrationDataClear_Click");
@@ -439,6 +448,34 @@ namespace GarnoriaPrizm.Tests
                 WaitFor(() => rows[1].DefaultCellStyle.ForeColor == Field<Color>("green700Color"));
                 Assert.Equal(Field<Color>("green700Color"), rows[1].DefaultCellStyle.ForeColor);
                 Assert.NotEqual(Field<Color>("green700Color"), rows[0].DefaultCellStyle.ForeColor);
+            });
+        }
+
+        [Fact]
+        public void FocusPosition_AddsTheDistanceFromTheCalibratedCameraToTheChosenPoint_UsageMode()
+        {
+            WithForm(() =>
+            {
+                // The camera sits 1 along the tracker's Z at this zoom and focus.
+                Quaternion rotation = QuaternionUtilities.Euler(0, 90, 0);
+                Live(Vector3.Zero, rotation);
+                Click("btnCameraPositionCalibrationDataInterpolate_Click");
+                Select("dgvCameraPositionCalibrationData", 0);
+                Type("txtCameraPositionCalibrationValuePositionZ", "1");
+                Click("btnCameraPositionCalibrationValueUpdate_Click");
+                AddTargetPoint(new Vector3(3, 0, 0));
+                AddTargetPoint(new Vector3(0, 0, 3));
+                Field<ComboBox>("cbFocusPositionLayoutPoint").SelectedIndex = 1;
+                Click("btnFocusPositionCalibrationDataClear_Click");
+                Click("btnFocusPositionCalibrationAdd_Click");
+
+                BiaxialData<float> row = Data.FocusDistance.DataList.Single();
+                Assert.Equal(new[] { 0.5, 0.5 }, new[] { row.X, row.Y });
+                Assert.Equal(Vector3.Distance(new Vector3(0, 0, 3), QuaternionUtilities.Rotate(Vector3.UnitZ, rotation)), row.Value, 4);
+
+                Field<ComboBox>("cbFocusPositionUsageMode").SelectedIndex = (int)BiaxialDataUsageMode.X;
+                Click("btnFocusPositionUsageUpdate_Click");
+                Assert.Equal(BiaxialDataUsageMode.X, Data.FocusDistance.UsageMode);
             });
         }
     }
