@@ -478,5 +478,46 @@ namespace GarnoriaPrizm.Tests
                 Assert.Equal(BiaxialDataUsageMode.X, Data.FocusDistance.UsageMode);
             });
         }
+
+        /// <summary>
+        /// The camera sits at an offset and turn on the tracker. At layout positions 1 and 2 the
+        /// near and the distant point line up in the frame's centre, at 3 and 4 on the crosshair
+        /// near the frame's side; the calibration gives back the offset, turn and HFOV (camera
+        /// position, and camera reposition's single row); delete.
+        /// </summary>
+        [Theory]
+        [InlineData("CameraPosition", "Camera")]
+        [InlineData("InitialPosition", "CameraReposition")]
+        public void CameraPosition_LayoutPointsAtTheLivePoseGiveTheCameraOffsetAndHFOV(string tab, string data)
+        {
+            WithForm(() =>
+            {
+                Vector3 offset = new Vector3(0.1f, 0.2f, 0.05f), camera = new Vector3(0, 1, 0);
+                Quaternion turn = QuaternionUtilities.Euler(0, 5, 0);
+                float side = (float)Math.Tan(30 * Math.PI / 180) * (1 - 2 * Field<float>("frameCrosshairOffset"));
+                AddTargetPoint(camera + 2 * Vector3.UnitZ);
+                AddTargetPoint(camera + 6 * Vector3.UnitZ);
+                Field<ComboBox>("cb" + tab + "LayoutNearestPoint").SelectedIndex = 0;
+                Field<ComboBox>("cb" + tab + "LayoutDistantPoint").SelectedIndex = 1;
+                Quaternion[] cameraRotations = { Quaternion.Identity, QuaternionUtilities.FromToRotation(new Vector3(side, 0, 1), Vector3.UnitZ) };
+                for (int i = 0; i < 4; i++)
+                {
+                    Quaternion rotation = cameraRotations[i / 2] * Quaternion.Inverse(turn);
+                    Live(camera - QuaternionUtilities.Rotate(offset, rotation), rotation);
+                    Field<ComboBox>("cb" + tab + "LayoutPosition").SelectedIndex = i;
+                    Click("btn" + tab + "LayoutAdd_Click");
+                }
+                Click("btn" + tab + "CalibrationAdd_Click");
+
+                Func<string, object> value = name => ((dynamic)typeof(CalibrationData).GetProperty(data + name).GetValue(Data)).DataList[0].Value;
+                Assert.Single(Field<DataGridView>("dgv" + tab + "CalibrationData").Rows);
+                Assert.True(Vector3.Distance(offset, (Vector3)value("Position")) < 1e-3f);
+                Assert.True(Math.Abs(Quaternion.Dot(turn, (Quaternion)value("Rotation"))) > 0.9999f);
+                Assert.Equal(60f, (float)value("HFOV"), 1);
+                Select("dgv" + tab + "CalibrationData", 0);
+                Click("btn" + tab + "CalibrationDataDelete_Click");
+                Assert.Empty(Field<DataGridView>("dgv" + tab + "CalibrationData").Rows);
+            });
+        }
     }
 }
