@@ -95,6 +95,10 @@ namespace Garnoria.Forms.PrizmApplication
                 cameraCalibration = new CameraCalibration();
                 MainForm_ConfigurationLoad();
 
+                // No setting limits how many target points the alignment searches take.
+                lensAlignmentSearchPositionMinCount = cameraAlignmentSearchPositionMinCount = environmentAlignmentSearchPositionMinCount = 0;
+                lensAlignmentSearchPositionMaxCount = cameraAlignmentSearchPositionMaxCount = environmentAlignmentSearchPositionMaxCount = int.MaxValue;
+
                 // The calibration handlers index the layout slots directly.
                 btnTrackingToolLayoutDataClear_Click(null, EventArgs.Empty);
                 btnTrackingOffsetLayoutDataClear_Click(null, EventArgs.Empty);

@@ -530,9 +530,6 @@ namespace GarnoriaPrizm.Tests
                 SetField("cameraAlignmentRotation", rotation);
                 SetField("cameraAlignmentHFOV", 0.5f);
                 AddTargetPoint(Vector3.UnitZ);
-                // Nothing sets the marker count limits yet; set as the frame capture test does.
-                SetField("cameraAlignmentSearchPositionMinCount", 1);
-                SetField("cameraAlignmentSearchPositionMaxCount", 10);
                 Directory.CreateDirectory(Field<string>("projectPath"));
                 Type("txtCameraAlignmentSearchAreaFrameWidth", "0.1");
                 Type("txtCameraAlignmentSearchAreaWidth", "0.1");

@@ -166,8 +166,6 @@ namespace GarnoriaPrizm.Tests
                 SetField("lensAlignmentSpreadColorValue", 0.2f);
                 SetField("lensAlignmentSearchAreaFrameWidth", 0.1f);
                 SetField("lensAlignmentSearchAreaSquareWidth", 0.1f);
-                SetField("lensAlignmentSearchPositionMinCount", 1);
-                SetField("lensAlignmentSearchPositionMaxCount", 10);
 
                 // The markers are seen 3 pixels to the right of where the stream puts them.
                 Bitmap bitmap = new Bitmap(200, 100);
