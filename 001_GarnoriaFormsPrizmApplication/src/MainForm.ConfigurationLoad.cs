@@ -104,6 +104,8 @@ namespace Garnoria.Forms.PrizmApplication
                 OSCClientPort = appConfig.GetValue(8005, "Devices", "CameraTracking", "OSCClient", "Port");
                 JSONClientPort = appConfig.GetValue(8006, "Devices", "CameraTracking", "JSONClient", "Port");
                 XMLClientPort = appConfig.GetValue(8007, "Devices", "CameraTracking", "XMLClient", "Port");
+                // The port of the robot's real-time interface.
+                URClientPort = appConfig.GetValue(30003, "Devices", "CameraTracking", "URClient", "Port");
                 txtURClientTrackingDeviceIPAddress.Text = URClientIPAddress.ToString();
                 txtHRClientTrackingDeviceIPAddress.Text = HRClientIPAddress.ToString();
                 txtOptiTrackTrackingDeviceLocalIPAddress.Text = OptiTrackLocalIPAddress.ToString();
