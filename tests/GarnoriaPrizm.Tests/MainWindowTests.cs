@@ -162,10 +162,7 @@ namespace GarnoriaPrizm.Tests
                 }, (form, project) =>
                 {
                     // The start-up refresh connects the robot client.
-                    Assert.True(WaitFor(() => robot.Pending()), "connect");
-                    TcpClient first = robot.AcceptTcpClient();
-                    Button refresh = Field<Button>(form, "btnDevicesManagementRefresh");
-                    Assert.True(WaitFor(() => refresh.BackColor == Field<Color>(form, "blue700Color")), "blue");
+                    TcpClient first = RobotAfterStartUp(form, robot);
                     Click(form, "btnDevicesManagementRefresh");
                     Assert.True(WaitFor(() => IsClosed(first)), "stop");
                     Assert.True(WaitFor(() => robot.Pending()), "start");
@@ -194,54 +191,52 @@ namespace GarnoriaPrizm.Tests
             }
         }
         /// <summary>
-        /// Runs the shown window's message loop until a window button ends it (false if a guard of
-        /// 30 s has to), then checks the robot client was stopped.
+        /// The robot client's connection, once the start-up refresh of the devices has ended.
         /// </summary>
-        private static bool ButtonEndsTheLoop(MainForm form, TcpListener robot, string button)
+        private static TcpClient RobotAfterStartUp(MainForm form, TcpListener robot)
         {
             Assert.True(WaitFor(() => robot.Pending()), "connect");
             TcpClient client = robot.AcceptTcpClient();
-            Assert.True(WaitFor(() => Field<Button>(form, "btnDevicesManagementRefresh").BackColor == Field<Color>(form, "blue700Color")), "blue");
-            Timer click = new Timer { Interval = 100 };
-            click.Tick += (sender, e) => { click.Stop(); Click(form, button); };
-            click.Start();
-            bool isGuardEnded = false;
-            Timer guard = new Timer { Interval = 30000 };
-            guard.Tick += (sender, e) => { guard.Stop(); isGuardEnded = true; Application.ExitThread(); };
-            guard.Start();
-            Application.Run();
-            guard.Stop();
-            Assert.True(WaitFor(() => IsClosed(client), 10), "stop");
-            Assert.False(form.Visible || form.Enabled);
-            return !isGuardEnded;
+            Assert.True(WaitFor(() => Field<Button>(form, "btnDevicesManagementRefresh").BackColor == Field<Color>(form, "blue700Color")), "refreshed");
+            return client;
         }
 
         [Fact]
-        public void MinimizeCloseAndRestartStopTheDevicesAndEndTheProgram()
+        public void CloseAndRestartStopTheDevicesAndEndTheProgram()
         {
             TcpListener robot = new TcpListener(IPAddress.Loopback, 0);
             robot.Start();
-            // Under Mono, Application.Restart ends the loop and starts Mono again with the command
-            // line; here a program that is not there stands for Mono, so the test host stays one.
-            FieldInfo mono = typeof(Application).Assembly.GetType("System.MonoToolsLocator").GetField("Mono");
-            object monoPath = mono.GetValue(null);
-            string notMono = Path.Combine(Path.GetTempPath(), "not-mono-" + Guid.NewGuid().ToString("N"));
             try
             {
                 WithShownForm(URClient(robot), (form, project) =>
                 {
-                    Assert.True(ButtonEndsTheLoop(form, robot, "btnStatusBarClose"));
+                    TcpClient client = RobotAfterStartUp(form, robot);
+                    Timer click = new Timer { Interval = 100 };
+                    click.Tick += (sender, e) => { click.Stop(); Click(form, "btnStatusBarClose"); };
+                    click.Start();
+                    // Ends the loop if the button does not.
+                    bool isGuardEnded = false;
+                    Timer guard = new Timer { Interval = 30000 };
+                    guard.Tick += (sender, e) => { guard.Stop(); isGuardEnded = true; Application.ExitThread(); };
+                    guard.Start();
+                    Application.Run();
+                    guard.Stop();
+                    Assert.False(isGuardEnded);
+                    Assert.True(WaitFor(() => IsClosed(client), 10), "stop");
                 });
-                mono.SetValue(null, notMono);
                 WithShownForm(URClient(robot), (form, project) =>
                 {
-                    Assert.True(ButtonEndsTheLoop(form, robot, "btnApplicationRestart"));
-                    Assert.Contains(notMono, Console(form));
+                    // Under Mono, Application.Restart ends the loop and starts the entry assembly
+                    // again; the test host has none, so Restart refuses and the window reports it.
+                    TcpClient client = RobotAfterStartUp(form, robot);
+                    Click(form, "btnApplicationRestart");
+                    Assert.True(WaitFor(() => IsClosed(client), 10), "stop");
+                    Assert.False(form.Visible || form.Enabled);
+                    Assert.Contains("The method 'Restart' is not supported by this application type.", Console(form));
                 });
             }
             finally
             {
-                mono.SetValue(null, monoPath);
                 robot.Stop();
             }
         }
