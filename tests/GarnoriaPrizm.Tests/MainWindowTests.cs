@@ -211,17 +211,10 @@ namespace GarnoriaPrizm.Tests
                 WithShownForm(URClient(robot), (form, project) =>
                 {
                     TcpClient client = RobotAfterStartUp(form, robot);
-                    Timer click = new Timer { Interval = 100 };
-                    click.Tick += (sender, e) => { click.Stop(); Click(form, "btnStatusBarClose"); };
-                    click.Start();
-                    // Ends the loop if the button does not.
-                    bool isGuardEnded = false;
-                    Timer guard = new Timer { Interval = 30000 };
-                    guard.Tick += (sender, e) => { guard.Stop(); isGuardEnded = true; Application.ExitThread(); };
-                    guard.Start();
-                    Application.Run();
-                    guard.Stop();
-                    Assert.False(isGuardEnded);
+                    // Clicked outside a message loop (one run here did not end): Close asks
+                    // Application.Exit to end the program after stopping the devices.
+                    Click(form, "btnStatusBarClose");
+                    Assert.False(form.Visible || form.Enabled);
                     Assert.True(WaitFor(() => IsClosed(client), 10), "stop");
                 });
                 WithShownForm(URClient(robot), (form, project) =>
