@@ -259,7 +259,7 @@ namespace GarnoriaPrizm.Tests
             });
         }
 
-        [Fact]
+        [Fact(Skip = "Answering Mono's file dialog from the test can hang the test host under Xvfb")]
         public void TrackingToolOffset_SavedAsPreset_ListedAndAppliedBack()
         {
             WithForm(() =>
