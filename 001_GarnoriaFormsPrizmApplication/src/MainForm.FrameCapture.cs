@@ -13,8 +13,8 @@ namespace Garnoria.Forms.PrizmApplication
 {
     /// <summary>
     /// Processing of each captured video frame: the centre pixel colour for the colour pick,
-    /// the lens alignment marker search, the camera alignment correction found from its markers,
-    /// and the live view.
+    /// the lens alignment marker search, the camera and environment alignments found from their
+    /// markers, and the live view.
     /// </summary>
     public partial class MainForm : Form
     {
@@ -25,8 +25,9 @@ namespace Garnoria.Forms.PrizmApplication
         /// thread). The tracking points are projected with the pose, HFOV and lens distortion the
         /// stream sends; around each one the search colour is looked for. The pairs are what
         /// btnLensAlignmentCalibrationAdd_Click fits, in 0..1 frame coordinates, (0, 0) for a point
-        /// not seen. The frame, with the points and the found markers drawn on it, goes to
-        /// pbMainForm21.
+        /// not seen. The space points, placed by the stream's environment, are searched the same
+        /// way with the environment alignment's settings. The frame, with the tracking points and
+        /// their found markers drawn on it, goes to pbMainForm21.
         /// </summary>
         private void videoInput_FrameCapture()
         {
@@ -58,13 +59,29 @@ namespace Garnoria.Forms.PrizmApplication
                     targetPointList = cameraCalibration.CalibrationData.TrackingPosition.ToList();
                 }
 
+                List<Vector3> spacePointList;
+
+                lock (targetPointListLockObject)
+                {
+                    spacePointList = cameraCalibration.CalibrationData.SpacePosition.ToList();
+                }
+
+                // The space points where the stream's environment puts them in tracking space.
+                List<Vector3> spaceTrackingPointList = spacePointList.Select(t => dataStreamEnvironmentPosition + QuaternionUtilities.Rotate(t, dataStreamEnvironmentRotation)).ToList();
+
                 List<PointF> streamTargetPointList = targetPointList.Select(t => videoInput_GetStreamPoint(t, w, h)).ToList();
                 List<PointF> bitmapPointList = streamTargetPointList.Select(t => PointF.Empty).ToList();
+                List<PointF> streamSpacePointList = spaceTrackingPointList.Select(t => videoInput_GetStreamPoint(t, w, h)).ToList();
+                List<PointF> bitmapSpacePointList = streamSpacePointList.Select(t => PointF.Empty).ToList();
 
-                // The search runs only when the lens alignment could use it, as its Add button
+                // Each search runs only when its alignment could use it, as its Add button
                 // requires.
-                if (targetPointList.Count >= lensAlignmentSearchPositionMinCount && targetPointList.Count <= lensAlignmentSearchPositionMaxCount
-                 && lensAlignmentSearchAreaFrameWidth < 1f && lensAlignmentSearchAreaSquareWidth > 0f && targetPointList.Count > 0)
+                bool isLensAlignmentSearch = targetPointList.Count >= lensAlignmentSearchPositionMinCount && targetPointList.Count <= lensAlignmentSearchPositionMaxCount
+                 && lensAlignmentSearchAreaFrameWidth < 1f && lensAlignmentSearchAreaSquareWidth > 0f && targetPointList.Count > 0;
+                bool isEnvironmentAlignmentSearch = spacePointList.Count >= environmentAlignmentSearchPositionMinCount && spacePointList.Count <= environmentAlignmentSearchPositionMaxCount
+                 && environmentAlignmentSearchAreaFrameWidth < 1f && environmentAlignmentSearchAreaSquareWidth > 0f && spacePointList.Count > 0;
+
+                if (isLensAlignmentSearch || isEnvironmentAlignmentSearch)
                 {
                     BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                     int[] pixelArray = new int[w * h];
@@ -74,9 +91,13 @@ namespace Garnoria.Forms.PrizmApplication
                     }
                     bitmap.UnlockBits(bitmapData);
 
-                    for (int i = 0; i < streamTargetPointList.Count; i++)
+                    for (int i = 0; isLensAlignmentSearch && i < streamTargetPointList.Count; i++)
                     {
-                        bitmapPointList[i] = videoInput_SearchColorPoint(pixelArray, w, h, streamTargetPointList[i]);
+                        bitmapPointList[i] = videoInput_SearchColorPoint(pixelArray, w, h, streamTargetPointList[i], lensAlignmentSearchColor, lensAlignmentSpreadColorHue, lensAlignmentSpreadColorSaturation, lensAlignmentSpreadColorValue, lensAlignmentSearchAreaFrameWidth, lensAlignmentSearchAreaSquareWidth);
+                    }
+                    for (int i = 0; isEnvironmentAlignmentSearch && i < streamSpacePointList.Count; i++)
+                    {
+                        bitmapSpacePointList[i] = videoInput_SearchColorPoint(pixelArray, w, h, streamSpacePointList[i], environmentAlignmentSearchColor, environmentAlignmentSpreadColorHue, environmentAlignmentSpreadColorSaturation, environmentAlignmentSpreadColorValue, environmentAlignmentSearchAreaFrameWidth, environmentAlignmentSearchAreaSquareWidth);
                     }
                 }
 
@@ -89,7 +110,8 @@ namespace Garnoria.Forms.PrizmApplication
                     lensAlignmentBitmapPointListCount = bitmapPointList.Count(t => t.X > 0f && t.Y > 0f);
                 }
 
-                videoInput_SetCameraAlignment(streamTargetPointList, bitmapPointList, w, h);
+                videoInput_SetCameraAlignment(targetPointList, streamTargetPointList, bitmapPointList, w, h);
+                videoInput_SetEnvironmentAlignment(spaceTrackingPointList, streamSpacePointList, bitmapSpacePointList, w, h);
 
                 // Live view: the grid lines of the tracking points, each point as a cross, each
                 // found marker as a ring, and the centre crosshair.
@@ -171,57 +193,213 @@ namespace Garnoria.Forms.PrizmApplication
         }
 
         /// <summary>
-        /// The correction btnCameraAlignmentCalibrationAdd_Click stores, from the same pairs of
-        /// projected points and found markers (the alignment search settings are shared): the
-        /// rotation that, applied after the stream camera's rotation, turns the seen directions
-        /// onto the found ones (mean direction, then roll about it), and the HFOV change that
-        /// matches their spread. Identity and 0 while fewer than two markers are found.
+        /// The whole camera alignment that btnCameraAlignmentCalibrationAdd_Click stores, from the
+        /// same pairs of tracking points and found markers (the alignment search settings are
+        /// shared): the fit moves the stream camera (position only from four markers on) and
+        /// changes its HFOV until it sees the points on the markers, and that correction is
+        /// composed with the alignment the stream applied at the live zoom and focus, inside the
+        /// adjustment and settings offset that follow it. Identity and 0 while fewer than two
+        /// markers are found.
         /// </summary>
-        private void videoInput_SetCameraAlignment(List<PointF> streamPointList, List<PointF> bitmapPointList, int width, int height)
+        private void videoInput_SetCameraAlignment(List<Vector3> targetPointList, List<PointF> streamPointList, List<PointF> bitmapPointList, int width, int height)
         {
-            float focal = (float)(0.5 / Math.Tan(dataStreamCameraHFOV * Math.PI / 360.0));
-            Func<PointF, Vector3> ray = t =>
-            {
-                PointF point = Distortion.Undistort(t, new Size(1, 1), dataStreamLensDistortion);
-                return new Vector3((point.X - 0.5f) / focal, -(point.Y - 0.5f) * height / (focal * width), 1f);
-            };
-
             List<int> indexList = Enumerable.Range(0, streamPointList.Count).Where(i => !streamPointList[i].IsEmpty && !bitmapPointList[i].IsEmpty).ToList();
 
+            Vector3 position = Vector3.Zero;
             Quaternion rotation = Quaternion.Identity;
             float hfov = 0f;
 
             if (indexList.Count > 1 && dataStreamCameraHFOV > 0f && dataStreamCameraHFOV < 180f)
             {
-                List<Vector3> streamRayList = indexList.Select(i => ray(streamPointList[i])).ToList();
-                List<Vector3> bitmapRayList = indexList.Select(i => ray(bitmapPointList[i])).ToList();
-                Vector3 streamRay = streamRayList.Aggregate(Vector3.Zero, (a, t) => a + t) / indexList.Count;
-                Vector3 bitmapRay = bitmapRayList.Aggregate(Vector3.Zero, (a, t) => a + t) / indexList.Count;
+                float focal = (float)(0.5 / Math.Tan(dataStreamCameraHFOV * Math.PI / 360.0));
+                Matrix4x4 camera = videoInput_GetPose(dataStreamCameraPosition, dataStreamCameraRotation);
+                Matrix4x4.Invert(camera, out Matrix4x4 view);
+                Matrix4x4 motion = videoInput_FitAlignment(indexList.Select(i => Vector3.Transform(targetPointList[i], view)).ToList(), indexList.Select(i => videoInput_GetImagePoint(bitmapPointList[i], width, height)).ToList(), indexList.Count > 3, true, ref focal);
 
-                rotation = QuaternionUtilities.FromToRotation(bitmapRay, streamRay);
+                // The camera moves against the points; the stream has alignment, adjustment and
+                // settings offset in this order at the live zoom and focus.
+                CalibrationData data = cameraCalibration.CalibrationData;
+                float zoom = zoomEncoderNumericObject.Value;
+                float focus = focusEncoderNumericObject.Value;
+                bool hasAlignment = data.CameraAlignmentPosition.DataList.Count > 0;
+                bool hasAdjustment = data.CameraAdjustmentPosition.DataList.Count > 0;
+                Matrix4x4 alignment = hasAlignment ? videoInput_GetPose(data.CameraAlignmentPosition.Interpolate(zoom, focus), data.CameraAlignmentRotation.Interpolate(zoom, focus)) : Matrix4x4.Identity;
+                Matrix4x4 offset = videoInput_GetPose(cameraSettingsOffsetPosition, cameraSettingsOffsetRotation)
+                                 * (hasAdjustment ? videoInput_GetPose(data.CameraAdjustmentPosition.Interpolate(zoom, focus), data.CameraAdjustmentRotation.Interpolate(zoom, focus)) : Matrix4x4.Identity);
+                Matrix4x4.Invert(offset, out Matrix4x4 inverseOffset);
+                Matrix4x4.Invert(motion, out Matrix4x4 correction);
+                Matrix4x4.Decompose(inverseOffset * correction * offset * alignment, out _, out rotation, out position);
 
-                Vector3 axis = Vector3.Normalize(streamRay);
-                double roll = 0d;
-                for (int i = 0; i < indexList.Count; i++)
+                hfov = (float)(360.0 / Math.PI * Math.Atan(0.5 / focal)) - dataStreamCameraHFOV + (hasAlignment ? data.CameraAlignmentHFOV.Interpolate(zoom, focus) : 0f);
+            }
+
+            cameraAlignmentPosition = Vector3Utilities.IsNaN(position) ? Vector3.Zero : position;
+            cameraAlignmentRotation = QuaternionUtilities.IsNaN(rotation) ? Quaternion.Identity : rotation;
+            cameraAlignmentHFOV = float.IsNaN(hfov) ? 0f : hfov;
+        }
+
+        /// <summary>
+        /// The whole environment alignment that btnEnvironmentAlignmentCalibrationAdd_Click
+        /// stores: the fit shifts and turns the space points (in tracking space, as the stream
+        /// places them) until the stream camera sees them on the found markers, and that motion
+        /// of the space is composed with the alignment the stream applied at the live tracker
+        /// position, inside the adjustment that follows it. Identity and zero while fewer than
+        /// three markers are found.
+        /// </summary>
+        private void videoInput_SetEnvironmentAlignment(List<Vector3> spacePointList, List<PointF> streamPointList, List<PointF> bitmapPointList, int width, int height)
+        {
+            List<int> indexList = Enumerable.Range(0, streamPointList.Count).Where(i => !streamPointList[i].IsEmpty && !bitmapPointList[i].IsEmpty).ToList();
+
+            Vector3 position = Vector3.Zero;
+            Quaternion rotation = Quaternion.Identity;
+
+            if (indexList.Count > 2 && dataStreamCameraHFOV > 0f && dataStreamCameraHFOV < 180f)
+            {
+                float focal = (float)(0.5 / Math.Tan(dataStreamCameraHFOV * Math.PI / 360.0));
+                Matrix4x4 camera = videoInput_GetPose(dataStreamCameraPosition, dataStreamCameraRotation);
+                Matrix4x4.Invert(camera, out Matrix4x4 view);
+                Matrix4x4 motion = videoInput_FitAlignment(indexList.Select(i => Vector3.Transform(spacePointList[i], view)).ToList(), indexList.Select(i => videoInput_GetImagePoint(bitmapPointList[i], width, height)).ToList(), true, false, ref focal);
+
+                // The motion in camera space, seen from the environment; the stream has alignment
+                // and adjustment in this order at the live tracker position.
+                CalibrationData data = cameraCalibration.CalibrationData;
+                Vector3 trackingPosition = cameraTrackingPositionObject.Value;
+                bool hasAlignment = data.SpaceAlignmentPosition.DataList.Count > 0;
+                bool hasAdjustment = data.SpaceAdjustmentPosition.DataList.Count > 0;
+                Matrix4x4 alignment = hasAlignment ? videoInput_GetPose(data.SpaceAlignmentPosition.Interpolate(trackingPosition.X, trackingPosition.Y, trackingPosition.Z), data.SpaceAlignmentRotation.Interpolate(trackingPosition.X, trackingPosition.Y, trackingPosition.Z)) : Matrix4x4.Identity;
+                Matrix4x4 adjustment = hasAdjustment ? videoInput_GetPose(data.SpaceAdjustmentPosition.Interpolate(trackingPosition.X, trackingPosition.Y, trackingPosition.Z), data.SpaceAdjustmentRotation.Interpolate(trackingPosition.X, trackingPosition.Y, trackingPosition.Z)) : Matrix4x4.Identity;
+                Matrix4x4 environment = videoInput_GetPose(dataStreamEnvironmentPosition, dataStreamEnvironmentRotation);
+                Matrix4x4.Invert(environment, out Matrix4x4 inverseEnvironment);
+                Matrix4x4.Invert(adjustment, out Matrix4x4 inverseAdjustment);
+                Matrix4x4 correction = environment * view * motion * camera * inverseEnvironment;
+                Matrix4x4.Decompose(inverseAdjustment * correction * adjustment * alignment, out _, out rotation, out position);
+            }
+
+            environmentAlignmentPosition = Vector3Utilities.IsNaN(position) ? Vector3.Zero : position;
+            environmentAlignmentRotation = QuaternionUtilities.IsNaN(rotation) ? Quaternion.Identity : rotation;
+        }
+
+        /// <summary>
+        /// A pose as the matrix that carries its local points into the parent space (row vectors,
+        /// so a product applies its left factor first).
+        /// </summary>
+        private static Matrix4x4 videoInput_GetPose(Vector3 position, Quaternion rotation)
+        {
+            return Matrix4x4.CreateFromQuaternion(rotation) * Matrix4x4.CreateTranslation(position);
+        }
+
+        /// <summary>
+        /// A found marker without the stream's lens distortion, as the camera's pinhole sees it: x
+        /// right and y up from the frame centre, in frame widths.
+        /// </summary>
+        private Vector2 videoInput_GetImagePoint(PointF bitmapPoint, int width, int height)
+        {
+            PointF point = Distortion.Undistort(bitmapPoint, new Size(1, 1), dataStreamLensDistortion);
+            return new Vector2(point.X - 0.5f, (0.5f - point.Y) * height / width);
+        }
+
+        /// <summary>
+        /// Least-squares fit (Levenberg-Marquardt) of a turn, a shift (when asked) and the focal
+        /// length (when asked, in frame widths) that bring the pinhole images of points given in
+        /// camera space (looking along +Z with +Y up) onto the image points. Returns the motion of
+        /// the points; focal is left at the fitted value.
+        /// </summary>
+        private static Matrix4x4 videoInput_FitAlignment(List<Vector3> pointList, List<Vector2> imagePointList, bool isPositionFit, bool isFocalFit, ref float focal)
+        {
+            // Parameters: turn as an axis times its angle (0-2), shift (3-5), focal (6).
+            double[] parameter = { 0d, 0d, 0d, 0d, 0d, 0d, focal };
+            int[] activeArray = Enumerable.Range(0, 7).Where(i => i < 3 || (i < 6 ? isPositionFit : isFocalFit)).ToArray();
+            Func<double[], double[]> residual = p =>
+            {
+                double angle = Math.Sqrt(p[0] * p[0] + p[1] * p[1] + p[2] * p[2]);
+                double[] k = angle > 0d ? new[] { p[0] / angle, p[1] / angle, p[2] / angle } : new double[3];
+                double cos = Math.Cos(angle), sin = Math.Sin(angle);
+                double[] r = new double[pointList.Count * 2];
+                for (int i = 0; i < pointList.Count; i++)
                 {
-                    Vector3 b = QuaternionUtilities.Rotate(bitmapRayList[i], rotation);
-                    b -= Vector3.Dot(b, axis) * axis;
-                    Vector3 s = streamRayList[i] - Vector3.Dot(streamRayList[i], axis) * axis;
-                    roll += Math.Atan2(Vector3.Dot(axis, Vector3.Cross(b, s)), Vector3.Dot(b, s));
+                    // Rodrigues' rotation, then the shift.
+                    double[] v = { pointList[i].X, pointList[i].Y, pointList[i].Z };
+                    double dot = (k[0] * v[0] + k[1] * v[1] + k[2] * v[2]) * (1d - cos);
+                    double x = v[0] * cos + (k[1] * v[2] - k[2] * v[1]) * sin + k[0] * dot + p[3];
+                    double y = v[1] * cos + (k[2] * v[0] - k[0] * v[2]) * sin + k[1] * dot + p[4];
+                    double z = v[2] * cos + (k[0] * v[1] - k[1] * v[0]) * sin + k[2] * dot + p[5];
+                    r[2 * i] = p[6] * x / z - imagePointList[i].X;
+                    r[2 * i + 1] = p[6] * y / z - imagePointList[i].Y;
                 }
-                rotation = Quaternion.CreateFromAxisAngle(axis, (float)(roll / indexList.Count)) * rotation;
+                return r;
+            };
 
-                double streamSpread = streamRayList.Average(t => new Vector2(t.X - streamRay.X, t.Y - streamRay.Y).Length());
-                double bitmapSpread = bitmapRayList.Average(t => new Vector2(t.X - bitmapRay.X, t.Y - bitmapRay.Y).Length());
-                if (streamSpread > 0d && bitmapSpread > 0d)
+            double[] error = residual(parameter);
+            double cost = error.Sum(t => t * t);
+            double lambda = 1e-3;
+            int n = activeArray.Length;
+
+            for (int iteration = 0; iteration < 200 && lambda < 1e12; iteration++)
+            {
+                double[][] jacobian = activeArray.Select(j =>
                 {
-                    hfov = (float)(2.0 * Math.Atan(Math.Tan(dataStreamCameraHFOV * Math.PI / 360.0) * streamSpread / bitmapSpread) * 180.0 / Math.PI) - dataStreamCameraHFOV;
+                    double[] p = (double[])parameter.Clone();
+                    p[j] += 1e-7;
+                    return residual(p).Select((t, i) => (t - error[i]) / 1e-7).ToArray();
+                }).ToArray();
+
+                // Damped normal equations, solved by Gaussian elimination with partial pivoting.
+                double[,] a = new double[n, n + 1];
+                for (int j = 0; j < n; j++)
+                {
+                    for (int l = 0; l < n; l++)
+                    {
+                        a[j, l] = jacobian[j].Select((t, i) => t * jacobian[l][i]).Sum() * (j == l ? 1d + lambda : 1d);
+                    }
+                    a[j, n] = -jacobian[j].Select((t, i) => t * error[i]).Sum();
+                }
+                for (int j = 0; j < n; j++)
+                {
+                    int pivot = Enumerable.Range(j, n - j).OrderByDescending(t => Math.Abs(a[t, j])).First();
+                    for (int l = 0; l <= n; l++)
+                    {
+                        double swap = a[j, l]; a[j, l] = a[pivot, l]; a[pivot, l] = swap;
+                    }
+                    for (int t = j + 1; t < n; t++)
+                    {
+                        double factor = a[t, j] / a[j, j];
+                        for (int l = j; l <= n; l++)
+                        {
+                            a[t, l] -= factor * a[j, l];
+                        }
+                    }
+                }
+                double[] candidate = (double[])parameter.Clone();
+                double[] step = new double[n];
+                for (int j = n - 1; j >= 0; j--)
+                {
+                    step[j] = (a[j, n] - Enumerable.Range(j + 1, n - j - 1).Sum(l => a[j, l] * step[l])) / a[j, j];
+                    candidate[activeArray[j]] += step[j];
+                }
+
+                double[] candidateError = residual(candidate);
+                double candidateCost = candidateError.Sum(t => t * t);
+                if (candidateCost < cost)
+                {
+                    parameter = candidate;
+                    error = candidateError;
+                    cost = candidateCost;
+                    lambda /= 10d;
+                    if (step.All(t => Math.Abs(t) < 1e-10))
+                    {
+                        break;
+                    }
+                }
+                else
+                {
+                    lambda *= 10d;
                 }
             }
 
-            cameraAlignmentPosition = Vector3.Zero;
-            cameraAlignmentRotation = QuaternionUtilities.IsNaN(rotation) ? Quaternion.Identity : rotation;
-            cameraAlignmentHFOV = float.IsNaN(hfov) ? 0f : hfov;
+            focal = (float)parameter[6];
+            double turn = Math.Sqrt(parameter[0] * parameter[0] + parameter[1] * parameter[1] + parameter[2] * parameter[2]);
+            Quaternion rotation = turn > 0d ? Quaternion.CreateFromAxisAngle(new Vector3((float)(parameter[0] / turn), (float)(parameter[1] / turn), (float)(parameter[2] / turn)), (float)turn) : Quaternion.Identity;
+            return videoInput_GetPose(new Vector3((float)parameter[3], (float)parameter[4], (float)parameter[5]), rotation);
         }
 
         /// <summary>
@@ -264,24 +442,24 @@ namespace Garnoria.Forms.PrizmApplication
         /// <summary>
         /// The centre of the pixels of the search colour (within the HSV spread) in the search
         /// square around a point, in 0..1 frame coordinates; PointF.Empty when the point lies in
-        /// the frame border or no pixel matches.
+        /// the frame border or no pixel matches. Each alignment gives its own search settings.
         /// </summary>
-        private PointF videoInput_SearchColorPoint(int[] pixelArray, int width, int height, PointF streamPoint)
+        private PointF videoInput_SearchColorPoint(int[] pixelArray, int width, int height, PointF streamPoint, Color searchColor, float spreadColorHue, float spreadColorSaturation, float spreadColorValue, float searchAreaFrameWidth, float searchAreaSquareWidth)
         {
-            float frame = lensAlignmentSearchAreaFrameWidth / 2f;
+            float frame = searchAreaFrameWidth / 2f;
 
             if (streamPoint.X < frame || streamPoint.X > 1f - frame || streamPoint.Y < frame || streamPoint.Y > 1f - frame)
             {
                 return PointF.Empty;
             }
 
-            int half = Math.Max((int)(lensAlignmentSearchAreaSquareWidth * width / 2f), 1);
+            int half = Math.Max((int)(searchAreaSquareWidth * width / 2f), 1);
             int cx = (int)(streamPoint.X * width);
             int cy = (int)(streamPoint.Y * height);
 
-            float searchHue = lensAlignmentSearchColor.GetHue();
-            float searchSaturation = lensAlignmentSearchColor.GetSaturation();
-            float searchValue = Math.Max(lensAlignmentSearchColor.R, Math.Max(lensAlignmentSearchColor.G, lensAlignmentSearchColor.B)) / 255f;
+            float searchHue = searchColor.GetHue();
+            float searchSaturation = searchColor.GetSaturation();
+            float searchValue = Math.Max(searchColor.R, Math.Max(searchColor.G, searchColor.B)) / 255f;
 
             double sumX = 0d;
             double sumY = 0d;
@@ -294,9 +472,9 @@ namespace Garnoria.Forms.PrizmApplication
                     Color color = Color.FromArgb(pixelArray[y * width + x]);
                     float hue = Math.Abs(color.GetHue() - searchHue);
 
-                    if (Math.Min(hue, 360f - hue) <= lensAlignmentSpreadColorHue
-                     && Math.Abs(color.GetSaturation() - searchSaturation) <= lensAlignmentSpreadColorSaturation
-                     && Math.Abs(Math.Max(color.R, Math.Max(color.G, color.B)) / 255f - searchValue) <= lensAlignmentSpreadColorValue)
+                    if (Math.Min(hue, 360f - hue) <= spreadColorHue
+                     && Math.Abs(color.GetSaturation() - searchSaturation) <= spreadColorSaturation
+                     && Math.Abs(Math.Max(color.R, Math.Max(color.G, color.B)) / 255f - searchValue) <= spreadColorValue)
                     {
                         sumX += x + 0.5d;
                         sumY += y + 0.5d;

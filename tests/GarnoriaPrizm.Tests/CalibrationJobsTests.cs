@@ -513,30 +513,5 @@ namespace GarnoriaPrizm.Tests
                 Assert.Empty(Field<DataGridView>("dgv" + tab + "CalibrationData").Rows);
             });
         }
-
-        [Fact]
-        public void CameraAlignment_AddKeepsTheFrameAnalysisAtTheLiveZoomAndFocus()
-        {
-            WithForm(() =>
-            {
-                // What the frame analysis found last (FrameCapture_FindsTheMarkers... runs it).
-                Quaternion rotation = QuaternionUtilities.Euler(1, 2, 0);
-                SetField("cameraAlignmentRotation", rotation);
-                SetField("cameraAlignmentHFOV", 0.5f);
-                AddTargetPoint(Vector3.UnitZ);
-                Directory.CreateDirectory(Field<string>("projectPath"));
-                Type("txtCameraAlignmentSearchAreaFrameWidth", "0.1");
-                Type("txtCameraAlignmentSearchAreaWidth", "0.1");
-                Click("btnCameraAlignmentSearchAreaUpdate_Click");
-                Live(Vector3.Zero, Quaternion.Identity, 0.75f);
-                Click("btnCameraAlignmentCalibrationAdd_Click");
-
-                BiaxialData<Quaternion> row = Data.CameraAlignmentRotation.DataList.Single();
-                Assert.Equal(new[] { 0.75, 0.75 }, new[] { row.X, row.Y });
-                Assert.Equal(rotation, row.Value);
-                Assert.Equal(0.5f, Data.CameraAlignmentHFOV.DataList.Single().Value);
-                Directory.Delete(Field<string>("projectPath"), true);
-            });
-        }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Numerics;
 using System.Reflection;
 using System.Threading;
@@ -187,10 +189,144 @@ namespace GarnoriaPrizm.Tests
                 Assert.Equal(0.5f, bitmapPointList[0].Y, 3);
                 Assert.Equal(2, Field<int>("lensAlignmentBitmapPointListCount"));
 
-                // The alignment turns the found direction onto the stream's; the spread is the same.
+                // With two markers the alignment turns the found directions onto the stream's (the
+                // spread is the same) and keeps the position.
                 Quaternion rotation = Field<Quaternion>("cameraAlignmentRotation");
-                Assert.True(Vector3.Distance(Vector3.Normalize(QuaternionUtilities.Rotate(new Vector3(0.03f, 0, 1), rotation)), Vector3.UnitZ) < 1e-3f);
-                Assert.Equal(0f, Field<float>("cameraAlignmentHFOV"), 2);
+                Vector3 seen = Vector3.Normalize(new Vector3(-0.17f, 0, 1)) + Vector3.Normalize(new Vector3(0.23f, 0, 1));
+                Assert.True(Vector3.Distance(Vector3.Normalize(QuaternionUtilities.Rotate(seen, rotation)), Vector3.UnitZ) < 1e-3f);
+                Assert.Equal(Vector3.Zero, Field<Vector3>("cameraAlignmentPosition"));
+                Assert.Equal(0f, Field<float>("cameraAlignmentHFOV"), 1);
+            });
+        }
+
+        /// <summary>
+        /// The alignment tab's search settings, typed and updated: red markers, a search square of
+        /// 0.15 frame widths.
+        /// </summary>
+        private void SearchSettings(string tab)
+        {
+            Directory.CreateDirectory(Field<string>("projectPath"));
+            Type("txt" + tab + "RGBColorManualR", "255");
+            Type("txt" + tab + "RGBColorManualG", "0");
+            Type("txt" + tab + "RGBColorManualB", "0");
+            Click("btn" + tab + "RGBColorUpdate_Click");
+            Type("txt" + tab + "HSVSpreadManualH", "10");
+            Type("txt" + tab + "HSVSpreadManualS", "0.2");
+            Type("txt" + tab + "HSVSpreadManualV", "0.2");
+            Click("btn" + tab + "HSVSpreadUpdate_Click");
+            Type("txt" + tab + "SearchAreaFrameWidth", "0.1");
+            Type("txt" + tab + "SearchAreaWidth", "0.15");
+            Click("btn" + tab + "SearchAreaUpdate_Click");
+        }
+
+        /// <summary>
+        /// The calibrated camera at the tracker (origin, looking along +Z) has an HFOV of 30 at the
+        /// live zoom and focus.
+        /// </summary>
+        private void Camera()
+        {
+            double zoom = Field<NumericObject>("zoomEncoderNumericObject").Value;
+            double focus = Field<NumericObject>("focusEncoderNumericObject").Value;
+            Data.CameraPosition.DataList.Add(new BiaxialData<Vector3>(zoom, focus, Vector3.Zero));
+            Data.CameraRotation.DataList.Add(new BiaxialData<Quaternion>(zoom, focus, Quaternion.Identity));
+            Data.CameraHFOV.DataList.Add(new BiaxialData<float>(zoom, focus, 30f));
+            Data.CameraPosition.Update();
+            Data.CameraRotation.Update();
+            Data.CameraHFOV.Update();
+        }
+
+        /// <summary>
+        /// A 640x360 frame that a camera at this pose and HFOV takes of red markers at the points;
+        /// then a sync pulse and the frame's analysis, as the video input runs them.
+        /// </summary>
+        private void Frame(Vector3 position, Quaternion rotation, float hfov, IEnumerable<Vector3> pointList)
+        {
+            Bitmap bitmap = new Bitmap(640, 360);
+            float focal = (float)(0.5 / Math.Tan(hfov * Math.PI / 360.0));
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+                graphics.Clear(Color.Black);
+                foreach (Vector3 point in pointList)
+                {
+                    Vector3 p = QuaternionUtilities.Rotate(point - position, Quaternion.Inverse(rotation));
+                    graphics.FillEllipse(Brushes.Red, (0.5f + focal * p.X / p.Z) * 640 - 4, (0.5f - focal * 640 / 360 * p.Y / p.Z) * 360 - 4, 8, 8);
+                }
+            }
+            SetField("videoCaptureBitmap", bitmap);
+            Call("videoInput_ReferenceSync");
+            Call("videoInput_FrameCapture");
+        }
+
+        private static readonly Vector3[] layoutPointArray =
+        {
+            new Vector3(-0.8f, 0.45f, 4f), new Vector3(0.9f, 0.5f, 5f), new Vector3(-0.9f, -0.5f, 5f), new Vector3(0.3f, -0.15f, 1.5f),
+            new Vector3(0.05f, 0.6f, 6f), new Vector3(-0.35f, 0.05f, 2f), new Vector3(0.5f, 0.05f, 3f), new Vector3(-0.05f, -0.4f, 4f)
+        };
+
+        private static void AssertPose(Vector3 position, Quaternion rotation, Vector3 storedPosition, Quaternion storedRotation)
+        {
+            Assert.True(Vector3.Distance(position, storedPosition) < 0.005f);
+            Assert.True(Math.Abs(Quaternion.Dot(rotation, storedRotation)) > Math.Cos(0.05 * Math.PI / 360.0));
+        }
+
+        [Fact]
+        public void CameraAlignment_AddStoresTheOffsetTheFrameShows_AndASecondAddTheWholeAlignment()
+        {
+            WithForm(() =>
+            {
+                Camera();
+                Data.TrackingPosition.AddRange(layoutPointArray);
+                SearchSettings("CameraAlignment");
+
+                // The camera really stands 2 cm right, 1 cm down, 3 cm ahead, turned a little,
+                // with an HFOV of 31.
+                Vector3 position = new Vector3(0.02f, -0.01f, 0.03f);
+                Quaternion rotation = QuaternionUtilities.Euler(0.3, 0.5, 0.2);
+                Frame(position, rotation, 31f, layoutPointArray);
+                Click("btnCameraAlignmentCalibrationAdd_Click");
+
+                BiaxialData<Quaternion> row = Data.CameraAlignmentRotation.DataList.Single();
+                Assert.Equal(Field<NumericObject>("zoomEncoderNumericObject").Value, row.X, 3);
+                AssertPose(position, rotation, Data.CameraAlignmentPosition.DataList[0].Value, row.Value);
+                Assert.Equal(1f, Data.CameraAlignmentHFOV.DataList[0].Value, 1);
+
+                // A further half degree of yaw: the stream already has the first row.
+                Quaternion turn = rotation * QuaternionUtilities.Euler(0, -0.5, 0);
+                Frame(position, turn, 31f, layoutPointArray);
+                Click("btnCameraAlignmentCalibrationAdd_Click");
+
+                AssertPose(position, turn, Data.CameraAlignmentPosition.DataList[1].Value, Data.CameraAlignmentRotation.DataList[1].Value);
+                Assert.Equal(1f, Data.CameraAlignmentHFOV.DataList[1].Value, 1);
+                Directory.Delete(Field<string>("projectPath"), true);
+            });
+        }
+
+        [Fact]
+        public void EnvironmentAlignment_AddStoresTheShiftAndTurnTheFrameShows_AndASecondAddTheWholeAlignment()
+        {
+            WithForm(() =>
+            {
+                Camera();
+                Data.SpacePosition.AddRange(layoutPointArray);
+                SearchSettings("EnvironmentAlignment");
+
+                // The space really stands 5 cm to the right and turned 1 degree about Y.
+                Vector3 position = new Vector3(0.05f, 0f, 0f);
+                Quaternion rotation = QuaternionUtilities.Euler(0, 1, 0);
+                Frame(Vector3.Zero, Quaternion.Identity, 30f, layoutPointArray.Select(t => position + QuaternionUtilities.Rotate(t, rotation)));
+                Click("btnEnvironmentAlignmentCalibrationAdd_Click");
+
+                Assert.Single(Data.SpaceAlignmentRotation.DataList);
+                AssertPose(position, rotation, Data.SpaceAlignmentPosition.DataList[0].Value, Data.SpaceAlignmentRotation.DataList[0].Value);
+
+                // A further half degree of pitch: the stream already has the first row.
+                Quaternion turn = rotation * QuaternionUtilities.Euler(0.5, 0, 0);
+                Frame(Vector3.Zero, Quaternion.Identity, 30f, layoutPointArray.Select(t => position + QuaternionUtilities.Rotate(t, turn)));
+                Click("btnEnvironmentAlignmentCalibrationAdd_Click");
+
+                AssertPose(position, turn, Data.SpaceAlignmentPosition.DataList[1].Value, Data.SpaceAlignmentRotation.DataList[1].Value);
+                Directory.Delete(Field<string>("projectPath"), true);
             });
         }
     }
