@@ -186,9 +186,13 @@ namespace GarnoriaPrizm.Tests
                 Func<int> frame = () => (int)Math.Round(env.PositionTrackerList[0].Position.X / step.X);
                 Assert.True(Until(() => frame() >= 10 && Publishes(env, step * frame(), QuaternionUtilities.Euler(turn * frame()), 0.004f * frame(), 0.005f * frame()), 3000));
                 Assert.True(env.IsActive);
-                int syncsBefore = syncs;
+                // Frames are counted on the pose (the sync events are raised through the thread
+                // pool, which can hand a backlog on at once).
+                int syncsBefore = syncs, frameBefore = frame();
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
                 Thread.Sleep(1000);
-                Assert.InRange(syncs - syncsBefore, 18, 27);
+                Assert.InRange(frame() - frameBefore, watch.ElapsedMilliseconds / 44 - 1, watch.ElapsedMilliseconds / 39 + 1);
+                Assert.True(syncs > syncsBefore);
                 Assert.InRange(env.DataSyncInterval, 39, 44);
                 env.Stop();
                 Assert.True(Until(() => !env.IsActive && env.DataProviderList.All(p => !p.IsActive) && changes >= 2, 1000));
