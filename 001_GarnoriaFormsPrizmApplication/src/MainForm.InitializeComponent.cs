@@ -2849,7 +2849,7 @@ namespace Garnoria.Forms.PrizmApplication
             tlpMainForm2.RowCount = 4;
             tlpMainForm2.RowStyles.Add(new RowStyle(SizeType.Absolute, 250F));
             tlpMainForm2.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-            tlpMainForm2.RowStyles.Add(new RowStyle(SizeType.Absolute, 6F));
+            tlpMainForm2.RowStyles.Add(new RowStyle(SizeType.Absolute, 240F));
             tlpMainForm2.RowStyles.Add(new RowStyle(SizeType.Absolute, 260F));
             tlpMainForm2.Size = new Size(1080, 1004);
             tlpMainForm1.ColumnCount = 1;
@@ -12798,7 +12798,7 @@ namespace Garnoria.Forms.PrizmApplication
             pbMainForm22.Dock = DockStyle.Fill;
             pbMainForm22.Location = new Point(0, 738);
             pbMainForm22.Margin = new Padding(0);
-            pbMainForm22.Size = new Size(1080, 6);
+            pbMainForm22.Size = new Size(1080, 240);
             gbHRClientTrackingDevice.Anchor = topLeftRight;
             gbHRClientTrackingDevice.BackgroundImage = Properties.Resources.groupitem8x8;
             gbHRClientTrackingDevice.Controls.AddRange(new Control[] { lblHRClientTrackingDeviceIPAddress, btnHRClientTrackingDeviceUpdate, pnlHRClientTrackingDeviceIPAddress });
