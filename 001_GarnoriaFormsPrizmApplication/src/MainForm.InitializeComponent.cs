@@ -11087,7 +11087,7 @@ namespace Garnoria.Forms.PrizmApplication
             cbEnvironmentReadjustmentInterpolationMode.DropDownStyle = ComboBoxStyle.DropDownList;
             cbEnvironmentReadjustmentInterpolationMode.FlatStyle = FlatStyle.Flat;
             cbEnvironmentReadjustmentInterpolationMode.ForeColor = Color.White;
-            cbEnvironmentReadjustmentInterpolationMode.Items.AddRange(new object[] { "None", "Linear", "Relational", "Nearest" });
+            cbEnvironmentReadjustmentInterpolationMode.Items.AddRange(new object[] { "None", "Linear", "Relational" });
             cbEnvironmentReadjustmentInterpolationMode.Name = "cbEnvironmentReadjustmentInterpolationMode";
             lblEnvironmentReadjustmentInterpolationMode.AutoSize = true;
             lblEnvironmentReadjustmentInterpolationMode.Location = new Point(8, 21);
@@ -11626,7 +11626,7 @@ namespace Garnoria.Forms.PrizmApplication
             cbEnvironmentAlignmentInterpolationMode.DropDownStyle = ComboBoxStyle.DropDownList;
             cbEnvironmentAlignmentInterpolationMode.FlatStyle = FlatStyle.Flat;
             cbEnvironmentAlignmentInterpolationMode.ForeColor = Color.White;
-            cbEnvironmentAlignmentInterpolationMode.Items.AddRange(new object[] { "None", "Linear", "Relational", "Nearest" });
+            cbEnvironmentAlignmentInterpolationMode.Items.AddRange(new object[] { "None", "Linear", "Relational" });
             cbEnvironmentAlignmentInterpolationMode.Name = "cbEnvironmentAlignmentInterpolationMode";
             lblEnvironmentAlignmentInterpolationMode.AutoSize = true;
             lblEnvironmentAlignmentInterpolationMode.Location = new Point(8, 21);

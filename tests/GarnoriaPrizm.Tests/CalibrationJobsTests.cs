@@ -310,6 +310,28 @@ namespace GarnoriaPrizm.Tests
             });
         }
 
+        [Fact]
+        public void EnvironmentInterpolation_EveryListedModeGivesTheStreamTheRowsRotation()
+        {
+            WithForm(() =>
+            {
+                Live(new Vector3(1, 2, 3), Quaternion.Identity);
+                foreach (string tab in new[] { "EnvironmentAlignment", "EnvironmentReadjustment" })
+                {
+                    Click("btn" + tab + "CalibrationDataClear_Click");
+                    Click("btn" + tab + "CalibrationDataInterpolate_Click");
+                    ComboBox mode = Field<ComboBox>("cb" + tab + "InterpolationMode");
+                    for (int i = 0; i < mode.Items.Count; i++)
+                    {
+                        mode.SelectedIndex = i;
+                        Click("btn" + tab + "InterpolationUpdate_Click");
+                        Call("dataStreamEnvironment_Update", Data, new Vector3(1, 2, 3));
+                        Assert.True(Quaternion.Dot(Quaternion.Identity, Field<Quaternion>("dataStreamEnvironmentRotation")) > 0.9999f, tab + " " + mode.SelectedItem);
+                    }
+                }
+            });
+        }
+
         private void AddTargetPoint(Vector3 point)
         {
             Type("txtTargetPointsTargetPositionX", Text(point.X));
