@@ -288,12 +288,12 @@ namespace Garnoria.Devices.XMLClient
 
                         float x = 0, y = 0, z = 0, ax = 0, ay = 0, az = 0, zoom = 0, focus = 0;
 
-                        x = m.GetValue<float>(0, "Garnoria", "Position", "X");
-                        y = m.GetValue<float>(0, "Garnoria", "Position", "Y");
-                        z = m.GetValue<float>(0, "Garnoria", "Position", "Z");
-                        ax = m.GetValue<float>(0, "Garnoria", "Rotation", "X");
-                        ay = m.GetValue<float>(0, "Garnoria", "Rotation", "Y");
-                        az = m.GetValue<float>(0, "Garnoria", "Rotation", "Z");
+                        x = m.GetValue<float>(0, "Garnoria", "CameraPosition", "X");
+                        y = m.GetValue<float>(0, "Garnoria", "CameraPosition", "Y");
+                        z = m.GetValue<float>(0, "Garnoria", "CameraPosition", "Z");
+                        ax = m.GetValue<float>(0, "Garnoria", "CameraRotation", "X");
+                        ay = m.GetValue<float>(0, "Garnoria", "CameraRotation", "Y");
+                        az = m.GetValue<float>(0, "Garnoria", "CameraRotation", "Z");
                         zoom = m.GetValue<float>(0, "Garnoria", "Zoom");
                         focus = m.GetValue<float>(0, "Garnoria", "Focus");
 

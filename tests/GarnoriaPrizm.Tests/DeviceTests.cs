@@ -139,7 +139,8 @@ namespace GarnoriaPrizm.Tests
         [Fact]
         public void XMLClientReceivesUtf16Messages()
         {
-            ReceivesPoses(e => new XMLClientEnvironment(e), i => { var m = new XMLMessage(); Fill(m.SetValue, i, "Position", "Rotation"); return m.Serialize(); });
+            // Named as the main window's XML output names them.
+            ReceivesPoses(e => new XMLClientEnvironment(e), i => { var m = new XMLMessage(); Fill(m.SetValue, i, "CameraPosition", "CameraRotation"); return m.Serialize(); });
         }
 
         [Fact]
