@@ -6,6 +6,7 @@ using System.Linq;
 using System.Numerics;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Garnoria.Data;
 using Garnoria.Forms.PrizmApplication;
@@ -123,48 +124,22 @@ namespace GarnoriaPrizm.Tests
         }
 
         /// <summary>
-        /// Answers the next file dialog the way a user does: picks the file type, types the file
-        /// name and presses Open or Save.
+        /// Clicks a button that opens a file dialog and answers the dialog with the file.
         /// </summary>
-        private static void AnswerFileDialog(string fileName, int filterIndex = 1)
+        private void ClickAnswering(string handler, string fileName, int filterIndex = 1)
         {
-            new Thread(() =>
-            {
-                DateTime timeout = DateTime.Now.AddSeconds(30);
-                while (DateTime.Now < timeout)
-                {
-                    Thread.Sleep(50);
-                    Form dialog;
-                    try
-                    {
-                        dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
-                    }
-                    catch (InvalidOperationException)
-                    {
-                        continue;
-                    }
-                    if (dialog == null)
-                    {
-                        continue;
-                    }
-                    object fileDialog = dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-                    Func<string, object> control = name => typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fileDialog);
-                    dialog.Invoke(new Action(() =>
-                    {
-                        ((ComboBox)control("fileTypeComboBox")).SelectedIndex = filterIndex - 1;
-                        ((ComboBox)control("fileNameComboBox")).Text = fileName;
-                        ((Button)control("openSaveButton")).PerformClick();
-                    }));
-                    return;
-                }
-            }) { IsBackground = true }.Start();
+            Task<bool> answer = FormTestHelpers.AnswerFileDialog(fileName, filterIndex);
+            Click(handler);
+            Assert.True(answer.Result, "The file dialog was not answered");
         }
 
-        [Fact(Skip = "Answering Mono's file dialog from the test can hang the test host under Xvfb")]
+        [Fact]
         public void CalibrationFile_SaveAsVccAndUlens_Reset_OpenRestoresGridsAndFileInfo()
         {
             WithForm(() =>
             {
+                // The dialogs open in the project's calibration folder, which a created project has.
+                Directory.CreateDirectory(Field<string>("projectCalibrationDataPath"));
                 string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 Directory.CreateDirectory(folder);
                 Type("txtFileInfoFilePropertiesDescription", "Studio A");
@@ -182,10 +157,8 @@ namespace GarnoriaPrizm.Tests
                 Live(Vector3.Zero, Quaternion.Identity);
                 Click("btnCameraAdjustmentCalibrationDataInterpolate_Click");
 
-                AnswerFileDialog(Path.Combine(folder, "a.vcc"));
-                Click("btnCalibrationDataSaveAs_Click");
-                AnswerFileDialog(Path.Combine(folder, "a.ulens"), 2);
-                Click("btnCalibrationDataSaveAs_Click");
+                ClickAnswering("btnCalibrationDataSaveAs_Click", Path.Combine(folder, "a.vcc"));
+                ClickAnswering("btnCalibrationDataSaveAs_Click", Path.Combine(folder, "a.ulens"), 2);
                 Assert.True(File.Exists(Path.Combine(folder, "a.vcc")));
                 Assert.Contains("LensFile", File.ReadAllText(Path.Combine(folder, "a.ulens")));
 
@@ -194,14 +167,14 @@ namespace GarnoriaPrizm.Tests
                 Assert.Empty(Field<DataGridView>("dgvCameraAdjustmentCalibrationData").Rows);
                 Assert.Equal(string.Empty, Field<TextBox>("txtFileInfoLensPropertiesModel").Text);
 
-                AnswerFileDialog(Path.Combine(folder, "a.vcc"));
-                Click("btnCalibrationDataOpen_Click");
+                ClickAnswering("btnCalibrationDataOpen_Click", Path.Combine(folder, "a.vcc"));
                 Assert.Single(Field<DataGridView>("dgvTargetPointsData").Rows);
                 Assert.Single(Field<DataGridView>("dgvCameraAdjustmentCalibrationData").Rows);
                 Assert.Equal(1.5f, Data.TrackingPosition[0].X);
                 Assert.Equal("Studio A", Field<TextBox>("txtFileInfoFilePropertiesDescription").Text);
                 Assert.Equal("CamMaker C1 S1 LensMaker L1 S2", string.Join(" ", new[] { "Camera", "Lens" }.SelectMany(
                     part => new[] { "Manufacturer", "Model", "SerialNumber" }.Select(name => Field<TextBox>("txtFileInfo" + part + "Properties" + name).Text))));
+                Directory.Delete(Field<string>("projectPath"), true);
             });
         }
 

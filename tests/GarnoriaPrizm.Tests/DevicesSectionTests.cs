@@ -259,7 +259,7 @@ namespace GarnoriaPrizm.Tests
             });
         }
 
-        [Fact(Skip = "Answering Mono's file dialog from the test can hang the test host under Xvfb")]
+        [Fact]
         public void TrackingToolOffset_SavedAsPreset_ListedAndAppliedBack()
         {
             WithForm(() =>
@@ -271,20 +271,9 @@ namespace GarnoriaPrizm.Tests
 
                 // The save dialog runs on its own thread: the file name is typed into it and saved.
                 string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Garnoria", "ProjectData", project, "LaserRangefinder", "Rangefinder.config");
-                var dialogUser = new Thread(() =>
-                {
-                    Form dialog = null;
-                    Until(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm")) != null, 10000);
-                    var fileDialog = (FileDialog)dialog.GetType().GetField("owner", Any).GetValue(dialog);
-                    dialog.Invoke((MethodInvoker)(() =>
-                    {
-                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(fileDialog)).Text = file;
-                        ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(fileDialog)).PerformClick();
-                    }));
-                });
-                dialogUser.Start();
+                var answer = FormTestHelpers.AnswerFileDialog(file);
                 Click("btnCameraTrackingTooOffsetSaveAs");
-                dialogUser.Join();
+                Assert.True(answer.Result, "The file dialog was not answered");
                 Assert.True(File.Exists(file));
 
                 var presets = F<ComboBox>("cbCameraTrackingToolOffsetPreset");

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace GarnoriaPrizm.Tests
@@ -8,7 +10,7 @@ namespace GarnoriaPrizm.Tests
     /// <summary>
     /// Shared steps of the window tests: a test body on its own STA thread (where the forms are
     /// created, so their Invoke calls run while the body waits), private members by reflection,
-    /// and a wait that keeps the message loop going.
+    /// a wait that keeps the message loop going, and a user's answer to a file dialog.
     /// </summary>
     internal static class FormTestHelpers
     {
@@ -69,6 +71,64 @@ namespace GarnoriaPrizm.Tests
         public static void Click(object form, string button)
         {
             typeof(Button).GetMethod("OnClick", Private).Invoke(Field<Button>(form, button), new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Answers the next file dialog from another thread, as a user does: picks the file type,
+        /// types the file name and presses Open or Save, through the dialog's Invoke. Mono's dialog
+        /// is a DialogForm in Application.OpenForms (the first one can take about 20 s to appear).
+        /// Gives false when no dialog appears in the wait, or when it stays open after the press (a
+        /// message box over it): then both are closed, so the test fails instead of hanging.
+        /// </summary>
+        public static Task<bool> AnswerFileDialog(string fileName, int filterIndex = 1, int seconds = 60)
+        {
+            return Task.Factory.StartNew(() =>
+            {
+                Form dialog = null;
+                DateTime timeout = DateTime.Now.AddSeconds(seconds);
+                while (dialog == null && DateTime.Now < timeout)
+                {
+                    Thread.Sleep(50);
+                    try
+                    {
+                        dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible && f.IsHandleCreated);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The list changed while it was read.
+                    }
+                }
+                if (dialog == null)
+                {
+                    return false;
+                }
+                object fileDialog = dialog.GetType().GetField("owner", Private).GetValue(dialog);
+                Func<string, Control> control = name => (Control)typeof(FileDialog).GetField(name, Private).GetValue(fileDialog);
+                dialog.BeginInvoke(new Action(() =>
+                {
+                    ((ComboBox)control("fileTypeComboBox")).SelectedIndex = filterIndex - 1;
+                    control("fileNameComboBox").Text = fileName;
+                    ((Button)control("openSaveButton")).PerformClick();
+                }));
+                timeout = DateTime.Now.AddSeconds(seconds);
+                while (dialog.Visible && DateTime.Now < timeout)
+                {
+                    Thread.Sleep(50);
+                }
+                if (dialog.Visible)
+                {
+                    dialog.BeginInvoke(new Action(() =>
+                    {
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                        {
+                            box.Close();
+                        }
+                        ((Button)control("cancelButton")).PerformClick();
+                    }));
+                    return false;
+                }
+                return true;
+            }, TaskCreationOptions.LongRunning);
         }
     }
 }
