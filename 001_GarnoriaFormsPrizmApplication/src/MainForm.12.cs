@@ -63,10 +63,11 @@ namespace Garnoria.Forms.PrizmApplication
 
                     pnlCalibration_Refresh();
 
-                    // Both sides are lower-cased so the folder match ignores case. The trailing
+                    // Both sides are lower-cased so the folder match ignores case, and take
+                    // backslashes for slashes, which Mono's dialog gives. The trailing
                     // backslash stops a sibling folder whose name only starts the same from
                     // counting as inside the project folder.
-                    if (fileDialogSTA.FileDialog.FileName.ToLower().StartsWith(string.Format(@"{0}\", projectCalibrationDataPath.ToLower())))
+                    if (fileDialogSTA.FileDialog.FileName.ToLower().Replace('/', '\\').StartsWith(string.Format(@"{0}\", projectCalibrationDataPath.ToLower().Replace('/', '\\'))))
                     {
                         // Example: with a project path "C:\P\CalibrationData" (20 characters), the
                         // file "C:\P\CalibrationData\sub\a.vcc" gives Substring(21), which is
@@ -158,7 +159,7 @@ namespace Garnoria.Forms.PrizmApplication
                         File.WriteAllText(fileDialogSTA.FileDialog.FileName, cameraCalibrationJsonSerialized);
 
                         // Uses the same case-insensitive folder prefix rule as opening a file.
-                        if (fileDialogSTA.FileDialog.FileName.ToLower().StartsWith(string.Format(@"{0}\", projectCalibrationDataPath.ToLower())))
+                        if (fileDialogSTA.FileDialog.FileName.ToLower().Replace('/', '\\').StartsWith(string.Format(@"{0}\", projectCalibrationDataPath.ToLower().Replace('/', '\\'))))
                         {
                             string fileName = fileDialogSTA.FileDialog.FileName.Substring(projectCalibrationDataPath.Length + 1); // Calculate the filename by subtracting the 'parent directory' path and adding one char for the 'directory separator'.
 

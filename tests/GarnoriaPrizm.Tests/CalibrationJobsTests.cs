@@ -179,6 +179,25 @@ namespace GarnoriaPrizm.Tests
         }
 
         [Fact]
+        public void CalibrationFile_ChosenInTheProjectFolder_IsStoredByName()
+        {
+            WithForm(() =>
+            {
+                // The file name is typed in the dialog, which opens in the project's calibration folder.
+                Directory.CreateDirectory(Field<string>("projectCalibrationDataPath"));
+                string name = Guid.NewGuid() + ".vcc";
+                Func<string> stored = () => Field<ApplicationConfiguration>("appConfig").GetValue(string.Empty, "Calibration", "CalibrationData", "File", "FileName");
+                ClickAnswering("btnCalibrationDataSaveAs_Click", name);
+                Assert.Equal(name, stored());
+                Click("btnCalibrationDataReset_Click");
+                ClickAnswering("btnCalibrationDataOpen_Click", name);
+                Assert.Equal(name, stored());
+                Assert.Equal(name, Field<TextBox>("txtCalibrationData").Text);
+                Directory.Delete(Field<string>("projectPath"), true);
+            });
+        }
+
+        [Fact]
         public void TargetPoints_AddTypedArrayTrackerTool_DeleteClear()
         {
             WithForm(() =>
