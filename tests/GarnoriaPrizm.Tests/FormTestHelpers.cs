@@ -75,7 +75,7 @@ namespace GarnoriaPrizm.Tests
 
         /// <summary>
         /// Answers the next file dialog from another thread, as a user does: picks the file type,
-        /// types the file name and presses Open or Save, through the dialog's Invoke. Mono's dialog
+        /// types the file name and presses Open or Save, through the dialog's BeginInvoke. Mono's dialog
         /// is a DialogForm in Application.OpenForms (the first one can take about 20 s to appear).
         /// Gives false when no dialog appears in the wait, or when it stays open after the press (a
         /// message box over it): then both are closed, so the test fails instead of hanging.
