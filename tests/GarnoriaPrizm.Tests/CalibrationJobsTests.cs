@@ -25,54 +25,34 @@ namespace GarnoriaPrizm.Tests
 
         protected void WithForm(Action test)
         {
-            Exception error = null;
-            Thread thread = new Thread(() =>
+            FormTestHelpers.OnStaThread(() =>
             {
-                try
+                using (form = new MainForm("CalibrationTest"))
                 {
-                    using (form = new MainForm("CalibrationTest"))
-                    {
-                        IntPtr handle = form.Handle;
-                        test();
-                    }
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
+                    IntPtr handle = form.Handle;
+                    test();
                 }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (error != null)
-            {
-                throw new Exception(error.Message, error);
-            }
         }
 
         protected static void WaitFor(Func<bool> condition)
         {
-            DateTime timeout = DateTime.Now.AddSeconds(60);
-            while (!condition() && DateTime.Now < timeout)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            FormTestHelpers.WaitFor(condition);
         }
 
         protected T Field<T>(string name)
         {
-            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return FormTestHelpers.Field<T>(form, name);
         }
 
         protected void SetField(string name, object value)
         {
-            typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, value);
+            FormTestHelpers.SetField(form, name, value);
         }
 
         protected object Call(string name, params object[] args)
         {
-            return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+            return FormTestHelpers.Call(form, name, args);
         }
 
         protected void Click(string handler)
