@@ -376,6 +376,8 @@ namespace Garnoria.Forms.PrizmApplication
 
                         // Highlighting runs only for the one calibration sub-panel that is
                         // visible, chosen in the order of the checks below.
+                        Invoke(new MethodInvoker(() =>
+                        {
                         if (pnlCalibration.Visible)
                         {
                             // Live values are copied once per pass, so every row in this pass is
@@ -633,6 +635,7 @@ namespace Garnoria.Forms.PrizmApplication
                                 }
                             }
                         }
+                        }));
                     }
                 }
                 catch (Exception ex)
