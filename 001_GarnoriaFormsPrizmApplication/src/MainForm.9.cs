@@ -25,7 +25,7 @@ namespace Garnoria.Forms.PrizmApplication
             // placeholder holding zero position and zero angles. Applying the placeholder
             // therefore writes zeros into all six boxes. The bound is checked against the title
             // list only, so the position and angle lists must be kept the same length as it.
-            if (cbCameraTrackingToolOffsetPreset.SelectedIndex < cameraTrackingToolTitlePresetList.Count)
+            if (cbCameraTrackingToolOffsetPreset.SelectedIndex >= 0 && cbCameraTrackingToolOffsetPreset.SelectedIndex < cameraTrackingToolTitlePresetList.Count)
             {
                 txtCameraTrackingToolOffsetPositionX.Text = cameraTrackingToolPositionPresetList[cbCameraTrackingToolOffsetPreset.SelectedIndex].X.ToFloatString();
                 txtCameraTrackingToolOffsetPositionY.Text = cameraTrackingToolPositionPresetList[cbCameraTrackingToolOffsetPreset.SelectedIndex].Y.ToFloatString();
@@ -36,7 +36,7 @@ namespace Garnoria.Forms.PrizmApplication
             }
             // The combo goes back to the placeholder after every apply, so the chosen preset is
             // copied once and is not shown as the active state.
-            cbCameraTrackingToolOffsetPreset.SelectedIndex = 0;
+            if (cbCameraTrackingToolOffsetPreset.Items.Count > 0) cbCameraTrackingToolOffsetPreset.SelectedIndex = 0;
             // Pushes the copied text through the same parse, round and save path as typed input,
             // so a preset becomes the live offset and is written to the app config.
             btnCameraTrackingToolOffsetUpdate_Click(null, EventArgs.Empty);
