@@ -192,9 +192,10 @@ namespace Garnoria.Devices.Emulator
             }
             catch
             {
-                // Construction failures are swallowed. The object is returned already disposed,
-                // and any started threads leave their loops.
+                // The object is disposed, so any started threads leave their loops, and the
+                // exception is passed on to the caller.
                 this.Dispose();
+                throw;
             }
         }
 
@@ -355,16 +356,15 @@ namespace Garnoria.Devices.Emulator
                 finally
                 {
                     // This runs after the catch's continue too, so a frame that throws still keeps
-                    // the pacing and raises the events. Stop does not reset IsStarted, so sync and
-                    // capture events keep firing at the frame rate while no tracker data is
-                    // produced.
+                    // the pacing and raises the events. Stop resets IsStarted, which ends the sync
+                    // and capture events too.
                     if (this.IsStarted == true)
                     {
                         //High precision wait implemented to have the correct timing on performance counter
-                        do { } while (this.DataSyncStopwatch.ElapsedTicks < emulationThreadTimeout);
+                        do { } while (this.DataSyncStopwatch.Elapsed.Ticks < emulationThreadTimeout);
                         // Integer division truncates. A 23.98 fps period of 417014 gives 41, which
                         // the trackers then see as 0.041.
-                        this.DataSyncInterval = this.DataSyncStopwatch.ElapsedTicks / 10000;
+                        this.DataSyncInterval = this.DataSyncStopwatch.Elapsed.Ticks / 10000;
                         // Restarting here makes the next interval cover the sleep, the frame's
                         // work and the spin together.
                         this.DataSyncStopwatch.Restart();
@@ -476,6 +476,7 @@ namespace Garnoria.Devices.Emulator
             finally
             {
                 this.Clear();
+                this.IsStarted = false;
             }
         }
 
@@ -499,12 +500,26 @@ namespace Garnoria.Devices.Emulator
 
         public void OnDataCapture(EmulatorEventArgs e)
         {
-            this.DataCapture?.BeginInvoke(this, e, null, null);
+            var handler = this.DataCapture;
+            if (handler != null)
+            {
+                foreach (var @delegate in handler.GetInvocationList())
+                {
+                    (@delegate as DataCaptureEventHandler)?.BeginInvoke(this, e, null, null);
+                }
+            }
         }
 
         public void OnDataSync(EventArgs e)
         {
-            this.DataSync?.BeginInvoke(this, e, null, null);
+            var handler = this.DataSync;
+            if (handler != null)
+            {
+                foreach (var @delegate in handler.GetInvocationList())
+                {
+                    (@delegate as DataSyncEventHandler)?.BeginInvoke(this, e, null, null);
+                }
+            }
         }
 
         public override String ToString()
@@ -531,12 +546,12 @@ namespace Garnoria.Devices.Emulator
             {
                 if (this.isDisposed == false)
                 {
+                    this.isDisposed = true;
+
                     if (disposing == true)
                     {
                         this.Stop();
                     }
-
-                    this.isDisposed = true;
                 }
             }
             catch { }
