@@ -172,6 +172,7 @@ namespace Garnoria.Devices.FreeDClient
                 // If construction fails before the lists exist, Stop and Clear throw inside
                 // Dispose, and Dispose swallows it.
                 Dispose();
+                throw;
             }
         }
         #endregion
@@ -378,7 +379,7 @@ namespace Garnoria.Devices.FreeDClient
                     // Adding 3000 before the integer division rounds the ticks. For example,
                     // 397000 ticks gives 40 and 396999 gives 39. The restart below makes the 10 ms
                     // gate measure from the end of this packet.
-                    DataSyncInterval = ((DataSyncStopwatch.ElapsedTicks + 3000) / 10000);
+                    DataSyncInterval = ((DataSyncStopwatch.Elapsed.Ticks + 3000) / 10000);
                     DataSyncStopwatch.Restart();
                     isDataReceivedActive = false;
 
@@ -477,6 +478,7 @@ namespace Garnoria.Devices.FreeDClient
             {
                 // Runs even if client.Stop throws. It resets naming and deactivates every tracker.
                 Clear();
+                IsStarted = false;
             }
         }
         #endregion
@@ -506,7 +508,13 @@ namespace Garnoria.Devices.FreeDClient
 
         public void OnReferenceSync(EventArgs e)
         {
-            ReceivedSync?.BeginInvoke(this, e, null, null);
+            if (ReceivedSync != null)
+            {
+                foreach (ReceiveSyncEventHandler handler in ReceivedSync.GetInvocationList())
+                {
+                    handler.BeginInvoke(this, e, null, null);
+                }
+            }
         }
         #endregion
 
