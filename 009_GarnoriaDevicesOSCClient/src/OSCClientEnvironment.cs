@@ -178,6 +178,7 @@ namespace Garnoria.Devices.OSCClient
             catch
             {
                 Dispose();
+                throw;
             }
         }
 
@@ -399,9 +400,9 @@ namespace Garnoria.Devices.OSCClient
                 }
                 finally
                 {
-                    // Converts stopwatch ticks to milliseconds with rounding, assuming 10000 ticks
+                    // Converts the elapsed 100 ns ticks to milliseconds with rounding, 10000 ticks
                     // per millisecond; e.g. 165000 ticks becomes (165000 + 3000) / 10000 = 16.
-                    DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000) / 10000;
+                    DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000) / 10000;
                     // Restarted here so the 10 ms gate and the next interval both measure from the
                     // end of this handling.
                     DataSyncStopwatch.Restart();
@@ -459,7 +460,7 @@ namespace Garnoria.Devices.OSCClient
                 IsStarted = true;
                 isDataReceivedActive = false;
 
-                // IsStarted is set before the client starts and is not reset by Stop.
+                // IsStarted is set before the client starts, and Stop resets it.
                 client.Start(); ;
             }
             catch
@@ -484,6 +485,7 @@ namespace Garnoria.Devices.OSCClient
                 // Runs even if stopping the client throws, so identities and tracker values are
                 // always reset.
                 Clear();
+                IsStarted = false;
             }
         }
 
