@@ -193,8 +193,9 @@ namespace Garnoria.Devices.XMLClient
 			}
 			catch
 			{
-				// The exception is not rethrown, and the caller still receives the instance.
+				// The instance is disposed and the exception is passed on to the caller.
 				Dispose();
+				throw;
 			}
 		}
 
@@ -359,7 +360,7 @@ namespace Garnoria.Devices.XMLClient
 				{
 					// Divides the elapsed ticks by 10000 after adding 3000, so the remainder is
 					// rounded up only from 7000 on: 167000 ticks gives 17, 166000 gives 16.
-					DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000L) / 10000L;
+					DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000L) / 10000L;
 
 					DataSyncStopwatch.Restart();
 
@@ -434,8 +435,8 @@ namespace Garnoria.Devices.XMLClient
 			}
 			catch
 			{
-				// A failed start leaves the environment cleared and inactive, although IsStarted
-				// stays true.
+				// A failed start leaves the environment cleared and inactive, and IsStarted
+				// false.
 				Stop();
 			}
 		}
@@ -457,6 +458,8 @@ namespace Garnoria.Devices.XMLClient
 				// Resetting Id to Guid.Empty makes the next valid message assign identity and
 				// names again.
 				Clear();
+
+				IsStarted = false;
 			}
 		}
 
