@@ -207,6 +207,11 @@ namespace Garnoria.Net
                     // Karışık veri tipinin olaya göndertir
                     OnDataReceived(new DataReceivedEventArgs(data));
                 }
+                else
+                {
+                    // Sunucu bağlantıyı kapattı; yeniden bağlanılır
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                }
             }
         }
 
@@ -287,7 +292,13 @@ namespace Garnoria.Net
         public void OnDataReceived(DataReceivedEventArgs e)
         {
             // Listeners run on a pool thread, not on the receive thread.
-            DataReceived?.BeginInvoke(this, e, null, null);
+            if (DataReceived != null)
+            {
+                foreach (DataReceivedEventHandler temsilci in DataReceived.GetInvocationList())
+                {
+                    temsilci?.BeginInvoke(this, e, null, null);
+                }
+            }
         }
         #endregion
 

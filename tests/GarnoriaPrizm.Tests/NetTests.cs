@@ -62,6 +62,8 @@ namespace GarnoriaPrizm.Tests
                     Assert.True(got.Wait(5000));
                 }
                 Assert.Equal(payload, received);
+                // The server closed the connection: the client connects again.
+                Assert.True(SpinWait.SpinUntil(listener.Pending, 5000));
             }
             listener.Stop();
         }
