@@ -266,7 +266,14 @@ namespace Garnoria.Net
         /// <param name="e">Veriler</param>
         public void OnDataReceived(DataReceivedEventArgs e)
         {
-            DataReceived?.BeginInvoke(this, e, null, null);
+            var handler = DataReceived;
+            if (handler != null)
+            {
+                foreach (DataReceivedEventHandler temsilci in handler.GetInvocationList())
+                {
+                    temsilci.BeginInvoke(this, e, null, null);
+                }
+            }
         }
         #endregion
 
