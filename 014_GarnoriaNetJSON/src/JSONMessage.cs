@@ -182,7 +182,7 @@ namespace Garnoria.Net.JSON
                     else if (typeof(T).IsArray)
                     {
                         // An array of any other element type matches none of the branches below,
-                        // writes nothing, and still returns true.
+                        // writes nothing, and returns false.
                         if (typeof(T).GetElementType() == typeof(float))
                         {
                             float[] floatTArray = (float[])Convert.ChangeType(value, typeof(float[]));
@@ -226,13 +226,16 @@ namespace Garnoria.Net.JSON
                             }
                             jToken[keyArray[keyArray.Length - 1]] = jArray;
                         }
+                        else
+                        {
+                            return false;
+                        }
                     }
                     else
                     {
                         return false;
                     }
-                    // Reached after a scalar write, and also after an array whose element type
-                    // matched none of the branches.
+                    // Reached only after a value or array was written.
                     return true;
                 }
             }
