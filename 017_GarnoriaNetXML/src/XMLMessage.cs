@@ -121,11 +121,12 @@ namespace Garnoria.Net.XML
                         xmlElement = (XmlElement)xmlElement.GetElementsByTagName(keyArray[i])[0];
                     }
 
-                    // Existing children of the target are kept, and new X, Y and Z elements are
-                    // appended after them. GetValue reads the first X, Y and Z it finds.
+                    // Existing children of the target are removed before new X, Y and Z elements
+                    // are appended. GetValue reads the first X, Y and Z it finds.
                     if (value is Vector3)
                     {
                         Vector3 valueVector = (Vector3)Convert.ChangeType(value, typeof(Vector3));
+                        while (xmlElement.FirstChild != null) { xmlElement.RemoveChild(xmlElement.FirstChild); }
                         XmlElement xmlElementX = xmlDocument.CreateElement("X");
                         xmlElementX.IsEmpty = false;
                         XmlElement xmlElementY = xmlDocument.CreateElement("Y");
@@ -144,6 +145,7 @@ namespace Garnoria.Net.XML
                     else if (value is Quaternion)
                     {
                         Quaternion valueQuaternion = (Quaternion)Convert.ChangeType(value, typeof(Quaternion));
+                        while (xmlElement.FirstChild != null) { xmlElement.RemoveChild(xmlElement.FirstChild); }
                         XmlElement xmlElementX = xmlDocument.CreateElement("X");
                         xmlElementX.IsEmpty = false;
                         XmlElement xmlElementY = xmlDocument.CreateElement("Y");
