@@ -344,6 +344,11 @@ namespace Garnoria.Utilities
                     }
                 }
 
+                if (interpolationList.Count == 0)
+                {
+                    return;
+                }
+
                 // This cast needs BiaxialData<T> to implement IPoint. The triangles are cast back
                 // below to read the values.
                 IPoint[] points = interpolationList.ToArray();
