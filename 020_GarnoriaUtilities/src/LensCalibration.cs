@@ -37,8 +37,9 @@ namespace Garnoria.Utilities
 				{
 					recognizedBitmapIndexList = new List<bool>();
 
-					// Every photo is assumed to share the first photo's size.
-					Size imageSize = new Size(bitmapList[0].Width, bitmapList[0].Height);
+					// Every photo is assumed to share the first non-null photo's size.
+					Bitmap firstBitmap = bitmapList.Find(b => b != null);
+					Size imageSize = firstBitmap != null ? new Size(firstBitmap.Width, firstBitmap.Height) : Size.Empty;
 
 					List<MCvPoint3D32f[]> objectPointsList = new List<MCvPoint3D32f[]>();
 					List<PointF[]> pointsList = new List<PointF[]>();
