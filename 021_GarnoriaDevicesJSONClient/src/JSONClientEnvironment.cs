@@ -127,11 +127,10 @@ namespace Garnoria.Devices.JSONClient
             }
             catch
             {
-                // A construction failure disposes the partial object and no exception reaches the
+                // A construction failure disposes the partial object and is passed on to the
                 // caller.
                 Dispose();
-
-                return;
+                throw;
             }
         }
 
@@ -315,12 +314,12 @@ namespace Garnoria.Devices.JSONClient
                 }
                 finally
                 {
-                    // Integer division by 10000 turns raw Stopwatch ticks into whole units, and
+                    // Integer division by 10000 turns 100 ns elapsed ticks into whole units, and
                     // adding 3000 first pushes remainders of 7000 or more up to the next unit. For
                     // example, 165,000 ticks gives 16 and 167,500 gives 17. This runs on every
                     // path, including a failed parse, so the interval always covers the time since
                     // the previous handled message.
-                    DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000) / 10000;
+                    DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000) / 10000;
                     DataSyncStopwatch.Restart();
 
                     isDataReceivedActive = false;
@@ -414,6 +413,8 @@ namespace Garnoria.Devices.JSONClient
                 // Clear runs even if client.Stop throws, so identity, tracker values and activity
                 // are reset either way.
                 Clear();
+
+                IsStarted = false;
             }
         }
 
