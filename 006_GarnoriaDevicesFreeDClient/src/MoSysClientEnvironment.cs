@@ -132,8 +132,9 @@ namespace Garnoria.Devices.MoSysClient
             catch
             {
                 // Any failure during construction leaves the object disposed, which also ends the
-                // watchdog loop.
+                // watchdog loop, and is passed on to the caller.
                 Dispose();
+                throw;
             }
         }
 
@@ -297,7 +298,7 @@ namespace Garnoria.Devices.MoSysClient
                         // 7000 ticks. For example, 167000 ticks gives 17 and 166999 gives 16. The
                         // stopwatch restarts only here, so the interval spans from the end of one
                         // handled packet to the end of the next.
-                        DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000L) / 10000L;
+                        DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000L) / 10000L;
                         DataSyncStopwatch.Restart();
 
                         isDataReceivedActive = false;
@@ -397,6 +398,7 @@ namespace Garnoria.Devices.MoSysClient
             {
                 // Clear runs even if stopping the client throws.
                 Clear();
+                IsStarted = false;
             }
         }
 
@@ -418,7 +420,10 @@ namespace Garnoria.Devices.MoSysClient
             if(ReceivedSync != null)
             {
                 // Raised asynchronously, so the receive path does not wait for listeners.
-                ReceivedSync.BeginInvoke(this, e, null, null);
+                foreach (ReceiveSyncEventHandler handler in ReceivedSync.GetInvocationList())
+                {
+                    handler.BeginInvoke(this, e, null, null);
+                }
             }
         }
         public override string ToString()
