@@ -102,6 +102,7 @@ namespace Garnoria.Devices.OpenVR
             catch
             {
                 Dispose();
+                throw;
             }
         }
         #endregion
@@ -334,11 +335,11 @@ namespace Garnoria.Devices.OpenVR
                                 }
                                 finally
                                 {
-                                    // Stopwatch ticks are divided by 10000 after adding 3000, so a
+                                    // Elapsed ticks are divided by 10000 after adding 3000, so a
                                     // remainder of 7000 or more rounds up; for example, 112000
                                     // ticks gives 11 and 117000 ticks gives 12. The stopwatch
                                     // restarts right after, so each value covers exactly one pass.
-                                    DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000L) / 10000L;
+                                    DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000L) / 10000L;
                                     DataSyncStopwatch.Restart();
                                 }
                             } while (!isDisposed);
