@@ -145,8 +145,10 @@ namespace Garnoria.Devices.OptiTrack
             }
             catch
             {
-                // If construction fails partway, the object is disposed.
+                // If construction fails partway, the object is disposed and the exception is
+                // passed on to the caller.
                 Dispose();
+                throw;
             }
         }
 
@@ -311,7 +313,7 @@ namespace Garnoria.Devices.OptiTrack
                     // This runs even if the loop throws, so the flag is always reset and the next
                     // frame can be processed. Adding 3000 before dividing by 10000 rounds up:
                     // 57000 ticks gives 6 and 56999 gives 5.
-                    DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000) / TimeSpan.TicksPerMillisecond;
+                    DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000) / TimeSpan.TicksPerMillisecond;
                     DataSyncStopwatch.Restart();
                     isDataReceivedActive = false;
                 }
