@@ -165,8 +165,10 @@ namespace Garnoria.Devices.URClient
             }
             catch
             {
-                // If construction fails, the instance is disposed rather than left half-built.
+                // If construction fails, the instance is disposed rather than left half-built, and
+                // the exception is passed on to the caller.
                 Dispose();
+                throw;
             }
         }
 
@@ -309,7 +311,7 @@ namespace Garnoria.Devices.URClient
                 {
                     // Integer division with rounding up at a remainder of 7000: 27000 gives 3 and
                     // 26000 gives 2.
-                    this.DataSyncInterval = (DataSyncStopwatch.ElapsedTicks + 3000) / 10000;
+                    this.DataSyncInterval = (DataSyncStopwatch.Elapsed.Ticks + 3000) / 10000;
 
                     DataSyncStopwatch.Restart();
 
