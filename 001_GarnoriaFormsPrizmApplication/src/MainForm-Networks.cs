@@ -266,7 +266,7 @@ namespace Garnoria.Forms.PrizmApplication
             // The guard skips copying when the selection is beyond the preset lists, including
             // when the extra last entry is picked. The current values are then re-applied as they
             // are.
-            if (this.cbNetwork2DataTransformPreset.SelectedIndex < this.dataTransformTitlePresetList.Count)
+            if (this.cbNetwork2DataTransformPreset.SelectedIndex >= 0 && this.cbNetwork2DataTransformPreset.SelectedIndex < this.dataTransformTitlePresetList.Count)
             {
                 // All preset lists share one index, so they must stay the same length and in the
                 // same order as the title list.
@@ -281,7 +281,7 @@ namespace Garnoria.Forms.PrizmApplication
             }
             // The preset combo snaps back to entry 0 after each use, so picking the same preset
             // again fires a change.
-            this.cbNetwork2DataTransformPreset.SelectedIndex = 0;
+            if (this.cbNetwork2DataTransformPreset.Items.Count > 0) this.cbNetwork2DataTransformPreset.SelectedIndex = 0;
             // The update handlers save the new axes and scales immediately, so applying a preset
             // is persisted without a separate Update click.
             this.btnNetwork2AxesTransformUpdate_Click( null,EventArgs.Empty );
@@ -663,7 +663,7 @@ namespace Garnoria.Forms.PrizmApplication
         private void btnNetwork3DataTransform_Click(Object sender, EventArgs e)
         {
             // Same preset rules as Network 2, applied to the recording client's mapping.
-            if (this.cbNetwork3DataTransformPreset.SelectedIndex < this.dataTransformTitlePresetList.Count)
+            if (this.cbNetwork3DataTransformPreset.SelectedIndex >= 0 && this.cbNetwork3DataTransformPreset.SelectedIndex < this.dataTransformTitlePresetList.Count)
             {
                 this.cbNetwork3AxesTransformPositionX.SelectedIndex = this.dataTransformAxesPositionXPresetList[this.cbNetwork3DataTransformPreset.SelectedIndex];
                 this.cbNetwork3AxesTransformPositionY.SelectedIndex = this.dataTransformAxesPositionYPresetList[this.cbNetwork3DataTransformPreset.SelectedIndex];
@@ -675,7 +675,7 @@ namespace Garnoria.Forms.PrizmApplication
                 this.txtNetwork3ScaleRotation.Text = this.dataTransformRotationScalePresetList[this.cbNetwork3DataTransformPreset.SelectedIndex].ToString();
             }
             // Resetting to entry 0 lets the same preset be picked again.
-            this.cbNetwork3DataTransformPreset.SelectedIndex = 0;
+            if (this.cbNetwork3DataTransformPreset.Items.Count > 0) this.cbNetwork3DataTransformPreset.SelectedIndex = 0;
             this.btnNetwork3AxesTransformUpdate_Click( null,EventArgs.Empty );
             this.btnNetwork3ScaleUpdate_Click( null,EventArgs.Empty );
         }

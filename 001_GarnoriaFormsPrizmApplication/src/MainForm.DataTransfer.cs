@@ -232,7 +232,7 @@ namespace Garnoria.Forms.PrizmApplication
 		private void btnNetwork0DataTransform_Click(object sender, EventArgs e)
 		{
 			// Update axes transformation to the selected preset.
-			if (cbNetwork0DataTransformPreset.SelectedIndex < dataTransformTitlePresetList.Count)
+			if (cbNetwork0DataTransformPreset.SelectedIndex >= 0 && cbNetwork0DataTransformPreset.SelectedIndex < dataTransformTitlePresetList.Count)
 			{
 				cbNetwork0AxesTransformPositionX.SelectedIndex = dataTransformAxesPositionXPresetList[cbNetwork0DataTransformPreset.SelectedIndex];
 				cbNetwork0AxesTransformPositionY.SelectedIndex = dataTransformAxesPositionYPresetList[cbNetwork0DataTransformPreset.SelectedIndex];
@@ -246,7 +246,7 @@ namespace Garnoria.Forms.PrizmApplication
 			}
 
 			// Reset preset selection to default.
-			cbNetwork0DataTransformPreset.SelectedIndex = 0;
+			if (cbNetwork0DataTransformPreset.Items.Count > 0) cbNetwork0DataTransformPreset.SelectedIndex = 0;
 			
 			// Refresh transformation settings according to the selected preset.
 			btnNetwork0AxesTransformUpdate_Click(null, EventArgs.Empty);
@@ -694,7 +694,7 @@ namespace Garnoria.Forms.PrizmApplication
 		private void btnNetwork1DataTransform_Click(object sender, EventArgs e)
 		{
 			// Update axes transformation to the selected preset.
-			if (cbNetwork1DataTransformPreset.SelectedIndex < dataTransformTitlePresetList.Count)
+			if (cbNetwork1DataTransformPreset.SelectedIndex >= 0 && cbNetwork1DataTransformPreset.SelectedIndex < dataTransformTitlePresetList.Count)
 			{
 				cbNetwork1AxesTransformPositionX.SelectedIndex = dataTransformAxesPositionXPresetList[cbNetwork1DataTransformPreset.SelectedIndex];
 				cbNetwork1AxesTransformPositionY.SelectedIndex = dataTransformAxesPositionYPresetList[cbNetwork1DataTransformPreset.SelectedIndex];
@@ -708,7 +708,7 @@ namespace Garnoria.Forms.PrizmApplication
 			}
 
 			// Reset preset selection to default.
-			cbNetwork1DataTransformPreset.SelectedIndex = 0;
+			if (cbNetwork1DataTransformPreset.Items.Count > 0) cbNetwork1DataTransformPreset.SelectedIndex = 0;
 
 			// Refresh transformation settings according to the selected preset.
 			btnNetwork1AxesTransformUpdate_Click(null, EventArgs.Empty);
