@@ -1,5 +1,5 @@
 // Stand-in for the part of the Blackmagic DeckLink SDK interop (DeckLinkAPI type library) that
-// 004_Garnoria/src/DeckLinkAPI/DeckLinkAPI.cs names but does not hold: the enums (values from the SDK
+// src/DeckLinkAPI/DeckLinkAPI.cs names but does not hold: the enums (values from the SDK
 // headers) and the two interfaces it only passes along. Compile-time types only; no card is here.
 namespace DeckLinkAPI
 {
