@@ -283,9 +283,9 @@ namespace Garnoria.Devices.OpenVR
                                                                            trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m1, trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m5, trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m9, 0,
                                                                            trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m2, trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m6, trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m10, 0,
                                                                            trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m3, trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m7, trackedDevicePoseArray[deviceCount].mDeviceToAbsoluteTracking.m11, 1),
-                                                                           out Vector3 t, out Quaternion q, out Vector3 s);
+                                                                           out Vector3 scale, out Quaternion q, out Vector3 translation);
 
-                                                                s = new Vector3(s.Z, s.Y, s.X);
+                                                                translation = new Vector3(translation.Z, translation.Y, translation.X);
 
                                                                 // The rotation is remapped by negating X and W and
                                                                 // then composing with QuaternionUtilities.Euler(0,
@@ -293,7 +293,7 @@ namespace Garnoria.Devices.OpenVR
                                                                 q = QuaternionUtilities.Euler(0, 90, 0) * new Quaternion(-q.X, q.Y, q.Z, -q.W);
                                                                 QuaternionUtilities.Normalize(q);
 
-                                                                TrackerList[i].Position = s;
+                                                                TrackerList[i].Position = translation;
                                                                 TrackerList[i].Rotation = q;
 
                                                                 ((PositionObject)TrackerList[i].PositionDataObject).IsActive = true;
