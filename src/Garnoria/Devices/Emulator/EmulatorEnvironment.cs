@@ -405,7 +405,7 @@ namespace Garnoria.Devices.Emulator
 
                     //Checking that is it receiving data from tracker at a higher rate than environment thread period
                     //Receiving at a higher rate makes this device up and running, otherwise making down
-                    this.IsActive = (Boolean)(this.dataReceivedCount > this.dataReceivedEnvironmentThreadCount);
+                    this.IsActive = this.dataReceivedCount > this.dataReceivedEnvironmentThreadCount;
                     // The snapshot is taken after the compare, so each check only sees the frames
                     // of the last second.
                     this.dataReceivedEnvironmentThreadCount = this.dataReceivedCount;

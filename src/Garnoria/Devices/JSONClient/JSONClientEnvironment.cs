@@ -231,14 +231,14 @@ namespace Garnoria.Devices.JSONClient
                         float zoom = 0;
                         float focus = 0;
 
-                        x = (float)jSONMessage.GetValue<float>(0, "Garnoria", "CameraPosition", "X");
-                        y = (float)jSONMessage.GetValue<float>(0, "Garnoria", "CameraPosition", "Y");
-                        z = (float)jSONMessage.GetValue<float>(0, "Garnoria", "CameraPosition", "Z");
-                        rotationX = (float)jSONMessage.GetValue<float>(0, "Garnoria", "CameraRotation", "X");
-                        rotationY = (float)jSONMessage.GetValue<float>(0, "Garnoria", "CameraRotation", "Y");
-                        rotationZ = (float)jSONMessage.GetValue<float>(0, "Garnoria", "CameraRotation", "Z");
-                        zoom = (float)jSONMessage.GetValue<float>(0, "Garnoria", "Zoom");
-                        focus = (float)jSONMessage.GetValue<float>(0, "Garnoria", "Focus");
+                        x = jSONMessage.GetValue<float>(0, "Garnoria", "CameraPosition", "X");
+                        y = jSONMessage.GetValue<float>(0, "Garnoria", "CameraPosition", "Y");
+                        z = jSONMessage.GetValue<float>(0, "Garnoria", "CameraPosition", "Z");
+                        rotationX = jSONMessage.GetValue<float>(0, "Garnoria", "CameraRotation", "X");
+                        rotationY = jSONMessage.GetValue<float>(0, "Garnoria", "CameraRotation", "Y");
+                        rotationZ = jSONMessage.GetValue<float>(0, "Garnoria", "CameraRotation", "Z");
+                        zoom = jSONMessage.GetValue<float>(0, "Garnoria", "Zoom");
+                        focus = jSONMessage.GetValue<float>(0, "Garnoria", "Focus");
 
                         var position = new Vector3(x, y, z);
 

@@ -148,10 +148,10 @@ namespace Garnoria.Devices.OSCClient
 
                     // Tracker state changes are forwarded as this environment's StateChanged,
                     // raised with this environment as sender.
-                    PositionTrackerList[i].StateChanged += OSCClientEnvironment_StateChanged; ;
-                    RotationTrackerList[i].StateChanged += OSCClientEnvironment_StateChanged; ;
-                    NumericTrackerList[i * 2].StateChanged += OSCClientEnvironment_StateChanged; ;
-                    NumericTrackerList[i * 2 + 1].StateChanged += OSCClientEnvironment_StateChanged; ;
+                    PositionTrackerList[i].StateChanged += OSCClientEnvironment_StateChanged;
+                    RotationTrackerList[i].StateChanged += OSCClientEnvironment_StateChanged;
+                    NumericTrackerList[i * 2].StateChanged += OSCClientEnvironment_StateChanged;
+                    NumericTrackerList[i * 2 + 1].StateChanged += OSCClientEnvironment_StateChanged;
                 }
 
                 // Order is all position, then all rotation, then all numeric providers; consumers
@@ -461,7 +461,7 @@ namespace Garnoria.Devices.OSCClient
                 isDataReceivedActive = false;
 
                 // IsStarted is set before the client starts, and Stop resets it.
-                client.Start(); ;
+                client.Start();
             }
             catch
             {

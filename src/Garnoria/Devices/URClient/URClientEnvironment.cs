@@ -255,13 +255,13 @@ namespace Garnoria.Devices.URClient
                         // Y and Z are swapped for both the rotation vector and the position.
                         // Swapping two axes mirrors the frame and reverses the rotation sense,
                         // which the negated angle below compensates for.
-                        var eulerAngleVector = new System.Numerics.Vector3(rx, rz, ry);
+                        var rotationVector = new System.Numerics.Vector3(rx, rz, ry);
 
-                        var angle = eulerAngleVector.Length();
+                        var angle = rotationVector.Length();
 
                         var position = new System.Numerics.Vector3(x, z, y);
                         
-                        var rotation = System.Numerics.Quaternion.CreateFromAxisAngle(QuaternionUtilities.Normalize(eulerAngleVector), -angle * 0.017453292f);
+                        var rotation = System.Numerics.Quaternion.CreateFromAxisAngle(QuaternionUtilities.Normalize(rotationVector), -angle * 0.017453292f);
 
                         TrackerList[0].Position = position;
 
