@@ -11,7 +11,7 @@ namespace Garnoria.Utilities
     public class TriaxialDataInterpolation<T>
     {
         const float dataInterpolationDelta = 0.0000001f;
-        float linearInterpolationСellLength;
+        float linearInterpolationCellLength;
         ILinearDataInterpolation<T> dataInterpolation;
 
         public List<TriaxialData<T>> DataList { get; internal set; }       
@@ -20,7 +20,7 @@ namespace Garnoria.Utilities
         public TriaxialDataInterpolation(TriaxialDataInterpolationMode interpolationMode, ILinearDataInterpolation<T> dataInterpolation)
         {
             InterpolationMode = interpolationMode;
-            linearInterpolationСellLength = 0f;
+            linearInterpolationCellLength = 0f;
             this.dataInterpolation = dataInterpolation;
             DataList = new List<TriaxialData<T>>();
         }
@@ -52,7 +52,7 @@ namespace Garnoria.Utilities
                         switch (InterpolationMode)
                         {
                             case TriaxialDataInterpolationMode.Linear:
-                                if (linearInterpolationСellLength > 0)
+                                if (linearInterpolationCellLength > 0)
                                 {
                                     float interpolationCoefficientSum = 0f;
                                     foreach (var dataPoint in DataList)
@@ -60,7 +60,7 @@ namespace Garnoria.Utilities
                                         // Weight falls from 1 at the sample to 0 at one cell
                                         // length. The floor of 1e-7 keeps the sum above zero. For
                                         // L=2, d=0.5 gives 0.75 and d=3 gives 1e-7.
-                                        var interpolationCoefficient = (float)Math.Max(1d - Math.Sqrt(Math.Pow(dataPoint.X - x, 2) + Math.Pow(dataPoint.Y - y, 2) + Math.Pow(dataPoint.Z - z, 2)) / linearInterpolationСellLength, dataInterpolationDelta);
+                                        var interpolationCoefficient = (float)Math.Max(1d - Math.Sqrt(Math.Pow(dataPoint.X - x, 2) + Math.Pow(dataPoint.Y - y, 2) + Math.Pow(dataPoint.Z - z, 2)) / linearInterpolationCellLength, dataInterpolationDelta);
                                         // A running weighted mean: each sample replaces the
                                         // fraction w/(S+w) of the blend so far. The first fraction
                                         // is always 1. For weights 1 and 3 the second fraction is
@@ -102,19 +102,19 @@ namespace Garnoria.Utilities
         {
             if (DataList.Count > 1)
             {
-                float averageDataInterpolationСellLength = 0f;
+                float averageDataInterpolationCellLength = 0f;
                 foreach (var dataPoint in DataList)
                 {
                     // Index 0 is the zero distance to the point itself, so [1] is the nearest
                     // other sample. Duplicate points give 0. Needs at least two samples.
-                    averageDataInterpolationСellLength += (float)DataList.Select(t => Math.Sqrt(Math.Pow(dataPoint.X - t.X, 2) + Math.Pow(dataPoint.Y - t.Y, 2) + Math.Pow(dataPoint.Z - t.Z, 2))).OrderBy(t => t).ToList()[1];
+                    averageDataInterpolationCellLength += (float)DataList.Select(t => Math.Sqrt(Math.Pow(dataPoint.X - t.X, 2) + Math.Pow(dataPoint.Y - t.Y, 2) + Math.Pow(dataPoint.Z - t.Z, 2))).OrderBy(t => t).ToList()[1];
                 }              
-                linearInterpolationСellLength = averageDataInterpolationСellLength / DataList.Count;
+                linearInterpolationCellLength = averageDataInterpolationCellLength / DataList.Count;
             }
             else
             {
                 // With zero or one sample the cell length falls back to 1.
-                linearInterpolationСellLength = 1f;
+                linearInterpolationCellLength = 1f;
             }
         }
         public void OrderByXThenByYThenByZ()
