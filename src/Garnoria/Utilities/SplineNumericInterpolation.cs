@@ -128,7 +128,7 @@ namespace Garnoria.Utilities
                 {
                     double xx = xArray[i] - xArray[i - 1];
                     double xy = yArray[i] - yArray[i - 1];
-                    double val = (double)Math.Sqrt(xx * xx + xy * xy);
+                    double val = Math.Sqrt(xx * xx + xy * xy);
                     step[i] = step[i - 1] + val;
                 }
 

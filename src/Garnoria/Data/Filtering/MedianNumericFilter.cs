@@ -41,8 +41,7 @@ namespace Garnoria.Data.Filtering
 
                         // The result is always one of the real samples, so a single outlier cannot
                         // move it.
-                        var value = medianDataQueue.OrderBy(t => t).ElementAt(median);
-                        Data = value;
+                        Data = medianDataQueue.OrderBy(t => t).ElementAt(median);
                         if (Data.IsNaN())
                             Data = data;
                     }

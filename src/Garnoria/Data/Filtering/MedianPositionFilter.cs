@@ -47,9 +47,7 @@ namespace Garnoria.Data.Filtering
 
                         // Picks the sample nearest that point. On ties, the earliest queued sample
                         // wins.
-                        var value = medianDataQueue.OrderBy(t => (t - medianData).Length()).First();
-
-                        Data = value;
+                        Data = medianDataQueue.OrderBy(t => (t - medianData).Length()).First();
 
                         if (Data.IsNaN())
                             Data = data;

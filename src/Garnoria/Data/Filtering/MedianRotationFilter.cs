@@ -59,9 +59,7 @@ namespace Garnoria.Data.Filtering
                         // The score is the summed distance of the right, up and forward axes from
                         // their medians. The lowest score wins, and ties go to the earliest
                         // sample.
-                        var value = medianDataQueue.OrderBy(t => (Vector3.UnitX.Rotate(t) - medianDataRight).Length() + (Vector3.UnitY.Rotate(t) - medianDataUp).Length() + (Vector3.UnitZ.Rotate(t) - medianDataForward).Length()).First();
-
-                        Data = value;
+                        Data = medianDataQueue.OrderBy(t => (Vector3.UnitX.Rotate(t) - medianDataRight).Length() + (Vector3.UnitY.Rotate(t) - medianDataUp).Length() + (Vector3.UnitZ.Rotate(t) - medianDataForward).Length()).First();
 
                         if (Data.IsNaN())
                             Data = data;

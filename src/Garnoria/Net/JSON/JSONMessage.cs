@@ -189,7 +189,7 @@ namespace Garnoria.Net.JSON
                             JArray jArray = new JArray();
                             for (int i = 0; i < floatTArray.Length; i++)
                             {
-                                jArray.Add((float)Convert.ChangeType(floatTArray[i], typeof(float)));
+                                jArray.Add(floatTArray[i]);
                             }
                             jToken[keyArray[keyArray.Length - 1]] = jArray;
                         }
@@ -199,7 +199,7 @@ namespace Garnoria.Net.JSON
                             JArray jArray = new JArray();
                             for (int i = 0; i < Vector3TArray.Length; i++)
                             {
-                                Vector3 v = (Vector3)Convert.ChangeType(Vector3TArray[i], typeof(Vector3));
+                                Vector3 v = Vector3TArray[i];
                                 jArray.Add(new JArray() { v.X, v.Y, v.Z });
                             }
                             jToken[keyArray[keyArray.Length - 1]] = jArray;
@@ -210,7 +210,7 @@ namespace Garnoria.Net.JSON
                             JArray jArray = new JArray();
                             for (int i = 0; i < QuaternionTArray.Length; i++)
                             {
-                                Quaternion q = (Quaternion)Convert.ChangeType(QuaternionTArray[i], typeof(Quaternion));
+                                Quaternion q = QuaternionTArray[i];
                                 jArray.Add(new JArray() { q.X, q.Y, q.Z, q.W });
                             }
                             jToken[keyArray[keyArray.Length - 1]] = jArray;
@@ -221,7 +221,7 @@ namespace Garnoria.Net.JSON
                             JArray jArray = new JArray();
                             for (int i = 0; i < m.Length; i++)
                             {
-                                JSONMessage m2 = (JSONMessage)Convert.ChangeType(m[i], typeof(JSONMessage));
+                                JSONMessage m2 = m[i];
                                 jArray.Add(m2.jObject);
                             }
                             jToken[keyArray[keyArray.Length - 1]] = jArray;

@@ -196,8 +196,7 @@ namespace Garnoria.Net.XML
             try
             {
                 // Returns null instead of throwing when encoding fails.
-                byte[] message = encoding.GetBytes(xmlDocument.OuterXml);
-                return message;
+                return encoding.GetBytes(xmlDocument.OuterXml);
             }
             catch {  }
             return null;
@@ -218,8 +217,7 @@ namespace Garnoria.Net.XML
                 newXmlDocument.XmlResolver = null;
                 // Malformed text, or a null byte array, makes Deserialize return null.
                 newXmlDocument.LoadXml(encoding.GetString(value));
-                XMLMessage xmlMessge = new XMLMessage(newXmlDocument);
-                return xmlMessge;
+                return new XMLMessage(newXmlDocument);
             }
             catch { }
             return null;
@@ -234,8 +232,7 @@ namespace Garnoria.Net.XML
                 // parse failure.
                 newXmlDocument.XmlResolver = null;
                 newXmlDocument.LoadXml(value);
-                XMLMessage xmlMessge = new XMLMessage(newXmlDocument);
-                return xmlMessge;
+                return new XMLMessage(newXmlDocument);
             }
             catch { }
             return null;
