@@ -123,7 +123,7 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 SetThreadExecutionState(ES_CONTINUOUS | ES_AWAYMODE_REQUIRED | ES_DISPLAY_REQUIRED | ES_SYSTEM_REQUIRED);
                 Garnoria.Utilities.WinApiUtilities.SetMaximumTimerResolution();
-                Garnoria.Utilities.WinApiUtilities.SetTimeBeginPeriod(1);
+                Garnoria.Utilities.WinApiUtilities.SetTimeBeginPeriod(receiveWinMNTimeout);
                 System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 System.Diagnostics.Process.GetCurrentProcess().PriorityClass = System.Diagnostics.ProcessPriorityClass.High;
                 System.Threading.Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Normal;
@@ -838,9 +838,9 @@ namespace Garnoria.Forms.PrizmApplication
                             Directory.CreateDirectory(newProjectPath + dirPath.Substring(projectPath.Length));
                         }
 
-                        foreach (string newPath in Directory.GetFiles(projectPath, "*.*", SearchOption.AllDirectories))
+                        foreach (string filePath in Directory.GetFiles(projectPath, "*.*", SearchOption.AllDirectories))
                         {
-                            File.Copy(newPath, newProjectPath + newPath.Substring(projectPath.Length), true);
+                            File.Copy(filePath, newProjectPath + filePath.Substring(projectPath.Length), true);
                         }
 
                         this.dgvProjectData_Load();
