@@ -43,35 +43,35 @@ namespace Garnoria
                     messageJson.SetValue(sensorPixelWidth, "imageDimensions", "width");
                     messageJson.SetValue(sensorPixelHeight, "imageDimensions", "height");
 
-                    int countDataFocusEncoder = 1000;
-                    int countDataZoomEncoder = 2;
-                    // Each table has one row per focus and zoom sample: (1000 + 1) * (2 + 1) =
-                    // 3003 rows. Row index is focus index * 3 + zoom index, so a row comes at
-                    // least once for every zoom step of one focus step before the next focus step
+                    int countDataZoomEncoder = 1000;
+                    int countDataFocusEncoder = 2;
+                    // Each table has one row per zoom and focus sample: (1000 + 1) * (2 + 1) =
+                    // 3003 rows. Row index is zoom index * 3 + focus index, so a row comes at
+                    // least once for every focus step of one zoom step before the next zoom step
                     // begins.
-                    string[] dataFocalLength = new string[(countDataFocusEncoder + 1) * (countDataZoomEncoder + 1)];
-                    string[] dataDistortion = new string[(countDataFocusEncoder + 1) * (countDataZoomEncoder + 1)];
-                    string[] dataNodalOffset = new string[(countDataFocusEncoder + 1) * (countDataZoomEncoder + 1)];
-                    string[] dataImageCenter = new string[(countDataFocusEncoder + 1) * (countDataZoomEncoder + 1)];
-                    for (int indexDataFocusEncoder = 0; indexDataFocusEncoder <= countDataFocusEncoder; indexDataFocusEncoder++)
+                    string[] dataFocalLength = new string[(countDataZoomEncoder + 1) * (countDataFocusEncoder + 1)];
+                    string[] dataDistortion = new string[(countDataZoomEncoder + 1) * (countDataFocusEncoder + 1)];
+                    string[] dataNodalOffset = new string[(countDataZoomEncoder + 1) * (countDataFocusEncoder + 1)];
+                    string[] dataImageCenter = new string[(countDataZoomEncoder + 1) * (countDataFocusEncoder + 1)];
+                    for (int indexDataZoomEncoder = 0; indexDataZoomEncoder <= countDataZoomEncoder; indexDataZoomEncoder++)
                     {
                         // This normalizes the encoder to 0..1, giving steps of 0.001 for 1000
                         // intervals. Math.Max keeps the divisor at 1 or more if the count is ever
                         // set to zero.
-                        float normalizedDataFocusEncoder = (float)indexDataFocusEncoder / Math.Max(countDataFocusEncoder, 1);
-                        for (int indexDataZoomEncoder = 0; indexDataZoomEncoder <= countDataZoomEncoder; indexDataZoomEncoder++)
+                        float normalizedDataZoomEncoder = (float)indexDataZoomEncoder / Math.Max(countDataZoomEncoder, 1);
+                        for (int indexDataFocusEncoder = 0; indexDataFocusEncoder <= countDataFocusEncoder; indexDataFocusEncoder++)
                         {
-                            // With 2 intervals, zoom is sampled at 0, 0.5 and 1.
-                            float normalizedDataZoomEncoder = (float)indexDataZoomEncoder / Math.Max(countDataZoomEncoder, 1);
+                            // With 2 intervals, focus is sampled at 0, 0.5 and 1.
+                            float normalizedDataFocusEncoder = (float)indexDataFocusEncoder / Math.Max(countDataFocusEncoder, 1);
 
                             Vector3 cameraPosition;
                             Quaternion cameraRotation;
                             float cameraHFOV;
                             if (cameraCalibration.CalibrationData.CameraPosition.DataList.Count > 0)
                             {
-                                cameraPosition = cameraCalibration.CalibrationData.CameraPosition.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
-                                cameraRotation = cameraCalibration.CalibrationData.CameraRotation.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
-                                cameraHFOV = cameraCalibration.CalibrationData.CameraHFOV.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
+                                cameraPosition = cameraCalibration.CalibrationData.CameraPosition.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
+                                cameraRotation = cameraCalibration.CalibrationData.CameraRotation.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
+                                cameraHFOV = cameraCalibration.CalibrationData.CameraHFOV.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
                             }
                             else
                             {
@@ -85,15 +85,15 @@ namespace Garnoria
                             float cameraRepositionHFOV;
                             if (cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Count > 0)
                             {
-                                // The first reposition entry stores, in X and Y, the focus and
-                                // zoom encoder values at which the reposition pose was captured.
+                                // The first reposition entry stores, in X and Y, the zoom and
+                                // focus encoder values at which the reposition pose was captured.
                                 // The calibrated curves are sampled at that same point so that the
                                 // difference can be measured.
-                                float normalizedCameraRepositionDataFocusEncoder = (float)cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[0].X;
-                                float normalizedCameraRepositionDataZoomEncoder = (float)cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[0].Y;
-                                Vector3 cameraRepositionDataPosition = cameraCalibration.CalibrationData.CameraPosition.Interpolate(normalizedCameraRepositionDataFocusEncoder, normalizedCameraRepositionDataZoomEncoder);
-                                Quaternion cameraRepositionDataRotation = cameraCalibration.CalibrationData.CameraRotation.Interpolate(normalizedCameraRepositionDataFocusEncoder, normalizedCameraRepositionDataZoomEncoder);
-                                float cameraRepositionDataHFOV = cameraCalibration.CalibrationData.CameraHFOV.Interpolate(normalizedCameraRepositionDataFocusEncoder, normalizedCameraRepositionDataZoomEncoder);
+                                float normalizedCameraRepositionDataZoomEncoder = (float)cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[0].X;
+                                float normalizedCameraRepositionDataFocusEncoder = (float)cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[0].Y;
+                                Vector3 cameraRepositionDataPosition = cameraCalibration.CalibrationData.CameraPosition.Interpolate(normalizedCameraRepositionDataZoomEncoder, normalizedCameraRepositionDataFocusEncoder);
+                                Quaternion cameraRepositionDataRotation = cameraCalibration.CalibrationData.CameraRotation.Interpolate(normalizedCameraRepositionDataZoomEncoder, normalizedCameraRepositionDataFocusEncoder);
+                                float cameraRepositionDataHFOV = cameraCalibration.CalibrationData.CameraHFOV.Interpolate(normalizedCameraRepositionDataZoomEncoder, normalizedCameraRepositionDataFocusEncoder);
                                 cameraRepositionPosition = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[0].Value;
                                 cameraRepositionRotation = cameraCalibration.CalibrationData.CameraRepositionRotation.DataList[0].Value;
                                 cameraRepositionHFOV = cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList[0].Value;
@@ -133,9 +133,9 @@ namespace Garnoria
                             float cameraAlignmentHFOV;
                             if (cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList.Count > 0)
                             {
-                                cameraAlignmentPosition = cameraCalibration.CalibrationData.CameraAlignmentPosition.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
-                                cameraAlignmentRotation = cameraCalibration.CalibrationData.CameraAlignmentRotation.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
-                                cameraAlignmentHFOV = cameraCalibration.CalibrationData.CameraAlignmentHFOV.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
+                                cameraAlignmentPosition = cameraCalibration.CalibrationData.CameraAlignmentPosition.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
+                                cameraAlignmentRotation = cameraCalibration.CalibrationData.CameraAlignmentRotation.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
+                                cameraAlignmentHFOV = cameraCalibration.CalibrationData.CameraAlignmentHFOV.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
                             }
                             else
                             {
@@ -149,9 +149,9 @@ namespace Garnoria
                             float cameraAdjustmentHFOV;
                             if (cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList.Count > 0)
                             {
-                                cameraAdjustmentPosition = cameraCalibration.CalibrationData.CameraAdjustmentPosition.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
-                                cameraAdjustmentRotation = cameraCalibration.CalibrationData.CameraAdjustmentRotation.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
-                                cameraAdjustmentHFOV = cameraCalibration.CalibrationData.CameraAdjustmentHFOV.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
+                                cameraAdjustmentPosition = cameraCalibration.CalibrationData.CameraAdjustmentPosition.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
+                                cameraAdjustmentRotation = cameraCalibration.CalibrationData.CameraAdjustmentRotation.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
+                                cameraAdjustmentHFOV = cameraCalibration.CalibrationData.CameraAdjustmentHFOV.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
                             }
                             else
                             {
@@ -163,7 +163,7 @@ namespace Garnoria
                             Distortion lensCalibration;
                             if (cameraCalibration.CalibrationData.LensDistortion.DataList.Count > 0)
                             {
-                                lensCalibration = cameraCalibration.CalibrationData.LensDistortion.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
+                                lensCalibration = cameraCalibration.CalibrationData.LensDistortion.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
                             }
                             else
                             {
@@ -173,7 +173,7 @@ namespace Garnoria
                             Distortion lensAlignmentCalibration;
                             if (cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList.Count > 0)
                             {
-                                lensAlignmentCalibration = cameraCalibration.CalibrationData.LensAlignmentDistortion.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
+                                lensAlignmentCalibration = cameraCalibration.CalibrationData.LensAlignmentDistortion.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
                             }
                             else
                             {
@@ -183,7 +183,7 @@ namespace Garnoria
                             Distortion lensAdjustmentCalibration;
                             if (cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList.Count > 0)
                             {
-                                lensAdjustmentCalibration = cameraCalibration.CalibrationData.LensAdjustmentDistortion.Interpolate(normalizedDataFocusEncoder, normalizedDataZoomEncoder);
+                                lensAdjustmentCalibration = cameraCalibration.CalibrationData.LensAdjustmentDistortion.Interpolate(normalizedDataZoomEncoder, normalizedDataFocusEncoder);
                             }
                             else
                             {
@@ -322,24 +322,24 @@ namespace Garnoria
 
                             // Each row is a comma-separated string, and rows are later joined with
                             // ";" into the table's "data" field.
-                            dataFocalLength[indexDataFocusEncoder * (countDataZoomEncoder + 1) + indexDataZoomEncoder] = $"{normalizedDataZoomEncoder}, {normalizedDataFocusEncoder}, {lensCalibration.Fx}, {lensCalibration.Fy}";
-                            dataDistortion[indexDataFocusEncoder * (countDataZoomEncoder + 1) + indexDataZoomEncoder] = $"{normalizedDataZoomEncoder}, {normalizedDataFocusEncoder}, {lensCalibration.K1}, {lensCalibration.K2}, {lensCalibration.K3}, {lensCalibration.P1}, {lensCalibration.P2}";
-                            dataNodalOffset[indexDataFocusEncoder * (countDataZoomEncoder + 1) + indexDataZoomEncoder] = $"{normalizedDataZoomEncoder}, {normalizedDataFocusEncoder}, {rotation.X}, {rotation.Y}, {rotation.Z}, {rotation.W}, {position.X}, {position.Y}, {position.Z}";
-                            dataImageCenter[indexDataFocusEncoder * (countDataZoomEncoder + 1) + indexDataZoomEncoder] = $"{normalizedDataZoomEncoder}, {normalizedDataFocusEncoder}, {lensCalibration.Cx}, {lensCalibration.Cy}";
+                            dataFocalLength[indexDataZoomEncoder * (countDataFocusEncoder + 1) + indexDataFocusEncoder] = $"{normalizedDataFocusEncoder}, {normalizedDataZoomEncoder}, {lensCalibration.Fx}, {lensCalibration.Fy}";
+                            dataDistortion[indexDataZoomEncoder * (countDataFocusEncoder + 1) + indexDataFocusEncoder] = $"{normalizedDataFocusEncoder}, {normalizedDataZoomEncoder}, {lensCalibration.K1}, {lensCalibration.K2}, {lensCalibration.K3}, {lensCalibration.P1}, {lensCalibration.P2}";
+                            dataNodalOffset[indexDataZoomEncoder * (countDataFocusEncoder + 1) + indexDataFocusEncoder] = $"{normalizedDataFocusEncoder}, {normalizedDataZoomEncoder}, {rotation.X}, {rotation.Y}, {rotation.Z}, {rotation.W}, {position.X}, {position.Y}, {position.Z}";
+                            dataImageCenter[indexDataZoomEncoder * (countDataFocusEncoder + 1) + indexDataFocusEncoder] = $"{normalizedDataFocusEncoder}, {normalizedDataZoomEncoder}, {lensCalibration.Cx}, {lensCalibration.Cy}";
                         }
                     }
 
                     // Focus distance is sampled at 101 points (steps of 0.01). The first
                     // interpolation coordinate is held at 1 and only the second varies.
-                    int countDataIris = 100;
-                    string[] dataFocus = new string[countDataIris + 1];
-                    for (int indexDataIris = 0; indexDataIris <= countDataIris; indexDataIris++)
+                    int countDataFocus = 100;
+                    string[] dataFocus = new string[countDataFocus + 1];
+                    for (int indexDataFocus = 0; indexDataFocus <= countDataFocus; indexDataFocus++)
                     {
-                        float normalizedDataIris = (float)indexDataIris / Math.Max(countDataIris, 1);
+                        float normalizedDataFocus = (float)indexDataFocus / Math.Max(countDataFocus, 1);
                         float cameraFocusDistance;
                         if (cameraCalibration.CalibrationData.FocusDistance.DataList.Count > 0)
                         {
-                            cameraFocusDistance = cameraCalibration.CalibrationData.FocusDistance.Interpolate(1f, normalizedDataIris);
+                            cameraFocusDistance = cameraCalibration.CalibrationData.FocusDistance.Interpolate(1f, normalizedDataFocus);
                         }
                         else
                         {
@@ -348,7 +348,7 @@ namespace Garnoria
                         float cameraFocusAdjustmentDistance;
                         if (cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList.Count > 0)
                         {
-                            cameraFocusAdjustmentDistance = cameraCalibration.CalibrationData.FocusAdjustmentDistance.Interpolate(1f, normalizedDataIris);
+                            cameraFocusAdjustmentDistance = cameraCalibration.CalibrationData.FocusAdjustmentDistance.Interpolate(1f, normalizedDataFocus);
                         }
                         else
                         {
@@ -362,7 +362,7 @@ namespace Garnoria
                         // The sum is scaled by 100 to match the "FocusCM" column of the focus
                         // table.
                         distance *= 100f;
-                        dataFocus[indexDataIris] = $"{normalizedDataIris}, {distance}";
+                        dataFocus[indexDataFocus] = $"{normalizedDataFocus}, {distance}";
                     }
 
                     JSONMessage cameraParameterTableFocalLength = new JSONMessage();
