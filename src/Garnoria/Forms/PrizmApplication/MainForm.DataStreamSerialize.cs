@@ -123,93 +123,93 @@ namespace Garnoria.Forms.PrizmApplication
                         // length in pixels. Example: 35 over 36 gives 35 × 1920 / 36 ≈ 1866.7. A
                         // sensor width of zero yields infinity or NaN, and the NaN checks further
                         // down catch only NaN.
-                        float num = (((float) objectDataArray[18]) * 1920f) / ((float) objectDataArray[23]);
-                        float num2 = (float) objectDataArray[19];
-                        float y = num;
+                        float correctedFocalLength = (((float) objectDataArray[18]) * 1920f) / ((float) objectDataArray[23]);
+                        float inverseFocusDistance = (float) objectDataArray[19];
+                        float focalLength = correctedFocalLength;
                         // Rescales K1 and K2 from normalized units to pixel units by dividing by
-                        // (1920/f)² and (1920/f)⁴. If y is zero, the ratio is infinite and the
-                        // result becomes zero or NaN, which the NaN checks below reset.
-                        float num4 = (float) (((float) objectDataArray[1]) / Math.Pow((double) (1920f / y), (double) 2.0));
-                        float num5 = (float) (((float) objectDataArray[2]) / Math.Pow((double) (1920f / y), (double) 4.0));
+                        // (1920/f)² and (1920/f)⁴. If focalLength is zero, the ratio is infinite and
+                        // the result becomes zero or NaN, which the NaN checks below reset.
+                        float lensDistortionK1 = (float) (((float) objectDataArray[1]) / Math.Pow((double) (1920f / focalLength), 2.0));
+                        float lensDistortionK2 = (float) (((float) objectDataArray[2]) / Math.Pow((double) (1920f / focalLength), 4.0));
                         // Maps the normalized principal point (0..1, centre 0.5) to a pixel offset
                         // from image centre, negated. Example: Cx = 0.6 gives -(0.1 × 1920) =
                         // -192.
-                        float num6 = -(((float) objectDataArray[6]) - 0.5f) * 1920f;
-                        float num7 = -(((float) objectDataArray[7]) - 0.5f) * 1080f;
-                        // Order matters here: num5 is recomputed from the still-positive num4
-                        // before num4 is negated. Swapping the two lines changes the result,
-                        // because 3·num4² is the same but the negation would then be applied
-                        // first.
-                        num5 = (3f * num4) * num4 - num5;
-                        num4 = -num4;
+                        float lensDistortionCx = -(((float) objectDataArray[6]) - 0.5f) * 1920f;
+                        float lensDistortionCy = -(((float) objectDataArray[7]) - 0.5f) * 1080f;
+                        // Order matters here: lensDistortionK2 is recomputed from the still-positive
+                        // lensDistortionK1 before lensDistortionK1 is negated. Swapping the two lines
+                        // changes the result, because 3·lensDistortionK1² is the same but the
+                        // negation would then be applied first.
+                        lensDistortionK2 = (3f * lensDistortionK1) * lensDistortionK1 - lensDistortionK2;
+                        lensDistortionK1 = -lensDistortionK1;
                         // This divides the focal length by the radial distortion term at the
-                        // image's horizontal edge (r = 960 px). Both num4 and num5 must already be
-                        // converted and sign-flipped by this point, so this line has to stay after
-                        // those two.
-                        num = (float) (num / ((1.0 + (Math.Pow((double) ((1920f / 2f) / num), (double) 2.0) * num4)) + (Math.Pow((double) ((1920f / 2f) / num), (double) 4.0) * num5)));
+                        // image's horizontal edge (r = 960 px). Both lensDistortionK1 and
+                        // lensDistortionK2 must already be converted and sign-flipped by this
+                        // point, so this line has to stay after those two.
+                        correctedFocalLength = (float) (correctedFocalLength / ((1.0 + (Math.Pow((double) ((1920f / 2f) / correctedFocalLength), 2.0) * lensDistortionK1)) + (Math.Pow((double) ((1920f / 2f) / correctedFocalLength), 4.0) * lensDistortionK2)));
                         // Converts the focus distance into its reciprocal. Zero gives infinity,
                         // not NaN, so the check below does not replace it.
-                        num2 = 1f / num2;
+                        inverseFocusDistance = 1f / inverseFocusDistance;
                         // Any NaN is replaced by 0 so the packet carries a neutral value rather
                         // than NaN.
-                        if (SingleUtilities.IsNaN(num4))
+                        if (SingleUtilities.IsNaN(lensDistortionK1))
                         {
-                            num4 = 0f;
+                            lensDistortionK1 = 0f;
                         }
-                        if (SingleUtilities.IsNaN(num5))
+                        if (SingleUtilities.IsNaN(lensDistortionK2))
                         {
-                            num5 = 0f;
+                            lensDistortionK2 = 0f;
                         }
-                        if (SingleUtilities.IsNaN(num))
+                        if (SingleUtilities.IsNaN(correctedFocalLength))
                         {
-                            num = 0f;
+                            correctedFocalLength = 0f;
                         }
-                        if (SingleUtilities.IsNaN(num2))
+                        if (SingleUtilities.IsNaN(inverseFocusDistance))
                         {
-                            num2 = 0f;
+                            inverseFocusDistance = 0f;
                         }
                         // The frame index is wrapped to a single byte. Example: 300 % 256 = 44.
                         // Angles are sent in thousandths of a degree, positions are ×100000, and
                         // zoom and focus are scaled to 0..65535 if the inputs are 0..1. Rotation
                         // about Y and X is negated here, unlike the FreeD case, where Y keeps its
                         // sign.
-                        return new MoSysF4Message((byte) (int) objectDataArray[0], (byte) (((int) objectDataArray[41]) % 0x100), (int) (QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[14]), -180f) * 1000f), (int) (QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[13]), -180f) * 1000f), (int) (QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[15]), -180f) * 1000f), (int) (((float) objectDataArray[10]) * 100000f), (int) (((float) objectDataArray[12]) * 100000f), (int) (((float) objectDataArray[11]) * 100000f), (int) (((float) objectDataArray[38]) * 65535f), (int) (((float) objectDataArray[39]) * 65535f), 0f, num4, num5, num6, num7, y, num, num2).Serialize();
+                        return new MoSysF4Message((byte) (int) objectDataArray[0], (byte) (((int) objectDataArray[41]) % 0x100), (int) (QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[14]), -180f) * 1000f), (int) (QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[13]), -180f) * 1000f), (int) (QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[15]), -180f) * 1000f), (int) (((float) objectDataArray[10]) * 100000f), (int) (((float) objectDataArray[12]) * 100000f), (int) (((float) objectDataArray[11]) * 100000f), (int) (((float) objectDataArray[38]) * 65535f), (int) (((float) objectDataArray[39]) * 65535f), 0f, lensDistortionK1, lensDistortionK2, lensDistortionCx, lensDistortionCy, focalLength, correctedFocalLength, inverseFocusDistance).Serialize();
                     }
                 case 5:
                     {
-                        // Index 16 is sent in the packet's FOV slot, named vFOV here.
-                        float vFOV = (float) objectDataArray[16];
+                        // Index 16 is sent in the packet's FOV slot, named hFOV here.
+                        float hFOV = (float) objectDataArray[16];
                         // The aspect ratio is taken as Fy/Fx. If Fx is zero this is infinite, or
                         // NaN when both are zero; only NaN is reset below, and ocy is computed
-                        // from num9 before that check runs.
-                        float num9 = ((float) objectDataArray[9]) / ((float) objectDataArray[8]);
+                        // from aspect before that check runs.
+                        float aspect = ((float) objectDataArray[9]) / ((float) objectDataArray[8]);
                         // Sensor width is multiplied by 1000. This value is both the scale for the
                         // distortion coefficients and the last field of the packet.
-                        float num14 = ((float) objectDataArray[23]) * 1000f;
-                        float num10 = (float) (((float) objectDataArray[1]) / Math.Pow((double) num14, (double) 2.0));
-                        float num11 = (float) (((float) objectDataArray[2]) / Math.Pow((double) num14, (double) 4.0));
-                        float ocx = -(((float) objectDataArray[6]) - 0.5f) * num14;
+                        float cameraMatrixSizeWidth = ((float) objectDataArray[23]) * 1000f;
+                        float lensDistortionK1 = (float) (((float) objectDataArray[1]) / Math.Pow((double) cameraMatrixSizeWidth, 2.0));
+                        float lensDistortionK2 = (float) (((float) objectDataArray[2]) / Math.Pow((double) cameraMatrixSizeWidth, 4.0));
+                        float ocx = -(((float) objectDataArray[6]) - 0.5f) * cameraMatrixSizeWidth;
                         // Unlike the X offset, the Y offset is not negated. It is also divided by
                         // the aspect ratio so it stays in the same unit as the X offset.
-                        float ocy = (((float) objectDataArray[7]) - 0.5f) * num14 / num9;
-                        num11 = (3f * num10) * num10 - num11;
-                        num10 = -num10;
-                        if (SingleUtilities.IsNaN(num9))
+                        float ocy = (((float) objectDataArray[7]) - 0.5f) * cameraMatrixSizeWidth / aspect;
+                        lensDistortionK2 = (3f * lensDistortionK1) * lensDistortionK1 - lensDistortionK2;
+                        lensDistortionK1 = -lensDistortionK1;
+                        if (SingleUtilities.IsNaN(aspect))
                         {
-                            num9 = 0f;
+                            aspect = 0f;
                         }
-                        if (SingleUtilities.IsNaN(num10))
+                        if (SingleUtilities.IsNaN(lensDistortionK1))
                         {
-                            num10 = 0f;
+                            lensDistortionK1 = 0f;
                         }
-                        if (SingleUtilities.IsNaN(num11))
+                        if (SingleUtilities.IsNaN(lensDistortionK2))
                         {
-                            num11 = 0f;
+                            lensDistortionK2 = 0f;
                         }
                         // Z is negated and rotation follows the same pan/tilt/roll mapping as
                         // FreeD. Focus (39) is passed before zoom (38), and the frame counter is
                         // wrapped to one byte.
-                        return new StypeHFMessage((byte) (((int) objectDataArray[41]) % 0x100), (float) objectDataArray[10], (float) objectDataArray[11], -((float) objectDataArray[12]), QuaternionUtilities.NormalizeEulerAngle((float) objectDataArray[14], -180f), QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[13]), -180f), QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[15]), -180f), vFOV, num9, (float) objectDataArray[39], (float) objectDataArray[38], num10, num11, ocx, ocy, num14).Serialize();
+                        return new StypeHFMessage((byte) (((int) objectDataArray[41]) % 0x100), (float) objectDataArray[10], (float) objectDataArray[11], -((float) objectDataArray[12]), QuaternionUtilities.NormalizeEulerAngle((float) objectDataArray[14], -180f), QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[13]), -180f), QuaternionUtilities.NormalizeEulerAngle(-((float) objectDataArray[15]), -180f), hFOV, aspect, (float) objectDataArray[39], (float) objectDataArray[38], lensDistortionK1, lensDistortionK2, ocx, ocy, cameraMatrixSizeWidth).Serialize();
                     }
             }
             // Every unlisted mode value is sent as an OSC bundle stamped with the current UTC
@@ -239,11 +239,11 @@ namespace Garnoria.Forms.PrizmApplication
         /// <summary>
         /// Records one encoder sample with its UTC tick timestamp while calibration runs. Both
         /// lists grow together so their indices stay paired. Collection stops at 100000 samples
-        /// (0x186a0) to cap memory.
+        /// (zoomLinearFilterValueListMaxCount) to cap memory.
         /// </summary>
         public void ZoomEncoderLinearFilterUpdate(float data)
         {
-            if (this.zoomLinearFilterValueList.Count < 0x186a0)
+            if (this.zoomLinearFilterValueList.Count < zoomLinearFilterValueListMaxCount)
             {
                 this.zoomLinearFilterTicksList.Add(DateTime.UtcNow.Ticks);
                 this.zoomLinearFilterValueList.Add(data);
@@ -260,16 +260,16 @@ namespace Garnoria.Forms.PrizmApplication
                     // Resetting stores an empty mapping, so both the shown minimum and maximum
                     // fall back to 0.
                     float[] dataArray = new float[0];
-                    float num = 0f;
-                    float num2 = 0f;
+                    float minimum = 0f;
+                    float maximum = 0f;
                     ((LinearNumericFilter) this.zoomEncoderNumericFilterSet[0]).DataArray = dataArray;
-                    num = (dataArray.Length > 0) ? dataArray[0] : 0f;
-                    num2 = (dataArray.Length > 0) ? dataArray[dataArray.Length - 1] : 0f;
-                    this.txtZoomEncoderLinearFilterMinimum.Text = num.ToFloatString();
-                    this.txtZoomEncoderLinearFilterMaximum.Text = num2.ToFloatString();
+                    minimum = (dataArray.Length > 0) ? dataArray[0] : 0f;
+                    maximum = (dataArray.Length > 0) ? dataArray[dataArray.Length - 1] : 0f;
+                    this.txtZoomEncoderLinearFilterMinimum.Text = minimum.ToFloatString();
+                    this.txtZoomEncoderLinearFilterMaximum.Text = maximum.ToFloatString();
                     this.appConfig.SetValue(dataArray, new string[] { "Devices", "ZoomEncoder", "LinearFilter", "Data" });
                     this.appConfig.Save();
-                    this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter Minimum: {0:F4}", num), string.Format("Zoom tracking Linear filter Maximum: {0:F4}", num2) });
+                    this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter Minimum: {0:F4}", minimum), string.Format("Zoom tracking Linear filter Maximum: {0:F4}", maximum) });
                 }
             }
             catch (Exception exception)
@@ -288,8 +288,8 @@ namespace Garnoria.Forms.PrizmApplication
                     // before the lists are read.
                     Thread.Sleep(viewThreadTimeout);
                     float[] dataArray = new float[0];
-                    float num = 0f;
-                    float num2 = 0f;
+                    float minimum = 0f;
+                    float maximum = 0f;
                     // Needs at least two samples, and equal list lengths so every value has a
                     // timestamp.
                     if ((this.zoomLinearFilterTicksList.Count > 1) && (this.zoomLinearFilterTicksList.Count == this.zoomLinearFilterValueList.Count))
@@ -348,21 +348,21 @@ namespace Garnoria.Forms.PrizmApplication
                         // A span of fewer than two samples leaves dataArray empty.
                         if (endPointIndex > beginPointIndex)
                         {
-                            double[] dArray = new double[(endPointIndex - beginPointIndex) + 1];
-                            float[] fArray = new float[(endPointIndex - beginPointIndex) + 1];
+                            double[] timeArray = new double[(endPointIndex - beginPointIndex) + 1];
+                            float[] valueArray = new float[(endPointIndex - beginPointIndex) + 1];
                             for (int n = 0; n < ((endPointIndex - beginPointIndex) + 1); n++)
                             {
                                 // Time is normalized to 0..1 across the kept span. Example: ticks
                                 // 100, 150, 300 give 0, 0.25, 1. The clamp guards against clock
                                 // steps.
-                                dArray[n] = Math.Min(Math.Max(((double) (this.zoomLinearFilterTicksList[n + beginPointIndex] - this.zoomLinearFilterTicksList[beginPointIndex])) / ((double) (this.zoomLinearFilterTicksList[endPointIndex] - this.zoomLinearFilterTicksList[beginPointIndex])), (double) 0.0), (double) 1.0);
-                                fArray[n] = this.zoomLinearFilterValueList[n + beginPointIndex];
+                                timeArray[n] = Math.Min(Math.Max(((double) (this.zoomLinearFilterTicksList[n + beginPointIndex] - this.zoomLinearFilterTicksList[beginPointIndex])) / ((double) (this.zoomLinearFilterTicksList[endPointIndex] - this.zoomLinearFilterTicksList[beginPointIndex])), 0.0), 1.0);
+                                valueArray[n] = this.zoomLinearFilterValueList[n + beginPointIndex];
                             }
-                            if (dArray.Length > 0)
+                            if (timeArray.Length > 0)
                             {
                                 // Resamples the value against normalized time into 1001 points
                                 // (0x3e9). Fewer than two results are treated as no mapping.
-                                float[] inputValueArray = LinearNumericInterpolation.Instance.Interpolate(dArray, fArray, 0x3e9).Item2;
+                                float[] inputValueArray = LinearNumericInterpolation.Instance.Interpolate(timeArray, valueArray, 0x3e9).Item2;
                                 dataArray = ((inputValueArray == null) || (inputValueArray.Length < 2)) ? new float[0] : inputValueArray;
                             }
                         }
@@ -370,19 +370,19 @@ namespace Garnoria.Forms.PrizmApplication
                     ((LinearNumericFilter) this.zoomEncoderNumericFilterSet[0]).DataArray = dataArray;
                     // The first and last mapped values are shown as the range. For a falling
                     // sweep, the minimum is larger than the maximum.
-                    num = (dataArray.Length > 0) ? dataArray[0] : 0f;
-                    num2 = (dataArray.Length > 0) ? dataArray[dataArray.Length - 1] : 0f;
-                    this.txtZoomEncoderLinearFilterMinimum.Text = num.ToFloatString();
-                    this.txtZoomEncoderLinearFilterMaximum.Text = num2.ToFloatString();
+                    minimum = (dataArray.Length > 0) ? dataArray[0] : 0f;
+                    maximum = (dataArray.Length > 0) ? dataArray[dataArray.Length - 1] : 0f;
+                    this.txtZoomEncoderLinearFilterMinimum.Text = minimum.ToFloatString();
+                    this.txtZoomEncoderLinearFilterMaximum.Text = maximum.ToFloatString();
                     this.btnZoomEncoderLinearFilterUpdate.Text = this.appDictionary["     Start"];
                     this.appConfig.SetValue(dataArray, new string[] { "Devices", "ZoomEncoder", "LinearFilter", "Data" });
                     this.appConfig.Save();
                     this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter calibration stopped!", new object[0]) });
-                    this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter Minimum: {0:F4}", num), string.Format("Zoom tracking Linear filter Maximum: {0:F4}", num2) });
+                    this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Linear filter Minimum: {0:F4}", minimum), string.Format("Zoom tracking Linear filter Maximum: {0:F4}", maximum) });
                     // The calibrated range is copied to the clamp filter by running its Set
                     // handlers, which parse, round and save the values again.
-                    this.txtZoomEncoderClampFilterMinimum.Text = num.ToFloatString();
-                    this.txtZoomEncoderClampFilterMaximum.Text = num2.ToFloatString();
+                    this.txtZoomEncoderClampFilterMinimum.Text = minimum.ToFloatString();
+                    this.txtZoomEncoderClampFilterMaximum.Text = maximum.ToFloatString();
                     this.btnZoomEncoderClampFilterMinimumSet_Click(null, EventArgs.Empty);
                     this.btnZoomEncoderClampFilterMaximumSet_Click(null, EventArgs.Empty);
                 }
@@ -446,20 +446,20 @@ namespace Garnoria.Forms.PrizmApplication
         {
             try
             {
-                float num;
+                float minimum;
                 // Unparseable text becomes 0, and the text box is rewritten with the value
                 // actually applied.
-                if (!this.txtZoomEncoderClampFilterMinimum.Text.TryParseFloat(out num))
+                if (!this.txtZoomEncoderClampFilterMinimum.Text.TryParseFloat(out minimum))
                 {
-                    num = 0f;
+                    minimum = 0f;
                 }
-                num = num.Round(6);
-                this.txtZoomEncoderClampFilterMinimum.Text = num.ToFloatString();
-                ((ClampNumericFilter) this.zoomEncoderNumericFilterSet[1]).Minimum = num;
-                this.appConfig.SetValue(num, new string[] { "Devices", "ZoomEncoder", "ClampFilter", "Minimum" });
+                minimum = minimum.Round(6);
+                this.txtZoomEncoderClampFilterMinimum.Text = minimum.ToFloatString();
+                ((ClampNumericFilter) this.zoomEncoderNumericFilterSet[1]).Minimum = minimum;
+                this.appConfig.SetValue(minimum, new string[] { "Devices", "ZoomEncoder", "ClampFilter", "Minimum" });
                 this.appConfig.Save();
                 this.btnZoomEncoderTab_Refresh();
-                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Clamp filter Minimum: {0:F4}", num) });
+                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Clamp filter Minimum: {0:F4}", minimum) });
             }
             catch (Exception exception)
             {
@@ -470,19 +470,19 @@ namespace Garnoria.Forms.PrizmApplication
         {
             try
             {
-                float num;
+                float maximum;
                 // Same rule as the minimum: unparseable text becomes 0 and is written back.
-                if (!this.txtZoomEncoderClampFilterMaximum.Text.TryParseFloat(out num))
+                if (!this.txtZoomEncoderClampFilterMaximum.Text.TryParseFloat(out maximum))
                 {
-                    num = 0f;
+                    maximum = 0f;
                 }
-                num = num.Round(6);
-                this.txtZoomEncoderClampFilterMaximum.Text = num.ToFloatString();
-                ((ClampNumericFilter) this.zoomEncoderNumericFilterSet[1]).Maximum = num;
-                this.appConfig.SetValue(num, new string[] { "Devices", "ZoomEncoder", "ClampFilter", "Maximum" });
+                maximum = maximum.Round(6);
+                this.txtZoomEncoderClampFilterMaximum.Text = maximum.ToFloatString();
+                ((ClampNumericFilter) this.zoomEncoderNumericFilterSet[1]).Maximum = maximum;
+                this.appConfig.SetValue(maximum, new string[] { "Devices", "ZoomEncoder", "ClampFilter", "Maximum" });
                 this.appConfig.Save();
                 this.btnZoomEncoderTab_Refresh();
-                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Clamp filter Maximum: {0:F4}", num) });
+                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Clamp filter Maximum: {0:F4}", maximum) });
             }
             catch (Exception exception)
             {
@@ -493,19 +493,19 @@ namespace Garnoria.Forms.PrizmApplication
         {
             try
             {
-                int num;
-                if (!int.TryParse(this.txtZoomEncoderMedianFilter.Text, out num))
+                int amount;
+                if (!int.TryParse(this.txtZoomEncoderMedianFilter.Text, out amount))
                 {
-                    num = 0;
+                    amount = 0;
                 }
                 // The median amount is limited to 0..100, and bad input becomes 0.
-                num = Math.Min(Math.Max(num, 0x00), 100);
-                this.txtZoomEncoderMedianFilter.Text = num.ToString();
-                ((MedianNumericFilter) this.zoomEncoderNumericFilterSet[2]).Amount = num;
-                this.appConfig.SetValue(num, new string[] { "Devices", "ZoomEncoder", "MedianFilter", "Amount" });
+                amount = Math.Min(Math.Max(amount, 0x00), 100);
+                this.txtZoomEncoderMedianFilter.Text = amount.ToString();
+                ((MedianNumericFilter) this.zoomEncoderNumericFilterSet[2]).Amount = amount;
+                this.appConfig.SetValue(amount, new string[] { "Devices", "ZoomEncoder", "MedianFilter", "Amount" });
                 this.appConfig.Save();
                 this.btnZoomEncoderTab_Refresh();
-                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Median filter: {0}", num) });
+                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Median filter: {0}", amount) });
             }
             catch (Exception exception)
             {
@@ -516,31 +516,31 @@ namespace Garnoria.Forms.PrizmApplication
         {
             try
             {
-                float num;
-                float num2;
-                if (!this.txtZoomEncoderKalmanFilterQ.Text.TryParseFloat(out num))
+                float kalmanFilterQ;
+                float kalmanFilterR;
+                if (!this.txtZoomEncoderKalmanFilterQ.Text.TryParseFloat(out kalmanFilterQ))
                 {
-                    num = 0f;
+                    kalmanFilterQ = 0f;
                 }
-                if (!this.txtZoomEncoderKalmanFilterR.Text.TryParseFloat(out num2))
+                if (!this.txtZoomEncoderKalmanFilterR.Text.TryParseFloat(out kalmanFilterR))
                 {
-                    num2 = 0f;
+                    kalmanFilterR = 0f;
                 }
                 // Q and R are each clamped to 0..1, then rounded to 6 places, before they are
                 // applied and saved.
-                num = Math.Min(Math.Max(num, 0f), 1f);
-                num2 = Math.Min(Math.Max(num2, 0f), 1f);
-                num = num.Round(6);
-                num2 = num2.Round(6);
-                this.txtZoomEncoderKalmanFilterQ.Text = num.ToFloatString();
-                this.txtZoomEncoderKalmanFilterR.Text = num2.ToFloatString();
-                ((KalmanNumericFilter) this.zoomEncoderNumericFilterSet[3]).Q = num;
-                ((KalmanNumericFilter) this.zoomEncoderNumericFilterSet[3]).R = num2;
-                this.appConfig.SetValue(num, new string[] { "Devices", "ZoomEncoder", "KalmanFilter", "Q" });
-                this.appConfig.SetValue(num2, new string[] { "Devices", "ZoomEncoder", "KalmanFilter", "R" });
+                kalmanFilterQ = Math.Min(Math.Max(kalmanFilterQ, 0f), 1f);
+                kalmanFilterR = Math.Min(Math.Max(kalmanFilterR, 0f), 1f);
+                kalmanFilterQ = kalmanFilterQ.Round(6);
+                kalmanFilterR = kalmanFilterR.Round(6);
+                this.txtZoomEncoderKalmanFilterQ.Text = kalmanFilterQ.ToFloatString();
+                this.txtZoomEncoderKalmanFilterR.Text = kalmanFilterR.ToFloatString();
+                ((KalmanNumericFilter) this.zoomEncoderNumericFilterSet[3]).Q = kalmanFilterQ;
+                ((KalmanNumericFilter) this.zoomEncoderNumericFilterSet[3]).R = kalmanFilterR;
+                this.appConfig.SetValue(kalmanFilterQ, new string[] { "Devices", "ZoomEncoder", "KalmanFilter", "Q" });
+                this.appConfig.SetValue(kalmanFilterR, new string[] { "Devices", "ZoomEncoder", "KalmanFilter", "R" });
                 this.appConfig.Save();
                 this.btnZoomEncoderTab_Refresh();
-                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Kalman filter: {0:F4}    {1:F4}", num, num2) });
+                this.txtCalibrationConsole_AppendText(new string[] { string.Format("Zoom tracking Kalman filter: {0:F4}    {1:F4}", kalmanFilterQ, kalmanFilterR) });
             }
             catch (Exception exception)
             {
