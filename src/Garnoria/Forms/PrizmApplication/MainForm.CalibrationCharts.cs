@@ -186,7 +186,7 @@ namespace Garnoria.Forms.PrizmApplication
                         float series = seriesList[i];
 
                         // Table rows within the duplicate distance of the curve are drawn on it.
-                        List<Vector3> seriesDataList = dataList.Where(t => Math.Abs((isZoomAxis ? t.Y : t.X) - series) < 0.01f && !float.IsNaN(t.Z) && !float.IsInfinity(t.Z)).ToList();
+                        List<Vector3> seriesDataList = dataList.Where(t => Math.Abs((isZoomAxis ? t.Y : t.X) - series) < zoomFocusProximateDelta && !float.IsNaN(t.Z) && !float.IsInfinity(t.Z)).ToList();
 
                         xCalibrationChartDataListArray[i] = seriesDataList.Select(t => isZoomAxis ? t.X : t.Y).ToList();
                         yCalibrationChartDataListArray[i] = seriesDataList.Select(t => t.Z).ToList();

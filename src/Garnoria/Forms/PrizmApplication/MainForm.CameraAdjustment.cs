@@ -256,9 +256,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtCameraAdjustmentCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(position.X);
                     txtCameraAdjustmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(position.Y);
                     txtCameraAdjustmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(position.Z);
-                    txtCameraAdjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)rotation.X);
-                    txtCameraAdjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)rotation.Y);
-                    txtCameraAdjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)rotation.Z);
+                    txtCameraAdjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(rotation.X);
+                    txtCameraAdjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(rotation.Y);
+                    txtCameraAdjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(rotation.Z);
                     txtCameraAdjustmentCalibrationValueHFOV.Text = SingleUtilities.ToFloatString(fovH);
                 }
                 else
@@ -409,9 +409,9 @@ namespace Garnoria.Forms.PrizmApplication
                     // Zoom and focus are clamped to 0..1, and HFOV to -360..360. For example, a
                     // zoom of 1.2 is stored as 1, and an HFOV of -400 is stored as -360. Position
                     // is not clamped.
-                    zoom = (float)Math.Min(Math.Max(zoom, 0.000f), 1.000f);
-                    focus = (float)Math.Min(Math.Max(focus, 0.000f), 1.000f);
-                    fovH = (float)Math.Min(Math.Max(fovH, -360f), 360f);
+                    zoom = Math.Min(Math.Max(zoom, 0.000f), 1.000f);
+                    focus = Math.Min(Math.Max(focus, 0.000f), 1.000f);
+                    fovH = Math.Min(Math.Max(fovH, -360f), 360f);
 
                     zoom = zoomFocusRound(zoom);
                     focus = zoomFocusRound(focus);
@@ -423,9 +423,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtCameraAdjustmentCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(positionX);
                     txtCameraAdjustmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(positionY);
                     txtCameraAdjustmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(positionZ);
-                    txtCameraAdjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)rotationEuler.X);
-                    txtCameraAdjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)rotationEuler.Y);
-                    txtCameraAdjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)rotationEuler.Z);
+                    txtCameraAdjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(rotationEuler.X);
+                    txtCameraAdjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(rotationEuler.Y);
+                    txtCameraAdjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(rotationEuler.Z);
                     txtCameraAdjustmentCalibrationValueHFOV.Text = SingleUtilities.ToFloatString(fovH);
 
                     // The selected grid row index points into all three lists. This works because

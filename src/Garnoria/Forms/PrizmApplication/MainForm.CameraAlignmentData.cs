@@ -104,9 +104,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtCameraAlignmentCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(positionValue.X);
                     txtCameraAlignmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(positionValue.Y);
                     txtCameraAlignmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(positionValue.Z);
-                    txtCameraAlignmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)rotationValue.X);
-                    txtCameraAlignmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)rotationValue.Y);
-                    txtCameraAlignmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)rotationValue.Z);
+                    txtCameraAlignmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(rotationValue.X);
+                    txtCameraAlignmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(rotationValue.Y);
+                    txtCameraAlignmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(rotationValue.Z);
                     txtCameraAlignmentCalibrationValueHFOV.Text = SingleUtilities.ToFloatString(hfovValue);
                 }
                 else
@@ -267,9 +267,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtCameraAlignmentCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(positionX);
                     txtCameraAlignmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(positionY);
                     txtCameraAlignmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(positionZ);
-                    txtCameraAlignmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)rotationValueEulerAngles.X);
-                    txtCameraAlignmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)rotationValueEulerAngles.Y);
-                    txtCameraAlignmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)rotationValueEulerAngles.Z);
+                    txtCameraAlignmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(rotationValueEulerAngles.X);
+                    txtCameraAlignmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(rotationValueEulerAngles.Y);
+                    txtCameraAlignmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(rotationValueEulerAngles.Z);
                     txtCameraAlignmentCalibrationValueHFOV.Text = SingleUtilities.ToFloatString(hfovValue);
                     // Replaces the entry at the same index in each list, keeping them aligned and
                     // in their current order. No re-sort happens here; that takes a double-click.

@@ -406,9 +406,9 @@ namespace Garnoria.Forms.PrizmApplication {
                     txtCameraPositionCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(position.X);
                     txtCameraPositionCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(position.Y);
                     txtCameraPositionCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(position.Z);
-                    txtCameraPositionCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)eulerAngles.X);
-                    txtCameraPositionCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)eulerAngles.Y);
-                    txtCameraPositionCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)eulerAngles.Z);
+                    txtCameraPositionCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(eulerAngles.X);
+                    txtCameraPositionCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(eulerAngles.Y);
+                    txtCameraPositionCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(eulerAngles.Z);
                     txtCameraPositionCalibrationValueHFOV.Text = SingleUtilities.ToFloatString(hfov);
                 }
                 else {

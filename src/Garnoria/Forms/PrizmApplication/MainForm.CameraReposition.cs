@@ -24,13 +24,13 @@ namespace Garnoria.Forms.PrizmApplication
             try
             {
                 int n = 0;
-                Quaternion g0Q = Quaternion.Identity;
-                Vector3 g0P = Vector3.Zero;
-                float g0H = 0.0f;
+                Quaternion rotation = Quaternion.Identity;
+                Vector3 position = Vector3.Zero;
+                float hfov = 0.0f;
 
-                Quaternion g1Q = Quaternion.Identity;
-                Vector3 g1P = Vector3.Zero;
-                float g1H = 0.0f;
+                Quaternion pairRotation = Quaternion.Identity;
+                Vector3 pairPosition = Vector3.Zero;
+                float pairHfov = 0.0f;
 
                 // A pair counts only when both of its slots have been recorded. A slot whose
                 // rotation is still identity and whose position is still zero is treated as empty.
@@ -46,21 +46,21 @@ namespace Garnoria.Forms.PrizmApplication
                             initialPositionTrackerPositionList[2], initialPositionTrackerPositionList[3],
                             initialPositionTrackerRotationList[0], initialPositionTrackerRotationList[1],
                             initialPositionTrackerRotationList[2], initialPositionTrackerRotationList[3],
-                            out g1Q, out g1P, out g1H);
+                            out pairRotation, out pairPosition, out pairHfov);
 
                         // The offset is expressed in the frame of the rotation that was just
                         // computed, and the rotation here happens before any quarter-turn
                         // correction is applied below.
-                        g1P = QuaternionUtilities.Rotate(g1P, g1Q);
+                        pairPosition = QuaternionUtilities.Rotate(pairPosition, pairRotation);
 
                         // Running mean with weight 1/(n+1): the first accepted pair (n = 0)
                         // replaces the identity and zero start values outright, and each later
                         // pair pulls the result by 1/2, then 1/3, then 1/4, so every pair ends up
                         // weighted equally. Slerp only approximates a mean for rotations that lie
                         // close together.
-                        g0Q = Quaternion.Slerp(g0Q, g1Q, 1.0f / (n + 1));
-                        g0P = Vector3.Lerp(g0P, g1P, 1.0f / (n + 1));
-                        g0H = SingleUtilities.Lerp(g0H, g1H, 1.0f / (n + 1));
+                        rotation = Quaternion.Slerp(rotation, pairRotation, 1.0f / (n + 1));
+                        position = Vector3.Lerp(position, pairPosition, 1.0f / (n + 1));
+                        hfov = SingleUtilities.Lerp(hfov, pairHfov, 1.0f / (n + 1));
                         n++;
                     }
 
@@ -74,18 +74,18 @@ namespace Garnoria.Forms.PrizmApplication
                             initialPositionTrackerPositionList[4], initialPositionTrackerPositionList[5],
                             initialPositionTrackerRotationList[0], initialPositionTrackerRotationList[1],
                             initialPositionTrackerRotationList[4], initialPositionTrackerRotationList[5],
-                            out g1Q, out g1P, out g1H);
+                            out pairRotation, out pairPosition, out pairHfov);
 
-                        g1P = QuaternionUtilities.Rotate(g1P, g1Q);
+                        pairPosition = QuaternionUtilities.Rotate(pairPosition, pairRotation);
 
                         // This pair is measured with the view turned half a turn about Z, so its
                         // rotation is turned back by 180° before it is averaged with the other
                         // pairs.
-                        g1Q = g1Q * QuaternionUtilities.Euler(0.0f, 0.0f, 180.0f);
+                        pairRotation = pairRotation * QuaternionUtilities.Euler(0.0f, 0.0f, 180.0f);
 
-                        g0Q = Quaternion.Slerp(g0Q, g1Q, 1.0f / (n + 1));
-                        g0P = Vector3.Lerp(g0P, g1P, 1.0f / (n + 1));
-                        g0H = SingleUtilities.Lerp(g0H, g1H, 1.0f / (n + 1));
+                        rotation = Quaternion.Slerp(rotation, pairRotation, 1.0f / (n + 1));
+                        position = Vector3.Lerp(position, pairPosition, 1.0f / (n + 1));
+                        hfov = SingleUtilities.Lerp(hfov, pairHfov, 1.0f / (n + 1));
                         n++;
                     }
 
@@ -99,14 +99,14 @@ namespace Garnoria.Forms.PrizmApplication
                             initialPositionTrackerPositionList[6], initialPositionTrackerPositionList[7],
                             initialPositionTrackerRotationList[0], initialPositionTrackerRotationList[1],
                             initialPositionTrackerRotationList[6], initialPositionTrackerRotationList[7],
-                            out g1Q, out g1P, out g1H);
+                            out pairRotation, out pairPosition, out pairHfov);
 
-                        g1P = QuaternionUtilities.Rotate(g1P, g1Q);
+                        pairPosition = QuaternionUtilities.Rotate(pairPosition, pairRotation);
 
                         // This pair is measured with the view turned a quarter turn about Z. The
                         // 270° correction brings it back in line with the first pair, and its
                         // measured field of view is then the vertical one.
-                        g1Q = g1Q * QuaternionUtilities.Euler(0.0f, 0.0f, 270.0f);
+                        pairRotation = pairRotation * QuaternionUtilities.Euler(0.0f, 0.0f, 270.0f);
 
                         float sensorAspectRatio;
                         // A zero sensor height would divide by zero, so the ratio falls back to 1,
@@ -118,11 +118,11 @@ namespace Garnoria.Forms.PrizmApplication
                         // horizontal one: hfov = 2·atan(tan(vfov/2)·width/height). Example: 40°
                         // with a 16:9 sensor gives 2·atan(0.364·1.778) ≈ 65.8°. The constants are
                         // degree-to-radian and radian-to-degree factors.
-                        g1H = (float)(2.0 * Math.Atan(Math.Tan(0.5f * g1H * 0.017453292f) * sensorAspectRatio) * 57.29578f);
+                        pairHfov = (float)(2.0 * Math.Atan(Math.Tan(0.5f * pairHfov * 0.017453292f) * sensorAspectRatio) * 57.29578f);
 
-                        g0Q = Quaternion.Slerp(g0Q, g1Q, 1.0f / (n + 1));
-                        g0P = Vector3.Lerp(g0P, g1P, 1.0f / (n + 1));
-                        g0H = SingleUtilities.Lerp(g0H, g1H, 1.0f / (n + 1));
+                        rotation = Quaternion.Slerp(rotation, pairRotation, 1.0f / (n + 1));
+                        position = Vector3.Lerp(position, pairPosition, 1.0f / (n + 1));
+                        hfov = SingleUtilities.Lerp(hfov, pairHfov, 1.0f / (n + 1));
                         n++;
                     }
 
@@ -136,23 +136,23 @@ namespace Garnoria.Forms.PrizmApplication
                             initialPositionTrackerPositionList[8], initialPositionTrackerPositionList[9],
                             initialPositionTrackerRotationList[0], initialPositionTrackerRotationList[1],
                             initialPositionTrackerRotationList[8], initialPositionTrackerRotationList[9],
-                            out g1Q, out g1P, out g1H);
+                            out pairRotation, out pairPosition, out pairHfov);
 
-                        g1P = QuaternionUtilities.Rotate(g1P, g1Q);
+                        pairPosition = QuaternionUtilities.Rotate(pairPosition, pairRotation);
 
                         // The opposite quarter turn to the pair at 6 and 7, corrected by 90°. The
                         // field of view is converted below in the same way.
-                        g1Q = g1Q * QuaternionUtilities.Euler(0.0f, 0.0f, 90.0f);
+                        pairRotation = pairRotation * QuaternionUtilities.Euler(0.0f, 0.0f, 90.0f);
 
                         float sensorAspectRatio;
                         if (this.sensorPixelHeight > 0)
                             sensorAspectRatio = (float)sensorPixelWidth / (float)sensorPixelHeight;
                         else sensorAspectRatio = 1.0f;
-                        g1H = (float)(2.0 * Math.Atan(Math.Tan(0.5f * g1H * 0.017453292f) * sensorAspectRatio) * 57.29578f);
+                        pairHfov = (float)(2.0 * Math.Atan(Math.Tan(0.5f * pairHfov * 0.017453292f) * sensorAspectRatio) * 57.29578f);
 
-                        g0Q = Quaternion.Slerp(g0Q, g1Q, 1.0f / (n + 1));
-                        g0P = Vector3.Lerp(g0P, g1P, 1.0f / (n + 1));
-                        g0H = SingleUtilities.Lerp(g0H, g1H, 1.0f / (n + 1));
+                        rotation = Quaternion.Slerp(rotation, pairRotation, 1.0f / (n + 1));
+                        position = Vector3.Lerp(position, pairPosition, 1.0f / (n + 1));
+                        hfov = SingleUtilities.Lerp(hfov, pairHfov, 1.0f / (n + 1));
                         n++;
                     }
 
@@ -161,21 +161,21 @@ namespace Garnoria.Forms.PrizmApplication
                 // every list.
                 if (n > 0)
                 {
-                    float n0 = this.zoomEncoderNumericObject.Value;
-                    float n1 = this.focusEncoderNumericObject.Value;
+                    float zoom = this.zoomEncoderNumericObject.Value;
+                    float focus = this.focusEncoderNumericObject.Value;
 
                     // Zoom and focus are rounded with the same rule used by the edit path, so keys
                     // match wherever the entry was made.
-                    n0 = zoomFocusRound(n0);
-                    n1 = zoomFocusRound(n1);
+                    zoom = zoomFocusRound(zoom);
+                    focus = zoomFocusRound(focus);
 
                     this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Clear();
                     this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList.Clear();
                     this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Clear();
 
-                    this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Add(new BiaxialData<Vector3>(n0, n1, g0P));
-                    this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList.Add(new BiaxialData<Quaternion>(n0, n1, g0Q));
-                    this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Add(new BiaxialData<float>(n0, n1, g0H));
+                    this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Add(new BiaxialData<Vector3>(zoom, focus, position));
+                    this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList.Add(new BiaxialData<Quaternion>(zoom, focus, rotation));
+                    this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Add(new BiaxialData<float>(zoom, focus, hfov));
 
                     // Update is called on all three curves after changing their lists, so that the
                     // calibration uses the new entries.
@@ -186,12 +186,12 @@ namespace Garnoria.Forms.PrizmApplication
                     DataGridViewUtilities.Refresh(this.dgvInitialPositionCalibrationData, this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Select(t => string.Format("{0:F4}    {1:F4}    {2:F4}", t.X, t.Y, t.Value)).ToArray());
                     dgvInitialPositionCalibrationData_Graph();
 
-                    Vector3 v = QuaternionUtilities.EulerAngles(g0Q);
+                    Vector3 eulerAngles = QuaternionUtilities.EulerAngles(rotation);
                     btnCameraRepositionTab_Refresh();
                     
-                    txtCalibrationConsole_AppendText(string.Format("Camera reposition HFOV: {0:F4}", g0H),
-                        string.Format("Camera reposition Position: {0:F4}    {1:F4}    {2:F4}", g0P.X, g0P.Y, g0P.Z),
-                        string.Format("Camera reposition Rotation: {0:F4}    {1:F4}    {2:F4}", v.X, v.Y, v.Z));
+                    txtCalibrationConsole_AppendText(string.Format("Camera reposition HFOV: {0:F4}", hfov),
+                        string.Format("Camera reposition Position: {0:F4}    {1:F4}    {2:F4}", position.X, position.Y, position.Z),
+                        string.Format("Camera reposition Rotation: {0:F4}    {1:F4}    {2:F4}", eulerAngles.X, eulerAngles.Y, eulerAngles.Z));
                 }
             }
             catch (Exception ex)
@@ -240,27 +240,27 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 if (dgvInitialPositionCalibrationData.SelectedRows.Count > 0)
                 {
-                    float n0 = (float)this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].X;
-                    float n1 = (float)this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Y;
+                    float zoom = (float)this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].X;
+                    float focus = (float)this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Y;
 
-                    Vector3 g0P = this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Value;
+                    Vector3 position = this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Value;
 
-                    Vector3 g0R = QuaternionUtilities.EulerAngles(this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Value);
+                    Vector3 eulerAngles = QuaternionUtilities.EulerAngles(this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Value);
 
-                    float g0H = this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Value;
+                    float hfov = this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList[dgvInitialPositionCalibrationData.SelectedRows[0].Index].Value;
 
-                    txtInitialPositionCalibrationValueZoom.Text = n0.ToFloatString();
-                    txtInitialPositionCalibrationValueFocus.Text = n1.ToFloatString();
+                    txtInitialPositionCalibrationValueZoom.Text = zoom.ToFloatString();
+                    txtInitialPositionCalibrationValueFocus.Text = focus.ToFloatString();
 
-                    txtInitialPositionCalibrationValuePositionX.Text = g0P.X.ToFloatString();
-                    txtInitialPositionCalibrationValuePositionY.Text = g0P.Y.ToFloatString();
-                    txtInitialPositionCalibrationValuePositionZ.Text = g0P.Z.ToFloatString();
+                    txtInitialPositionCalibrationValuePositionX.Text = position.X.ToFloatString();
+                    txtInitialPositionCalibrationValuePositionY.Text = position.Y.ToFloatString();
+                    txtInitialPositionCalibrationValuePositionZ.Text = position.Z.ToFloatString();
 
-                    txtInitialPositionCalibrationValueRotationX.Text = ((float)g0R.X).ToFloatString();
-                    txtInitialPositionCalibrationValueRotationY.Text = ((float)g0R.Y).ToFloatString();
-                    txtInitialPositionCalibrationValueRotationZ.Text = ((float)g0R.Z).ToFloatString();
+                    txtInitialPositionCalibrationValueRotationX.Text = eulerAngles.X.ToFloatString();
+                    txtInitialPositionCalibrationValueRotationY.Text = eulerAngles.Y.ToFloatString();
+                    txtInitialPositionCalibrationValueRotationZ.Text = eulerAngles.Z.ToFloatString();
 
-                    txtInitialPositionCalibrationValueHFOV.Text = g0H.ToFloatString();
+                    txtInitialPositionCalibrationValueHFOV.Text = hfov.ToFloatString();
                 }
                 else
                 {
@@ -294,50 +294,50 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 if (dgvInitialPositionCalibrationData.SelectedRows.Count > 0)
                 {
-                    float n0; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueZoom.Text, out n0)) n0 = 0.0f;
-                    float n1; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueFocus.Text, out n1)) n1 = 0.0f;
-                    float g0PX; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValuePositionX.Text, out g0PX)) g0PX = 0.0f;
-                    float g0PY; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValuePositionY.Text, out g0PY)) g0PY = 0.0f;
-                    float g0PZ; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValuePositionZ.Text, out g0PZ)) g0PZ = 0.0f;
-                    float g0RX; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueRotationX.Text, out g0RX)) g0RX = 0.0f;
-                    float g0RY; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueRotationY.Text, out g0RY)) g0RY = 0.0f;
-                    float g0RZ; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueRotationZ.Text, out g0RZ)) g0RZ = 0.0f;
-                    float g0H; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueHFOV.Text, out g0H)) g0H = 0.0f;
+                    float zoom; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueZoom.Text, out zoom)) zoom = 0.0f;
+                    float focus; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueFocus.Text, out focus)) focus = 0.0f;
+                    float positionX; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValuePositionX.Text, out positionX)) positionX = 0.0f;
+                    float positionY; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValuePositionY.Text, out positionY)) positionY = 0.0f;
+                    float positionZ; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValuePositionZ.Text, out positionZ)) positionZ = 0.0f;
+                    float rotationX; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueRotationX.Text, out rotationX)) rotationX = 0.0f;
+                    float rotationY; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueRotationY.Text, out rotationY)) rotationY = 0.0f;
+                    float rotationZ; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueRotationZ.Text, out rotationZ)) rotationZ = 0.0f;
+                    float hfov; if (!StringUtilities.TryParseFloat(this.txtInitialPositionCalibrationValueHFOV.Text, out hfov)) hfov = 0.0f;
 
-                    Vector3 g0P = new Vector3(g0PX, g0PY, g0PZ);
-                    Quaternion g0R = QuaternionUtilities.Euler(g0RX, g0RY, g0RZ);
+                    Vector3 position = new Vector3(positionX, positionY, positionZ);
+                    Quaternion rotation = QuaternionUtilities.Euler(rotationX, rotationY, rotationZ);
                     // The rotation goes through a quaternion and back to Euler angles, so the
                     // boxes show the normalized angles that were actually stored, which can differ
                     // from the typed ones.
-                    Vector3 g1R = QuaternionUtilities.EulerAngles(g0R);
+                    Vector3 eulerAngles = QuaternionUtilities.EulerAngles(rotation);
 
-                    n0 = (float)Math.Min(Math.Max(n0, 0.0f), 1.0f);
-                    n1 = (float)Math.Min(Math.Max(n1, 0.0f), 1.0f);
-                    g0H = (float)Math.Min(Math.Max(g0H, 0.0f), 360.0f);
+                    zoom = Math.Min(Math.Max(zoom, 0.0f), 1.0f);
+                    focus = Math.Min(Math.Max(focus, 0.0f), 1.0f);
+                    hfov = Math.Min(Math.Max(hfov, 0.0f), 360.0f);
 
-                    n0 = zoomFocusRound(n0);
-                    n1 = zoomFocusRound(n1);
+                    zoom = zoomFocusRound(zoom);
+                    focus = zoomFocusRound(focus);
 
-                    txtInitialPositionCalibrationValueZoom.Text = n0.ToFloatString();
-                    txtInitialPositionCalibrationValueFocus.Text = n1.ToFloatString();
+                    txtInitialPositionCalibrationValueZoom.Text = zoom.ToFloatString();
+                    txtInitialPositionCalibrationValueFocus.Text = focus.ToFloatString();
 
-                    txtInitialPositionCalibrationValuePositionX.Text = g0PX.ToFloatString();
-                    txtInitialPositionCalibrationValuePositionY.Text = g0PY.ToFloatString();
-                    txtInitialPositionCalibrationValuePositionZ.Text = g0PZ.ToFloatString();
+                    txtInitialPositionCalibrationValuePositionX.Text = positionX.ToFloatString();
+                    txtInitialPositionCalibrationValuePositionY.Text = positionY.ToFloatString();
+                    txtInitialPositionCalibrationValuePositionZ.Text = positionZ.ToFloatString();
 
-                    txtInitialPositionCalibrationValueRotationX.Text = ((float)g1R.X).ToFloatString();
-                    txtInitialPositionCalibrationValueRotationY.Text = ((float)g1R.Y).ToFloatString();
-                    txtInitialPositionCalibrationValueRotationZ.Text = ((float)g1R.Z).ToFloatString();
+                    txtInitialPositionCalibrationValueRotationX.Text = eulerAngles.X.ToFloatString();
+                    txtInitialPositionCalibrationValueRotationY.Text = eulerAngles.Y.ToFloatString();
+                    txtInitialPositionCalibrationValueRotationZ.Text = eulerAngles.Z.ToFloatString();
 
-                    txtInitialPositionCalibrationValueHFOV.Text = g0H.ToFloatString();
+                    txtInitialPositionCalibrationValueHFOV.Text = hfov.ToFloatString();
 
                     this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Clear();
                     this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList.Clear();
                     this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Clear();
 
-                    this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Add(new BiaxialData<Vector3>(n0, n1, g0P));
-                    this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList.Add(new BiaxialData<Quaternion>(n0, n1, g0R));
-                    this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Add(new BiaxialData<float>(n0, n1, g0H));
+                    this.cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Add(new BiaxialData<Vector3>(zoom, focus, position));
+                    this.cameraCalibration.CalibrationData.CameraRepositionRotation.DataList.Add(new BiaxialData<Quaternion>(zoom, focus, rotation));
+                    this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Add(new BiaxialData<float>(zoom, focus, hfov));
 
                     this.cameraCalibration.CalibrationData.CameraRepositionPosition.Update();
                     this.cameraCalibration.CalibrationData.CameraRepositionRotation.Update();
@@ -346,10 +346,10 @@ namespace Garnoria.Forms.PrizmApplication
                     // The selected row is captured before Refresh rebuilds the rows, so the
                     // selection can be restored afterwards. This relies on the list length being
                     // unchanged.
-                    int n2 = dgvInitialPositionCalibrationData.Rows.GetFirstRow(DataGridViewElementStates.Selected);
+                    int selectedRowIndex = dgvInitialPositionCalibrationData.Rows.GetFirstRow(DataGridViewElementStates.Selected);
 
                     DataGridViewUtilities.Refresh(this.dgvInitialPositionCalibrationData, this.cameraCalibration.CalibrationData.CameraRepositionHFOV.DataList.Select(t => string.Format("{0:F4}    {1:F4}    {2:F4}", t.X, t.Y, t.Value)).ToArray());
-                    dgvInitialPositionCalibrationData.Rows[n2].Selected = true;
+                    dgvInitialPositionCalibrationData.Rows[selectedRowIndex].Selected = true;
 
                     // Callers that pass a null sender, such as the arrow-key stepping, skip
                     // redrawing the graph.
@@ -357,9 +357,9 @@ namespace Garnoria.Forms.PrizmApplication
 
                     btnCameraRepositionTab_Refresh();
 
-                    txtCalibrationConsole_AppendText(string.Format("Camera reposition HFOV: {0:F4}", g0H),
-                        string.Format("Camera reposition Position: {0:F4}    {1:F4}    {2:F4}", g0P.X, g0P.Y, g0P.Z),
-                        string.Format("Camera reposition Rotation: {0:F4}    {1:F4}    {2:F4}", g1R.X, g1R.Y, g1R.Z));
+                    txtCalibrationConsole_AppendText(string.Format("Camera reposition HFOV: {0:F4}", hfov),
+                        string.Format("Camera reposition Position: {0:F4}    {1:F4}    {2:F4}", position.X, position.Y, position.Z),
+                        string.Format("Camera reposition Rotation: {0:F4}    {1:F4}    {2:F4}", eulerAngles.X, eulerAngles.Y, eulerAngles.Z));
                 }
             }
             catch (Exception ex)

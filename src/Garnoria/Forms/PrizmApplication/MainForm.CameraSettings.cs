@@ -352,9 +352,9 @@ namespace Garnoria.Forms.PrizmApplication
         txtCameraSettingsOffsetPositionX.Text = positionX.ToFloatString();
         txtCameraSettingsOffsetPositionY.Text = positionY.ToFloatString();
         txtCameraSettingsOffsetPositionZ.Text = positionZ.ToFloatString();
-        txtCameraSettingsOffsetRotationX.Text = ((float)roundedRotation.X).ToFloatString();
-        txtCameraSettingsOffsetRotationY.Text = ((float)roundedRotation.Y).ToFloatString();
-        txtCameraSettingsOffsetRotationZ.Text = ((float)roundedRotation.Z).ToFloatString();
+        txtCameraSettingsOffsetRotationX.Text = roundedRotation.X.ToFloatString();
+        txtCameraSettingsOffsetRotationY.Text = roundedRotation.Y.ToFloatString();
+        txtCameraSettingsOffsetRotationZ.Text = roundedRotation.Z.ToFloatString();
         btnCameraSettingsTab_Refresh();
       }
       catch (Exception ex)
@@ -580,25 +580,25 @@ namespace Garnoria.Forms.PrizmApplication
                 var roundedRotation1 = QuaternionUtilities.EulerAngles(cameraSettingsOffsetRotation);
                 roundedRotation1.Z += zoomFocusProximateDelta;
                 cameraSettingsOffsetRotation = QuaternionUtilities
-                  .Euler((float)roundedRotation1.X, (float)roundedRotation1.Y, (float)roundedRotation1.Z);
+                  .Euler(roundedRotation1.X, roundedRotation1.Y, roundedRotation1.Z);
                 txtCameraSettingsOffsetRotationX.Text =
-                  ((float)roundedRotation1.X).ToFloatString();
+                  roundedRotation1.X.ToFloatString();
                 txtCameraSettingsOffsetRotationY.Text =
-                  ((float)roundedRotation1.Y).ToFloatString();
+                  roundedRotation1.Y.ToFloatString();
                 txtCameraSettingsOffsetRotationZ.Text =
-                  ((float)roundedRotation1.Z).ToFloatString();
+                  roundedRotation1.Z.ToFloatString();
                 break;
               case Keys.E:
                 var roundedRotation2 = QuaternionUtilities.EulerAngles(cameraSettingsOffsetRotation);
                 roundedRotation2.Z -= zoomFocusProximateDelta;
                 cameraSettingsOffsetRotation = QuaternionUtilities
-                  .Euler((float)roundedRotation2.X, (float)roundedRotation2.Y, (float)roundedRotation2.Z);
+                  .Euler(roundedRotation2.X, roundedRotation2.Y, roundedRotation2.Z);
                 txtCameraSettingsOffsetRotationX.Text =
-                  ((float)roundedRotation2.X).ToFloatString();
+                  roundedRotation2.X.ToFloatString();
                 txtCameraSettingsOffsetRotationY.Text =
-                  ((float)roundedRotation2.Y).ToFloatString();
+                  roundedRotation2.Y.ToFloatString();
                 txtCameraSettingsOffsetRotationZ.Text =
-                  ((float)roundedRotation2.Z).ToFloatString();
+                  roundedRotation2.Z.ToFloatString();
                 break;
             }
             // The update handler parses all six offset boxes again and rebuilds the offset from
@@ -679,29 +679,29 @@ namespace Garnoria.Forms.PrizmApplication
                 var roundedRotation1 = QuaternionUtilities.EulerAngles(cameraSettingsOffsetRotation);
                 roundedRotation1.Z += zoomFocusProximateDelta;
                 cameraSettingsOffsetRotation = QuaternionUtilities.Euler(
-                  (float)roundedRotation1.X,
-                  (float)roundedRotation1.Y,
-                  (float)roundedRotation1.Z);
+                  roundedRotation1.X,
+                  roundedRotation1.Y,
+                  roundedRotation1.Z);
                 txtCameraSettingsOffsetRotationX.Text =
-                  ((float)roundedRotation1.X).ToFloatString();
+                  roundedRotation1.X.ToFloatString();
                 txtCameraSettingsOffsetRotationY.Text =
-                  ((float)roundedRotation1.Y).ToFloatString();
+                  roundedRotation1.Y.ToFloatString();
                 txtCameraSettingsOffsetRotationZ.Text =
-                  ((float)roundedRotation1.Z).ToFloatString();
+                  roundedRotation1.Z.ToFloatString();
                 break;
               case Keys.E:
                 var roundedRotation2 = QuaternionUtilities.EulerAngles(cameraSettingsOffsetRotation);
                 roundedRotation2.Z -= zoomFocusProximateDelta;
                 cameraSettingsOffsetRotation = QuaternionUtilities.Euler(
-                  (float)roundedRotation2.X,
-                  (float)roundedRotation2.Y,
-                  (float)roundedRotation2.Z);
+                  roundedRotation2.X,
+                  roundedRotation2.Y,
+                  roundedRotation2.Z);
                 txtCameraSettingsOffsetRotationX.Text =
-                  ((float)roundedRotation2.X).ToFloatString();
+                  roundedRotation2.X.ToFloatString();
                 txtCameraSettingsOffsetRotationY.Text =
-                  ((float)roundedRotation2.Y).ToFloatString();
+                  roundedRotation2.Y.ToFloatString();
                 txtCameraSettingsOffsetRotationZ.Text =
-                  ((float)roundedRotation2.Z).ToFloatString();
+                  roundedRotation2.Z.ToFloatString();
                 break;
             }
             btnCameraSettingsOffsetUpdate_Click(null, EventArgs.Empty);

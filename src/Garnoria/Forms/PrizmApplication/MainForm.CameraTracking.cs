@@ -63,12 +63,12 @@ namespace Garnoria.Forms.PrizmApplication
 
                 // Each value is rounded to 6 decimals before it is stored, so what is saved and
                 // shown carries no float noise beyond that.
-                cameraTrackingToolOffsetPositionX = SingleUtilities.Round(cameraTrackingToolOffsetPositionX, 6); ;
-                cameraTrackingToolOffsetPositionY = SingleUtilities.Round(cameraTrackingToolOffsetPositionY, 6); ;
-                cameraTrackingToolOffsetPositionZ = SingleUtilities.Round(cameraTrackingToolOffsetPositionZ, 6); ;
-                cameraTrackingToolOffsetRotationX = SingleUtilities.Round(cameraTrackingToolOffsetRotationX, 6); ;
-                cameraTrackingToolOffsetRotationY = SingleUtilities.Round(cameraTrackingToolOffsetRotationY, 6); ;
-                cameraTrackingToolOffsetRotationZ = SingleUtilities.Round(cameraTrackingToolOffsetRotationZ, 6); ;
+                cameraTrackingToolOffsetPositionX = SingleUtilities.Round(cameraTrackingToolOffsetPositionX, 6);
+                cameraTrackingToolOffsetPositionY = SingleUtilities.Round(cameraTrackingToolOffsetPositionY, 6);
+                cameraTrackingToolOffsetPositionZ = SingleUtilities.Round(cameraTrackingToolOffsetPositionZ, 6);
+                cameraTrackingToolOffsetRotationX = SingleUtilities.Round(cameraTrackingToolOffsetRotationX, 6);
+                cameraTrackingToolOffsetRotationY = SingleUtilities.Round(cameraTrackingToolOffsetRotationY, 6);
+                cameraTrackingToolOffsetRotationZ = SingleUtilities.Round(cameraTrackingToolOffsetRotationZ, 6);
 
                 cameraTrackingToolOffsetPosition = new Vector3(cameraTrackingToolOffsetPositionX, cameraTrackingToolOffsetPositionY, cameraTrackingToolOffsetPositionZ);
                 // Rotation is kept as a quaternion, and the typed angles are only an input form
@@ -82,9 +82,9 @@ namespace Garnoria.Forms.PrizmApplication
                 txtCameraTrackingToolOffsetPositionX.Text = cameraTrackingToolOffsetPositionX.ToFloatString();
                 txtCameraTrackingToolOffsetPositionY.Text = cameraTrackingToolOffsetPositionY.ToFloatString();
                 txtCameraTrackingToolOffsetPositionZ.Text = cameraTrackingToolOffsetPositionZ.ToFloatString();
-                txtCameraTrackingToolOffsetRotationX.Text = ((float)LaserRangefinderOffsetRotation.X).ToFloatString();
-                txtCameraTrackingToolOffsetRotationY.Text = ((float)LaserRangefinderOffsetRotation.Y).ToFloatString();
-                txtCameraTrackingToolOffsetRotationZ.Text = ((float)LaserRangefinderOffsetRotation.Z).ToFloatString();
+                txtCameraTrackingToolOffsetRotationX.Text = LaserRangefinderOffsetRotation.X.ToFloatString();
+                txtCameraTrackingToolOffsetRotationY.Text = LaserRangefinderOffsetRotation.Y.ToFloatString();
+                txtCameraTrackingToolOffsetRotationZ.Text = LaserRangefinderOffsetRotation.Z.ToFloatString();
 
                 // The quaternion itself is persisted, not the Euler angles, matching how presets
                 // are read back.
@@ -322,12 +322,12 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 if (sender is TextBox)
                 {
-                    TextBox txtProvider = (TextBox)sender;
+                    TextBox txtCameraTrackingKalmanFilter = (TextBox)sender;
                     if (e.KeyCode == Keys.Up ||
                         e.KeyCode == Keys.Down)
                     {
                         e.Handled = false;
-                        if (!txtProvider.Text.TryParseFloat(out float cameraTrackingKalmanFilter)) cameraTrackingKalmanFilter = 0.0f;
+                        if (!txtCameraTrackingKalmanFilter.Text.TryParseFloat(out float cameraTrackingKalmanFilter)) cameraTrackingKalmanFilter = 0.0f;
 
                         if (e.KeyCode == Keys.Up)
                         {
@@ -340,7 +340,7 @@ namespace Garnoria.Forms.PrizmApplication
                             cameraTrackingKalmanFilter -= 0.0001f;
                         }
 
-                        txtProvider.Text = cameraTrackingKalmanFilter.ToFloatString();
+                        txtCameraTrackingKalmanFilter.Text = cameraTrackingKalmanFilter.ToFloatString();
                         btnCameraTrackingKalmanFilterUpdate_Click(null, EventArgs.Empty);
                     }
 

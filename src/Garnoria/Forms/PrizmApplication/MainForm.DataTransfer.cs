@@ -475,19 +475,19 @@ namespace Garnoria.Forms.PrizmApplication
 				for (int i = 0; i < fileInfoList.Count; i++)
 				{
 					// Get application configuration.
-					var appConfig = new ApplicationConfiguration(fileInfoList[i].FullName);
+					var dataTransformConfig = new ApplicationConfiguration(fileInfoList[i].FullName);
 					// Add preset name to list.
 					dataTransformTitlePresetList.Add(fileInfoList[i].Name.Replace(".config", ""));
 					// Add axes transformation to lists.
-					dataTransformAxesPositionXPresetList.Add(appConfig.GetValue<int>(0, "Axes", "PositionX"));
-					dataTransformAxesPositionYPresetList.Add(appConfig.GetValue<int>(1, "Axes", "PositionY"));
-					dataTransformAxesPositionZPresetList.Add(appConfig.GetValue<int>(2, "Axes", "PositionZ"));
-					dataTransformAxesRotationXPresetList.Add(appConfig.GetValue<int>(0, "Axes", "RotationX"));
-					dataTransformAxesRotationYPresetList.Add(appConfig.GetValue<int>(1, "Axes", "RotationY"));
-					dataTransformAxesRotationZPresetList.Add(appConfig.GetValue<int>(2, "Axes", "RotationZ"));
+					dataTransformAxesPositionXPresetList.Add(dataTransformConfig.GetValue<int>(0, "Axes", "PositionX"));
+					dataTransformAxesPositionYPresetList.Add(dataTransformConfig.GetValue<int>(1, "Axes", "PositionY"));
+					dataTransformAxesPositionZPresetList.Add(dataTransformConfig.GetValue<int>(2, "Axes", "PositionZ"));
+					dataTransformAxesRotationXPresetList.Add(dataTransformConfig.GetValue<int>(0, "Axes", "RotationX"));
+					dataTransformAxesRotationYPresetList.Add(dataTransformConfig.GetValue<int>(1, "Axes", "RotationY"));
+					dataTransformAxesRotationZPresetList.Add(dataTransformConfig.GetValue<int>(2, "Axes", "RotationZ"));
 					// Add space scaling to lists.
-					dataTransformPositionScalePresetList.Add(appConfig.GetValue<float>(1f, "Position", "ScaleFactor"));
-					dataTransformRotationScalePresetList.Add(appConfig.GetValue<float>(1f, "Rotation", "ScaleFactor"));
+					dataTransformPositionScalePresetList.Add(dataTransformConfig.GetValue<float>(1f, "Position", "ScaleFactor"));
+					dataTransformRotationScalePresetList.Add(dataTransformConfig.GetValue<float>(1f, "Rotation", "ScaleFactor"));
 				}
 
 				// Refresh item list.

@@ -170,7 +170,7 @@ namespace Garnoria.Forms.PrizmApplication
                                 // Replaces the last live frame with a black 1920x1080 frame when
                                 // the source is lost, so a stale picture is not left showing.
                                 videoCaptureBitmap = black1920x1080Bitmap;
-                            };
+                            }
 
                             isFrameCaptureEnabled = false;
 
@@ -195,7 +195,7 @@ namespace Garnoria.Forms.PrizmApplication
                             lock (videoCaptureBitmapLockObject)
                             {
                                 videoCaptureBitmap = black1920x1080Bitmap;
-                            };
+                            }
 
                             isFrameCaptureEnabled = false;
 
@@ -218,7 +218,7 @@ namespace Garnoria.Forms.PrizmApplication
                             lock (videoCaptureBitmapLockObject)
                             {
                                 videoCaptureBitmap = black1920x1080Bitmap;
-                            };
+                            }
 
                             isFrameCaptureEnabled = false;
 
@@ -234,7 +234,7 @@ namespace Garnoria.Forms.PrizmApplication
                         lock (videoCaptureBitmapLockObject)
                         {
                             videoCaptureBitmap = black1920x1080Bitmap;
-                        };
+                        }
 
                         isFrameCaptureEnabled = true;
 
@@ -247,7 +247,7 @@ namespace Garnoria.Forms.PrizmApplication
                         lock (videoCaptureBitmapLockObject)
                         {
                             videoCaptureBitmap = black1920x1080Bitmap;
-                        };
+                        }
 
                         isFrameCaptureEnabled = false;
 

@@ -65,9 +65,9 @@ namespace Garnoria.Forms.PrizmApplication
                 txtEnvironmentAdjustmentValuePositionY.Text = SingleUtilities.ToFloatString(y);
                 txtEnvironmentAdjustmentValuePositionZ.Text = SingleUtilities.ToFloatString(z);
 
-                txtEnvironmentAdjustmentValueRotationX.Text = SingleUtilities.ToFloatString((float)e0.X);
-                txtEnvironmentAdjustmentValueRotationY.Text = SingleUtilities.ToFloatString((float)e0.Y);
-                txtEnvironmentAdjustmentValueRotationZ.Text = SingleUtilities.ToFloatString((float)e0.Z);
+                txtEnvironmentAdjustmentValueRotationX.Text = SingleUtilities.ToFloatString(e0.X);
+                txtEnvironmentAdjustmentValueRotationY.Text = SingleUtilities.ToFloatString(e0.Y);
+                txtEnvironmentAdjustmentValueRotationZ.Text = SingleUtilities.ToFloatString(e0.Z);
 
 
                 cameraCalibration.CalibrationData.SpaceRepositionPosition.Add(position);
@@ -175,9 +175,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentAdjustmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(pos.Y);
                     txtEnvironmentAdjustmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(pos.Z);
 
-                    txtEnvironmentAdjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)rot.X);
-                    txtEnvironmentAdjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)rot.Y);
-                    txtEnvironmentAdjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)rot.Z);
+                    txtEnvironmentAdjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(rot.X);
+                    txtEnvironmentAdjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(rot.Y);
+                    txtEnvironmentAdjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(rot.Z);
                 }
                 else
                 {

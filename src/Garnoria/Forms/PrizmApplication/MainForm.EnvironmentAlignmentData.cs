@@ -181,9 +181,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentAlignmentCalibrationValuePositionY.Text = alignmentPosition.Y.ToFloatString();
                     txtEnvironmentAlignmentCalibrationValuePositionZ.Text = alignmentPosition.Z.ToFloatString();
 
-                    txtEnvironmentAlignmentCalibrationValueRotationX.Text = ((Single)alignmentRotation.X).ToFloatString();
-                    txtEnvironmentAlignmentCalibrationValueRotationY.Text = ((Single)alignmentRotation.Y).ToFloatString();
-                    txtEnvironmentAlignmentCalibrationValueRotationZ.Text = ((Single)alignmentRotation.Z).ToFloatString();
+                    txtEnvironmentAlignmentCalibrationValueRotationX.Text = alignmentRotation.X.ToFloatString();
+                    txtEnvironmentAlignmentCalibrationValueRotationY.Text = alignmentRotation.Y.ToFloatString();
+                    txtEnvironmentAlignmentCalibrationValueRotationZ.Text = alignmentRotation.Z.ToFloatString();
 
                     txtEnvironmentAlignmentCalibrationValueSpacePositionX.Text = spacePositionX.ToFloatString();
                     txtEnvironmentAlignmentCalibrationValueSpacePositionY.Text = spacePositionY.ToFloatString();
@@ -291,9 +291,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentAlignmentCalibrationValuePositionY.Text = positionY.ToFloatString();
                     txtEnvironmentAlignmentCalibrationValuePositionZ.Text = positionZ.ToFloatString();
 
-                    txtEnvironmentAlignmentCalibrationValueRotationX.Text = ((Single)alignmentEuler.X).ToFloatString();
-                    txtEnvironmentAlignmentCalibrationValueRotationY.Text = ((Single)alignmentEuler.Y).ToFloatString();
-                    txtEnvironmentAlignmentCalibrationValueRotationZ.Text = ((Single)alignmentEuler.Z).ToFloatString();
+                    txtEnvironmentAlignmentCalibrationValueRotationX.Text = alignmentEuler.X.ToFloatString();
+                    txtEnvironmentAlignmentCalibrationValueRotationY.Text = alignmentEuler.Y.ToFloatString();
+                    txtEnvironmentAlignmentCalibrationValueRotationZ.Text = alignmentEuler.Z.ToFloatString();
 
                     txtEnvironmentAlignmentCalibrationValueSpacePositionX.Text = spacePositionX.ToFloatString();
                     txtEnvironmentAlignmentCalibrationValueSpacePositionY.Text = spacePositionY.ToFloatString();
@@ -416,18 +416,18 @@ namespace Garnoria.Forms.PrizmApplication
 
                         e.Handled = false;
 
-                        if (!textBox.Text.TryParseFloat(out Single zoom)) zoom = 0.0f;
+                        if (!textBox.Text.TryParseFloat(out Single value)) value = 0.0f;
 
                         if (e.KeyCode == Keys.Up)
                         {
-                            zoom += zoomFocusTickSpread;
+                            value += zoomFocusTickSpread;
                         }
                         else
                         {
-                            zoom -= zoomFocusTickSpread;
+                            value -= zoomFocusTickSpread;
                         }
 
-                        textBox.Text = zoom.ToFloatString();
+                        textBox.Text = value.ToFloatString();
                         btnEnvironmentAlignmentCalibrationValueUpdate_Click(null, EventArgs.Empty);
                     }
 
@@ -461,18 +461,18 @@ namespace Garnoria.Forms.PrizmApplication
 
                         e.Handled = false;
 
-                        if (!textBox.Text.TryParseFloat(out Single zoom)) zoom = 0.0f;
+                        if (!textBox.Text.TryParseFloat(out Single value)) value = 0.0f;
 
                         if (e.KeyCode == Keys.Up)
                         {
-                            zoom += zoomFocusProximateDelta;
+                            value += zoomFocusProximateDelta;
                         }
                         else
                         {
-                            zoom -= zoomFocusProximateDelta;
+                            value -= zoomFocusProximateDelta;
                         }
 
-                        textBox.Text = zoom.ToFloatString();
+                        textBox.Text = value.ToFloatString();
                         btnEnvironmentAlignmentCalibrationValueUpdate_Click(null, EventArgs.Empty);
                     }
 

@@ -45,20 +45,20 @@ namespace Garnoria.Forms.PrizmApplication
                     // (0,0,1) and right of (1,0,0) that axis is along +Y, which the roll below
                     // aims the up vector at.
                     Quaternion q02 = QuaternionUtilities.FromToRotation(forward, right);
-                    Vector3 euler = new Vector3(q02.X, q02.Y, q02.Z);
+                    Vector3 axis = new Vector3(q02.X, q02.Y, q02.Z);
                     Vector3 qy = QuaternionUtilities.Rotate(Vector3.UnitY, q01);
                     // Angle returns degrees here; 0.017453292 is pi/180, converting it to radians
                     // for CreateFromAxisAngle. For example, 30 degrees gives about 0.5236 radians.
-                    Quaternion q03 = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, QuaternionUtilities.Angle(euler, qy) * 0.017453292f);
+                    Quaternion q03 = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, QuaternionUtilities.Angle(axis, qy) * 0.017453292f);
                     // Both signs of the roll are built because the angle alone does not say which
                     // way to turn about Z.
-                    Quaternion q04 = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, -QuaternionUtilities.Angle(euler, qy) * 0.017453292f);
+                    Quaternion q04 = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, -QuaternionUtilities.Angle(axis, qy) * 0.017453292f);
                     Vector3 qy03 = QuaternionUtilities.Rotate(Vector3.UnitY, q01 * q03);
                     Vector3 qy04 = QuaternionUtilities.Rotate(Vector3.UnitY, q01 * q04);
                     // Keeps whichever roll leaves the rotated +Y closer to the perpendicular axis.
                     // The roll is applied after q01, so it turns about the local Z, which is
                     // already the forward axis.
-                    Quaternion q = q01 * (QuaternionUtilities.Angle(euler, qy04) < QuaternionUtilities.Angle(euler, qy03) ? q04 : q03);
+                    Quaternion q = q01 * (QuaternionUtilities.Angle(axis, qy04) < QuaternionUtilities.Angle(axis, qy03) ? q04 : q03);
                     
                     Vector3 position = zero;
                     // A NaN zero point is stored as the origin rather than written into
@@ -164,9 +164,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentPositionCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(pos.Y);
                     txtEnvironmentPositionCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(pos.Z);
 
-                    txtEnvironmentPositionCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)rot.X);
-                    txtEnvironmentPositionCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)rot.Y);
-                    txtEnvironmentPositionCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)rot.Z);
+                    txtEnvironmentPositionCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(rot.X);
+                    txtEnvironmentPositionCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(rot.Y);
+                    txtEnvironmentPositionCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(rot.Z);
                 }
                 else
                 {
@@ -240,9 +240,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentPositionCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(y);
                     txtEnvironmentPositionCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(z);
 
-                    txtEnvironmentPositionCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)e0.X);
-                    txtEnvironmentPositionCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)e0.Y);
-                    txtEnvironmentPositionCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)e0.Z);
+                    txtEnvironmentPositionCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(e0.X);
+                    txtEnvironmentPositionCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(e0.Y);
+                    txtEnvironmentPositionCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(e0.Z);
 
                     // 単一のデータのみ
                     cameraCalibration.CalibrationData.SpacePositionPosition.Clear();

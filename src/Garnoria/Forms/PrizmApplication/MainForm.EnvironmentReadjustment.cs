@@ -145,9 +145,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentReadjustmentCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_position.X);
                     txtEnvironmentReadjustmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_position.Y);
                     txtEnvironmentReadjustmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_position.Z);
-                    txtEnvironmentReadjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)EnvironmentReadjustment_rotation_Euler.X);
-                    txtEnvironmentReadjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)EnvironmentReadjustment_rotation_Euler.Y);
-                    txtEnvironmentReadjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)EnvironmentReadjustment_rotation_Euler.Z);
+                    txtEnvironmentReadjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_rotation_Euler.X);
+                    txtEnvironmentReadjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_rotation_Euler.Y);
+                    txtEnvironmentReadjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_rotation_Euler.Z);
                     txtEnvironmentReadjustmentCalibrationValueSpacePositionX.Text = SingleUtilities.ToFloatString(trackingPositionX);
                     txtEnvironmentReadjustmentCalibrationValueSpacePositionY.Text = SingleUtilities.ToFloatString(trackingPositionY);
                     txtEnvironmentReadjustmentCalibrationValueSpacePositionZ.Text = SingleUtilities.ToFloatString(trackingPositionZ);
@@ -240,9 +240,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentReadjustmentCalibrationValuePositionX.Text = SingleUtilities.ToFloatString(mEnvironmentReadjustmentCalibrationValuePositionX);
                     txtEnvironmentReadjustmentCalibrationValuePositionY.Text = SingleUtilities.ToFloatString(mEnvironmentReadjustmentCalibrationValuePositionY);
                     txtEnvironmentReadjustmentCalibrationValuePositionZ.Text = SingleUtilities.ToFloatString(mEnvironmentReadjustmentCalibrationValuePositionZ);
-                    txtEnvironmentReadjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString((float)EnvironmentReadjustment_rotation_Euler.X);
-                    txtEnvironmentReadjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString((float)EnvironmentReadjustment_rotation_Euler.Y);
-                    txtEnvironmentReadjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString((float)EnvironmentReadjustment_rotation_Euler.Z);
+                    txtEnvironmentReadjustmentCalibrationValueRotationX.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_rotation_Euler.X);
+                    txtEnvironmentReadjustmentCalibrationValueRotationY.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_rotation_Euler.Y);
+                    txtEnvironmentReadjustmentCalibrationValueRotationZ.Text = SingleUtilities.ToFloatString(EnvironmentReadjustment_rotation_Euler.Z);
                     txtEnvironmentReadjustmentCalibrationValueSpacePositionX.Text = SingleUtilities.ToFloatString(mEnvironmentReadjustmentCalibrationValueSpacePositionX);
                     txtEnvironmentReadjustmentCalibrationValueSpacePositionY.Text = SingleUtilities.ToFloatString(mEnvironmentReadjustmentCalibrationValueSpacePositionY);
                     txtEnvironmentReadjustmentCalibrationValueSpacePositionZ.Text = SingleUtilities.ToFloatString(mEnvironmentReadjustmentCalibrationValueSpacePositionZ);

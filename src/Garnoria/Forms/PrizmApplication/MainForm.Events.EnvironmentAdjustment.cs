@@ -49,9 +49,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtEnvironmentAdjustmentCalibrationValuePositionY.Text = positionY.ToFloatString();
                     txtEnvironmentAdjustmentCalibrationValuePositionZ.Text = positionZ.ToFloatString();
 
-                    txtEnvironmentAdjustmentCalibrationValueRotationX.Text = ((float)rotationValueEuler.X).ToFloatString();
-                    txtEnvironmentAdjustmentCalibrationValueRotationY.Text = ((float)rotationValueEuler.Y).ToFloatString();
-                    txtEnvironmentAdjustmentCalibrationValueRotationZ.Text = ((float)rotationValueEuler.Z).ToFloatString();
+                    txtEnvironmentAdjustmentCalibrationValueRotationX.Text = rotationValueEuler.X.ToFloatString();
+                    txtEnvironmentAdjustmentCalibrationValueRotationY.Text = rotationValueEuler.Y.ToFloatString();
+                    txtEnvironmentAdjustmentCalibrationValueRotationZ.Text = rotationValueEuler.Z.ToFloatString();
 
                     // The selected row index is used directly as the list index, which assumes the
                     // grid rows are in the same order as SpaceRepositionPosition.
@@ -61,7 +61,7 @@ namespace Garnoria.Forms.PrizmApplication
                     // The grid refresh rebuilds its rows and can lose the selection, so the
                     // selected index is taken first and restored afterwards.
                     int selectRowIndex = dgvEnvironmentAdjustmentCalibrationData.Rows.GetFirstRow(DataGridViewElementStates.Selected);
-                    dgvEnvironmentAdjustmentCalibrationData.Refresh(cameraCalibration.CalibrationData.SpaceRepositionPosition.Select(t => string.Format("{0:F4}    {1:F4}    {2:F4}", (float)t.X, (float)t.Y, (float)t.Z)).ToArray());
+                    dgvEnvironmentAdjustmentCalibrationData.Refresh(cameraCalibration.CalibrationData.SpaceRepositionPosition.Select(t => string.Format("{0:F4}    {1:F4}    {2:F4}", t.X, t.Y, t.Z)).ToArray());
                     dgvEnvironmentAdjustmentCalibrationData.Rows[selectRowIndex].Selected = true;
 
                     // Called directly so the target point display picks up the new offset without

@@ -360,8 +360,8 @@ namespace Garnoria.Forms.PrizmApplication
                 // zero offset and the identity rotation.
                 if (cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList.Count > 0)        //allows to use interpolation only when calibration data isn't empty
                 {
-                    positionInterpolation = cameraCalibration.CalibrationData.SpaceAlignmentPosition.Interpolate((float)trackingPosition.X, (float)trackingPosition.Y, (float)trackingPosition.Z);
-                    rotationInterpolation = cameraCalibration.CalibrationData.SpaceAlignmentRotation.Interpolate((float)trackingPosition.X, (float)trackingPosition.Y, (float)trackingPosition.Z);
+                    positionInterpolation = cameraCalibration.CalibrationData.SpaceAlignmentPosition.Interpolate(trackingPosition.X, trackingPosition.Y, trackingPosition.Z);
+                    rotationInterpolation = cameraCalibration.CalibrationData.SpaceAlignmentRotation.Interpolate(trackingPosition.X, trackingPosition.Y, trackingPosition.Z);
                 }
                 else
                 {

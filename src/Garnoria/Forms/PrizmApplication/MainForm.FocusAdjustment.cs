@@ -515,7 +515,7 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 // Validation
 
-                int massiveCalibrationCount = 0;
+                int duplicateCalibrationDataCount = 0;
 
                 for (int i = 0; i < cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList.Count; i++)
                 {
@@ -524,11 +524,11 @@ namespace Garnoria.Forms.PrizmApplication
 
                     // The count includes the row itself, so a result above one means at least one
                     // other point is this close.
-                    if (cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList.Count((t) => (Math.Abs(t.X - x0) + Math.Abs(t.Y - y0)) < 0.01f) > 1)
+                    if (cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList.Count((t) => (Math.Abs(t.X - x0) + Math.Abs(t.Y - y0)) < zoomFocusProximateDelta) > 1)
                     {
                         dgvFocusAdjustmentCalibrationData.Rows[i].Tag = true;
                         DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
-                        massiveCalibrationCount++;
+                        duplicateCalibrationDataCount++;
                     }
                 }
 
@@ -536,7 +536,7 @@ namespace Garnoria.Forms.PrizmApplication
                 {
                     btnFocusAdjustmentTab.Tag = null;
                 }
-                else if (massiveCalibrationCount == 0)
+                else if (duplicateCalibrationDataCount == 0)
                 {
                     btnFocusAdjustmentTab.Tag = true;
                 }

@@ -55,7 +55,7 @@ namespace Garnoria.Forms.PrizmApplication
                     // differ by 0.007 and both get flagged.
                     if (cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList.Count(t =>
                      Math.Abs(t.X - x) +
-                     Math.Abs(t.Y - y) < 0.01f) > 1)
+                     Math.Abs(t.Y - y) < zoomFocusProximateDelta) > 1)
                     {
                         // Grid row i is assumed to show DataList[i], so the grid must be rebuilt
                         // from the list in the same order before this runs. The Tag marks the row

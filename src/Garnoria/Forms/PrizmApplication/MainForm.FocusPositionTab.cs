@@ -19,7 +19,7 @@ namespace Garnoria.Forms.PrizmApplication
             {
                 // Validation
 
-                int massiveCalibrationCount = 0;
+                int duplicateCalibrationDataCount = 0;
 
                 for (int i = 0; i < cameraCalibration.CalibrationData.FocusDistance.DataList.Count; i++)
                 {
@@ -29,13 +29,13 @@ namespace Garnoria.Forms.PrizmApplication
                     // The count includes row i itself, so more than one match means a duplicate.
                     // The test is an L1 distance under 0.01, so for example (0.500, 0.500) and
                     // (0.504, 0.505) give 0.009 and both rows are flagged.
-                    if (cameraCalibration.CalibrationData.FocusDistance.DataList.Count((t) => (Math.Abs(t.X - x0) + Math.Abs(t.Y - y0)) < 0.01f) > 1)
+                    if (cameraCalibration.CalibrationData.FocusDistance.DataList.Count((t) => (Math.Abs(t.X - x0) + Math.Abs(t.Y - y0)) < zoomFocusProximateDelta) > 1)
                     {
                         // Row i of the grid is taken to match entry i of the list, so the grid has
                         // to be refreshed from the list before this runs.
                         dgvFocusPositionCalibrationData.Rows[i].Tag = true;
                         DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], red700Color, red300Color);
-                        massiveCalibrationCount++;
+                        duplicateCalibrationDataCount++;
                     }
                 }
 
@@ -45,7 +45,7 @@ namespace Garnoria.Forms.PrizmApplication
                 {
                     btnFocusPositionTab.Tag = null;
                 }
-                else if (massiveCalibrationCount == 0)
+                else if (duplicateCalibrationDataCount == 0)
                 {
                     btnFocusPositionTab.Tag = true;
                 }

@@ -451,7 +451,7 @@ namespace Garnoria.Forms.PrizmApplication
                     double x = table.DataList[i].X;
                     double y = table.DataList[i].Y;
 
-                    if (table.DataList.Count(t => Math.Abs(t.X - x) + Math.Abs(t.Y - y) < 0.01f) > 1)
+                    if (table.DataList.Count(t => Math.Abs(t.X - x) + Math.Abs(t.Y - y) < zoomFocusProximateDelta) > 1)
                     {
                         dgv.Rows[i].Tag = true;
                         DataGridViewUtilities.SetForeColor(dgv.Rows[i], red700Color, red300Color);

@@ -540,7 +540,7 @@ namespace Garnoria.Forms.PrizmApplication
 
         private void btnLensAlignmentInterpolationChart_Click(object sender, EventArgs e)
         {
-            cbCalibrationChartsType.SelectedIndex = trackingConsoleSetTextInterval;
+            cbCalibrationChartsType.SelectedIndex = 10;
             // Axes index 4 selects the chart view for lens alignment data. The chart is rebuilt
             // before the charts tab is shown.
             cbCalibrationChartsAxes.SelectedIndex = 4;

@@ -472,7 +472,7 @@ namespace Garnoria.Forms.PrizmApplication
                     // (0.500, 0.300) and (0.504, 0.303) give 0.004 + 0.003 = 0.007, so both are
                     // flagged. The count includes the sample itself, so it must be greater than 1.
                     // This check compares every sample with every other one on each refresh.
-                    if (cameraCalibration.CalibrationData.LensDistortion.DataList.Count(t => Math.Abs(t.X - x) + Math.Abs(t.Y - y) < 0.01f) > 1)
+                    if (cameraCalibration.CalibrationData.LensDistortion.DataList.Count(t => Math.Abs(t.X - x) + Math.Abs(t.Y - y) < zoomFocusProximateDelta) > 1)
                     {
                         // Row i is matched to DataList[i]. This only holds right after the grid is
                         // refilled from the same list.

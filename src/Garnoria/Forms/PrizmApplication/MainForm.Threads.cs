@@ -185,7 +185,7 @@ namespace Garnoria.Forms.PrizmApplication
             // Called directly with a null sender and empty args, so the click handler must not
             // rely on either.
             btnDevicesManagementRefresh_Click(null, EventArgs.Empty);
-            Thread.Sleep(2000);
+            Thread.Sleep(dataThreadStartTimeout);
             // The panel refresh touches controls, so it is marshalled to the UI thread. Invoke
             // blocks this thread until the refresh finishes.
             Invoke(new MethodInvoker(() =>
@@ -306,7 +306,7 @@ namespace Garnoria.Forms.PrizmApplication
         /// </summary>
         public void ViewThreadDelegate()
         {
-            Thread.Sleep(4000);
+            Thread.Sleep(viewThreadStartTimeout);
             DeckLinkCaptureCard_StateChanged(null, EventArgs.Empty);
             txtCalibrationConsole_AppendText(blue500Color, new string[] { "Initialization complete" });
 
@@ -334,7 +334,7 @@ namespace Garnoria.Forms.PrizmApplication
                         // The counter counts loop passes, not time. A save happens on the pass
                         // after it exceeds 3000, so the interval is about 3001 times
                         // viewThreadTimeout.
-                        if (autoSaveIterator > 3000)
+                        if (autoSaveIterator > autoSaveIterationCount)
                         {
                             try
                             {
@@ -400,7 +400,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     // less than 0.01. For example, live (0.503, 0.200) against a
                                     // row at (0.500, 0.200) gives 0.003, which is a match.
                                     // Matching rows show green.
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -421,7 +421,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -442,7 +442,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -463,7 +463,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.CameraPosition.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.CameraPosition.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -486,7 +486,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -507,7 +507,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -528,7 +528,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -549,7 +549,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.FocusDistance.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.FocusDistance.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], green700Color, green300Color);
                                     }
@@ -570,7 +570,7 @@ namespace Garnoria.Forms.PrizmApplication
                                     double z = cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList[i].X;
                                     double f = cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList[i].Y;
 
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < 0.01f)
+                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
                                     {
                                         DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
                                     }

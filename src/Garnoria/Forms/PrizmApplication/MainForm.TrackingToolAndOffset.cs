@@ -114,9 +114,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtCameraTrackingToolOffsetPositionX.Text = SingleUtilities.ToFloatString(offsetPosition.X);
                     txtCameraTrackingToolOffsetPositionY.Text = SingleUtilities.ToFloatString(offsetPosition.Y);
                     txtCameraTrackingToolOffsetPositionZ.Text = SingleUtilities.ToFloatString(offsetPosition.Z);
-                    txtCameraTrackingToolOffsetRotationX.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.X);
-                    txtCameraTrackingToolOffsetRotationY.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.Y);
-                    txtCameraTrackingToolOffsetRotationZ.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.Z);
+                    txtCameraTrackingToolOffsetRotationX.Text = SingleUtilities.ToFloatString(offsetEulerAngles.X);
+                    txtCameraTrackingToolOffsetRotationY.Text = SingleUtilities.ToFloatString(offsetEulerAngles.Y);
+                    txtCameraTrackingToolOffsetRotationZ.Text = SingleUtilities.ToFloatString(offsetEulerAngles.Z);
                     // Invoked directly so the new text values are applied just as when the update
                     // button is pressed.
                     btnCameraTrackingToolOffsetUpdate_Click(null, EventArgs.Empty);
@@ -216,9 +216,9 @@ namespace Garnoria.Forms.PrizmApplication
                     txtCameraTrackingToolOffsetPositionX.Text = SingleUtilities.ToFloatString(offsetPosition.X);
                     txtCameraTrackingToolOffsetPositionY.Text = SingleUtilities.ToFloatString(offsetPosition.Y);
                     txtCameraTrackingToolOffsetPositionZ.Text = SingleUtilities.ToFloatString(offsetPosition.Z);
-                    txtCameraTrackingToolOffsetRotationX.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.X);
-                    txtCameraTrackingToolOffsetRotationY.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.Y);
-                    txtCameraTrackingToolOffsetRotationZ.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.Z);
+                    txtCameraTrackingToolOffsetRotationX.Text = SingleUtilities.ToFloatString(offsetEulerAngles.X);
+                    txtCameraTrackingToolOffsetRotationY.Text = SingleUtilities.ToFloatString(offsetEulerAngles.Y);
+                    txtCameraTrackingToolOffsetRotationZ.Text = SingleUtilities.ToFloatString(offsetEulerAngles.Z);
                     btnCameraTrackingToolOffsetUpdate_Click(null, EventArgs.Empty);
                 }
             }
@@ -287,9 +287,9 @@ namespace Garnoria.Forms.PrizmApplication
                 txtCameraTrackingOffsetPositionY.Text = SingleUtilities.ToFloatString(cameraTrackingOffsetPosition.Y);
                 txtCameraTrackingOffsetPositionZ.Text = SingleUtilities.ToFloatString(cameraTrackingOffsetPosition.Z);
                 Vector3 offsetEulerAngles = QuaternionUtilities.EulerAngles(cameraTrackingOffsetRotation);
-                txtCameraTrackingOffsetRotationX.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.X);
-                txtCameraTrackingOffsetRotationY.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.Y);
-                txtCameraTrackingOffsetRotationZ.Text = SingleUtilities.ToFloatString((float)offsetEulerAngles.Z);
+                txtCameraTrackingOffsetRotationX.Text = SingleUtilities.ToFloatString(offsetEulerAngles.X);
+                txtCameraTrackingOffsetRotationY.Text = SingleUtilities.ToFloatString(offsetEulerAngles.Y);
+                txtCameraTrackingOffsetRotationZ.Text = SingleUtilities.ToFloatString(offsetEulerAngles.Z);
                 // Applies the displayed values through the same path as the update button.
                 btnCameraTrackingOffsetUpdate_Click(null, EventArgs.Empty);
             }

@@ -626,7 +626,7 @@ namespace Garnoria.Forms.PrizmApplication
                     if (btnDevicesManagementRefresh.TabIndex == 11)
                     {
                         btnDevicesManagementRefresh.TabIndex = 12;
-                        Thread.Sleep(2000);
+                        Thread.Sleep(devicesManagementRefreshTimeout);
                     }
 
                     // The stop, wait and start sequence runs on a pool thread, so the 4 second
@@ -677,7 +677,7 @@ namespace Garnoria.Forms.PrizmApplication
 
                             // Pause between stopping and starting so each device can release its
                             // hardware or socket before it is opened again.
-                            Thread.Sleep(4000);
+                            Thread.Sleep(deviceManagementStartTaskTimeout);
 
                             if (isGearEncoderEnvironmentEnabled == true)
                             {
@@ -817,7 +817,7 @@ namespace Garnoria.Forms.PrizmApplication
                             // Fixed pause before the buttons are re-enabled, giving the restarted
                             // devices time to report activity. Together with the pause above, a
                             // refresh takes at least 8 seconds.
-                            Thread.Sleep(4000);
+                            Thread.Sleep(deviceManagementInvokeTaskTimeout);
 
                             Invoke(new MethodInvoker(() =>
                             {

@@ -427,7 +427,7 @@ namespace Garnoria.Forms.PrizmApplication
         {
             // Collection stops at 100000 samples so a forgotten sweep cannot grow without bound.
             // Ticks and values are appended together to keep the lists index-aligned.
-            if (focusLinearFilterValueList.Count < 100000)
+            if (focusLinearFilterValueList.Count < focusLinearFilterValueListMaxCount)
             {
                 focusLinearFilterTicksList.Add(DateTime.UtcNow.Ticks);
                 focusLinearFilterValueList.Add(data);
