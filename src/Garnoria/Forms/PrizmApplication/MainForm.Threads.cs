@@ -378,263 +378,263 @@ namespace Garnoria.Forms.PrizmApplication
                         // visible, chosen in the order of the checks below.
                         Invoke(new MethodInvoker(() =>
                         {
-                        if (pnlCalibration.Visible)
-                        {
-                            // Live values are copied once per pass, so every row in this pass is
-                            // compared against the same snapshot.
-                            float zoom = zoomEncoderNumericObject.Value;
-                            float focus = focusEncoderNumericObject.Value;
-                            Vector3 position = cameraTrackingPositionObject.Value;
-
-                            if (pnlLensDistortion.Visible)
+                            if (pnlCalibration.Visible)
                             {
-                                // Grid rows are indexed by position in the data list. The grid
-                                // must therefore hold at least as many rows as the list, in the
-                                // same order.
-                                for (int i = 0; i < cameraCalibration.CalibrationData.LensDistortion.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.LensDistortion.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.LensDistortion.DataList[i].Y;
+                                // Live values are copied once per pass, so every row in this pass is
+                                // compared against the same snapshot.
+                                float zoom = zoomEncoderNumericObject.Value;
+                                float focus = focusEncoderNumericObject.Value;
+                                Vector3 position = cameraTrackingPositionObject.Value;
 
-                                    // A row matches when the zoom and focus differences add up to
-                                    // less than 0.01. For example, live (0.503, 0.200) against a
-                                    // row at (0.500, 0.200) gives 0.003, which is a match.
-                                    // Matching rows show green.
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                if (pnlLensDistortion.Visible)
+                                {
+                                    // Grid rows are indexed by position in the data list. The grid
+                                    // must therefore hold at least as many rows as the list, in the
+                                    // same order.
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.LensDistortion.DataList.Count; i++)
                                     {
-                                        DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], green700Color, green300Color);
+                                        double z = cameraCalibration.CalibrationData.LensDistortion.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.LensDistortion.DataList[i].Y;
+
+                                        // A row matches when the zoom and focus differences add up to
+                                        // less than 0.01. For example, live (0.503, 0.200) against a
+                                        // row at (0.500, 0.200) gives 0.003, which is a match.
+                                        // Matching rows show green.
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvLensDistortionCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
                                     }
-                                    else if (dgvLensDistortionCalibrationData.Rows[i].Tag != null)
+                                }
+                                else if (pnlLensAlignment.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList.Count; i++)
                                     {
-                                        DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], red700Color, red300Color);
+                                        double z = cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvLensAlignmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
                                     }
-                                    else
+                                }
+                                else if (pnlLensAdjustment.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList.Count; i++)
                                     {
-                                        DataGridViewUtilities.SetForeColor(dgvLensDistortionCalibrationData.Rows[i], Color.White, Color.White);
+                                        double z = cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvLensAdjustmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlCameraPosition.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.CameraPosition.DataList.Count; i++)
+                                    {
+                                        double z = cameraCalibration.CalibrationData.CameraPosition.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.CameraPosition.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvCameraPositionCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlCameraReposition.Visible)
+                                {
+                                    // Only the first repositioning entry is ever compared: the loop
+                                    // bound is 1 if the list has data, otherwise 0.
+                                    for (int i = 0; i < (cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Count > 0 ? 1 : 0); i++)
+                                    {
+                                        double z = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvInitialPositionCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlCameraAlignment.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList.Count; i++)
+                                    {
+                                        double z = cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvCameraAlignmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlCameraAdjustment.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList.Count; i++)
+                                    {
+                                        double z = cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvCameraAdjustmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlFocusPosition.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.FocusDistance.DataList.Count; i++)
+                                    {
+                                        double z = cameraCalibration.CalibrationData.FocusDistance.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.FocusDistance.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvFocusPositionCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlFocusAdjustment.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList.Count; i++)
+                                    {
+                                        double z = cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList[i].X;
+                                        double f = cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList[i].Y;
+
+                                        if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvFocusAdjustmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlEnvironmentAlignment.Visible)
+                                {
+                                    // Environment panels match on tracked position, not on lens
+                                    // values.
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList.Count; i++)
+                                    {
+                                        double x = cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList[i].X;
+                                        double y = cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList[i].Y;
+                                        double z = cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList[i].Z;
+
+                                        // A position matches when the absolute differences on X, Y and
+                                        // Z add up to less than 1 tracking unit. For example, live
+                                        // (2.3, 0.0, 1.4) against a row at (2.0, 0.0, 1.0) gives 0.3 +
+                                        // 0 + 0.4 = 0.7, which is a match.
+                                        if (Math.Abs(position.X - x) + Math.Abs(position.Y - y) + Math.Abs(position.Z - z) < 1)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvEnvironmentAlignmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvEnvironmentAlignmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvEnvironmentAlignmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvEnvironmentAlignmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
+                                    }
+                                }
+                                else if (pnlEnvironmentReadjustment.Visible)
+                                {
+                                    for (int i = 0; i < cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList.Count; i++)
+                                    {
+                                        double x = cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList[i].X;
+                                        double y = cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList[i].Y;
+                                        double z = cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList[i].Z;
+
+                                        if (Math.Abs(position.X - x) + Math.Abs(position.Y - y) + Math.Abs(position.Z - z) < 1)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvEnvironmentReadjustmentCalibrationData.Rows[i], green700Color, green300Color);
+                                        }
+                                        else if (dgvEnvironmentReadjustmentCalibrationData.Rows[i].Tag != null)
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvEnvironmentReadjustmentCalibrationData.Rows[i], red700Color, red300Color);
+                                        }
+                                        else
+                                        {
+                                            DataGridViewUtilities.SetForeColor(dgvEnvironmentReadjustmentCalibrationData.Rows[i], Color.White, Color.White);
+                                        }
                                     }
                                 }
                             }
-                            else if (pnlLensAlignment.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.LensAlignmentDistortion.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvLensAlignmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvLensAlignmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlLensAdjustment.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.LensAdjustmentDistortion.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvLensAdjustmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvLensAdjustmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlCameraPosition.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.CameraPosition.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.CameraPosition.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.CameraPosition.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvCameraPositionCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraPositionCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlCameraReposition.Visible)
-                            {
-                                // Only the first repositioning entry is ever compared: the loop
-                                // bound is 1 if the list has data, otherwise 0.
-                                for (int i = 0; i < (cameraCalibration.CalibrationData.CameraRepositionPosition.DataList.Count > 0 ? 1 : 0); i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.CameraRepositionPosition.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvInitialPositionCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvInitialPositionCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlCameraAlignment.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.CameraAlignmentPosition.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvCameraAlignmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraAlignmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlCameraAdjustment.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.CameraAdjustmentPosition.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvCameraAdjustmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvCameraAdjustmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlFocusPosition.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.FocusDistance.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.FocusDistance.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.FocusDistance.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvFocusPositionCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvFocusPositionCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlFocusAdjustment.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList.Count; i++)
-                                {
-                                    double z = cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList[i].X;
-                                    double f = cameraCalibration.CalibrationData.FocusAdjustmentDistance.DataList[i].Y;
-
-                                    if (Math.Abs(zoom - z) + Math.Abs(focus - f) < zoomFocusProximateDelta)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvFocusAdjustmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvFocusAdjustmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlEnvironmentAlignment.Visible)
-                            {
-                                // Environment panels match on tracked position, not on lens
-                                // values.
-                                for (int i = 0; i < cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList.Count; i++)
-                                {
-                                    double x = cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList[i].X;
-                                    double y = cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList[i].Y;
-                                    double z = cameraCalibration.CalibrationData.SpaceAlignmentPosition.DataList[i].Z;
-
-                                    // A position matches when the absolute differences on X, Y and
-                                    // Z add up to less than 1 tracking unit. For example, live
-                                    // (2.3, 0.0, 1.4) against a row at (2.0, 0.0, 1.0) gives 0.3 +
-                                    // 0 + 0.4 = 0.7, which is a match.
-                                    if (Math.Abs(position.X - x) + Math.Abs(position.Y - y) + Math.Abs(position.Z - z) < 1)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvEnvironmentAlignmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvEnvironmentAlignmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvEnvironmentAlignmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvEnvironmentAlignmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                            else if (pnlEnvironmentReadjustment.Visible)
-                            {
-                                for (int i = 0; i < cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList.Count; i++)
-                                {
-                                    double x = cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList[i].X;
-                                    double y = cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList[i].Y;
-                                    double z = cameraCalibration.CalibrationData.SpaceAdjustmentPosition.DataList[i].Z;
-
-                                    if (Math.Abs(position.X - x) + Math.Abs(position.Y - y) + Math.Abs(position.Z - z) < 1)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvEnvironmentReadjustmentCalibrationData.Rows[i], green700Color, green300Color);
-                                    }
-                                    else if (dgvEnvironmentReadjustmentCalibrationData.Rows[i].Tag != null)
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvEnvironmentReadjustmentCalibrationData.Rows[i], red700Color, red300Color);
-                                    }
-                                    else
-                                    {
-                                        DataGridViewUtilities.SetForeColor(dgvEnvironmentReadjustmentCalibrationData.Rows[i], Color.White, Color.White);
-                                    }
-                                }
-                            }
-                        }
                         }));
                     }
                 }
