@@ -154,6 +154,12 @@ namespace GarnoriaPrizm.Tests
                 Assert.Equal("Studio A", Field<TextBox>("txtFileInfoFilePropertiesDescription").Text);
                 Assert.Equal("CamMaker C1 S1 LensMaker L1 S2", string.Join(" ", new[] { "Camera", "Lens" }.SelectMany(
                     part => new[] { "Manufacturer", "Model", "SerialNumber" }.Select(name => Field<TextBox>("txtFileInfo" + part + "Properties" + name).Text))));
+
+                // A file that is not a calibration leaves the opened one in place.
+                File.WriteAllText(Path.Combine(folder, "b.vcc"), "{");
+                ClickAnswering("btnCalibrationDataOpen_Click", Path.Combine(folder, "b.vcc"));
+                Assert.Equal(1.5f, Data.TrackingPosition[0].X);
+                Assert.Single(Field<DataGridView>("dgvTargetPointsData").Rows);
                 Directory.Delete(Field<string>("projectPath"), true);
             });
         }

@@ -55,11 +55,15 @@ namespace Garnoria.Forms.PrizmApplication
                     // reported by the catch below.
                     string cameraCalibrationJsonSerialized = File.ReadAllText(fileDialogSTA.FileDialog.FileName);
 
-                    // The current calibration is replaced before Deserialize runs. If Deserialize
-                    // throws, the field holds a fresh instance, the panel is not refreshed, and
-                    // the config is left unchanged.
-                    cameraCalibration = new CameraCalibration();
-                    cameraCalibration.Deserialize(cameraCalibrationJsonSerialized);
+                    // The file is read into its own instance first. A file that Deserialize
+                    // rejects is reported by the catch below and leaves the current calibration,
+                    // the panel and the config as they were.
+                    CameraCalibration openedCameraCalibration = new CameraCalibration();
+                    if (openedCameraCalibration.Deserialize(cameraCalibrationJsonSerialized) == false)
+                    {
+                        throw new InvalidDataException(string.Format("Not a Virtual Camera Calibration file: {0}", fileDialogSTA.FileDialog.FileName));
+                    }
+                    cameraCalibration = openedCameraCalibration;
 
                     pnlCalibration_Refresh();
 
