@@ -49,19 +49,22 @@ namespace GarnoriaPrizm.Tests
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            byte[] received = null;
-            var got = new ManualResetEventSlim();
+            byte[] next = { 7, 8 };
+            var received = new System.Collections.Concurrent.ConcurrentQueue<byte[]>();
             using (var client = new TCPClient((IPEndPoint)listener.LocalEndpoint))
             {
-                client.DataReceived += (s, e) => { received = e.Data; got.Set(); };
+                // The first block is handled slowly; the next one, read later, waits for it.
+                client.DataReceived += (s, e) => { if (e.Data[0] == payload[0]) Thread.Sleep(300); received.Enqueue(e.Data); };
                 client.Start();
                 Assert.True(SpinWait.SpinUntil(listener.Pending, 5000));
                 using (var accepted = listener.AcceptTcpClient())
                 {
                     accepted.GetStream().Write(payload, 0, payload.Length);
-                    Assert.True(got.Wait(5000));
+                    Thread.Sleep(100);
+                    accepted.GetStream().Write(next, 0, next.Length);
+                    Assert.True(SpinWait.SpinUntil(() => received.Count == 2, 5000));
                 }
-                Assert.Equal(payload, received);
+                Assert.Equal(new[] { payload, next }, received.ToArray());
                 // The server closed the connection: the client connects again.
                 Assert.True(SpinWait.SpinUntil(listener.Pending, 5000));
             }
@@ -78,10 +81,14 @@ namespace GarnoriaPrizm.Tests
             Assert.Equal(new Vector3(1.5f, -2f, 3f), jsonBack.GetValue(Vector3.Zero, "Garnoria", "CameraPosition"));
             Assert.Equal(0.25f, jsonBack.GetValue(0f, "Garnoria", "Zoom"));
 
+            // Written where a comma is the decimal separator, read anywhere.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             var xml = new XMLMessage();
             Assert.True(xml.SetValue(new Vector3(1.5f, -2f, 3f), "Garnoria", "CameraPosition"));
-            Assert.True(xml.SetValue(0.25f, "Garnoria", "Zoom"));
+            Assert.True(xml.SetValue<object>(0.25f, "Garnoria", "Zoom"));
             byte[] xmlBytes = xml.Serialize();
+            Thread.CurrentThread.CurrentCulture = culture;
             Assert.StartsWith("<Garnoria><CameraPosition><X>1.5</X>", Encoding.Unicode.GetString(xmlBytes));
             var xmlBack = XMLMessage.Deserialize(xmlBytes);
             Assert.Equal(new Vector3(1.5f, -2f, 3f), xmlBack.GetValue(Vector3.Zero, "Garnoria", "CameraPosition"));

@@ -291,12 +291,13 @@ namespace Garnoria.Net
         /// <param name="e">Veriler</param>
         public void OnDataReceived(DataReceivedEventArgs e)
         {
-            // Listeners run on a pool thread, not on the receive thread.
+            // Listeners run on the receive thread, so the blocks of the stream reach them one at
+            // a time and in the order they were read.
             if (DataReceived != null)
             {
                 foreach (DataReceivedEventHandler temsilci in DataReceived.GetInvocationList())
                 {
-                    temsilci?.BeginInvoke(this, e, null, null);
+                    temsilci?.Invoke(this, e);
                 }
             }
         }

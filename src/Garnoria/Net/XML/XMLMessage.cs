@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Xml;
 using System.Xml.Schema;
@@ -136,11 +137,11 @@ namespace Garnoria.Net.XML
                         xmlElement.AppendChild(xmlElementX);
                         xmlElement.AppendChild(xmlElementY);
                         xmlElement.AppendChild(xmlElementZ);
-                        // float.ToString() uses the current culture, so the decimal separator
-                        // depends on the machine that writes the message.
-                        xmlElementX.InnerText = valueVector.X.ToString();
-                        xmlElementY.InnerText = valueVector.Y.ToString();
-                        xmlElementZ.InnerText = valueVector.Z.ToString();
+                        // Numbers are written in the invariant culture, which GetValue reads, so
+                        // the decimal separator does not depend on the writing machine.
+                        xmlElementX.InnerText = valueVector.X.ToString(CultureInfo.InvariantCulture);
+                        xmlElementY.InnerText = valueVector.Y.ToString(CultureInfo.InvariantCulture);
+                        xmlElementZ.InnerText = valueVector.Z.ToString(CultureInfo.InvariantCulture);
                     }
                     else if (value is Quaternion)
                     {
@@ -158,10 +159,10 @@ namespace Garnoria.Net.XML
                         xmlElement.AppendChild(xmlElementY);
                         xmlElement.AppendChild(xmlElementZ);
                         xmlElement.AppendChild(xmlElementW);
-                        xmlElementX.InnerText = valueQuaternion.X.ToString();
-                        xmlElementY.InnerText = valueQuaternion.Y.ToString();
-                        xmlElementZ.InnerText = valueQuaternion.Z.ToString();
-                        xmlElementW.InnerText = valueQuaternion.W.ToString();
+                        xmlElementX.InnerText = valueQuaternion.X.ToString(CultureInfo.InvariantCulture);
+                        xmlElementY.InnerText = valueQuaternion.Y.ToString(CultureInfo.InvariantCulture);
+                        xmlElementZ.InnerText = valueQuaternion.Z.ToString(CultureInfo.InvariantCulture);
+                        xmlElementW.InnerText = valueQuaternion.W.ToString(CultureInfo.InvariantCulture);
                     }
                     else if (value is XMLMessage)
                     {
@@ -173,8 +174,9 @@ namespace Garnoria.Net.XML
                     }
                     else
                     {
-                        // Setting InnerText replaces all existing children of the element.
-                        xmlElement.InnerText = value.ToString();
+                        // Setting InnerText replaces all existing children of the element. A
+                        // number is written in the invariant culture, as above.
+                        xmlElement.InnerText = value is IFormattable formattableValue ? formattableValue.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
                     }
 
                     return true;
