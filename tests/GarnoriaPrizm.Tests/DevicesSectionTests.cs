@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using Garnoria.Data;
 using Garnoria.Data.Filtering;
 using Garnoria.Devices.DeckLink;
+using Garnoria.Devices.Emulator;
 using Garnoria.Devices.UWP;
 using Garnoria.Forms.PrizmApplication;
 using Garnoria.Net.FreeD;
@@ -327,6 +328,25 @@ namespace GarnoriaPrizm.Tests
                     Thread.Sleep(20);
                     return preview.Image.Width == 160;
                 }));
+
+                // With the emulator as video, the frames it clones are released once passed on.
+                Choose("cbVideoInputDevice", 4);
+                Click("btnVideoInputDeviceUpdate");
+                form.Dispose();
+                form = new MainForm(project);
+                try
+                {
+                    handle = form.Handle;
+                    var frames = new System.Collections.Concurrent.ConcurrentQueue<Bitmap>();
+                    F<EmulatorEnvironment>("emulatorEnvironment").DataCapture += (sender, args) => frames.Enqueue(args.Bitmap);
+                    Start("emulatorEnvironment");
+                    Assert.True(Until(() => frames.Count >= 10));
+                    F<EmulatorEnvironment>("emulatorEnvironment").Stop();
+                    Until(() => false, 1000);
+                    Func<Bitmap, bool> released = bitmap => { try { return bitmap.Width == 0; } catch (ArgumentException) { return true; } };
+                    Assert.True(frames.Count(released) >= frames.Count - 2, frames.Count(released) + " of " + frames.Count + " frames released");
+                }
+                finally { form.Dispose(); }
             });
         }
 

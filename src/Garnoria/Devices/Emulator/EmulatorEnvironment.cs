@@ -375,7 +375,9 @@ namespace Garnoria.Devices.Emulator
                             this.OnDataSync(EventArgs.Empty);
                         }
 
-                        if (this.IsDataCaptureActive == true)
+                        // A frame is cloned only when a handler takes it. The handler owns the
+                        // clone and disposes it once it is done with it.
+                        if (this.IsDataCaptureActive == true && this.DataCapture != null)
                         {
                             //Background to use with cloning because this image can directly be changed
                             Bitmap backgroundBitmap = (Bitmap)this.background1920x1080Bitmap.Clone();

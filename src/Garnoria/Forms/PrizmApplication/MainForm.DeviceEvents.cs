@@ -529,16 +529,32 @@ namespace Garnoria.Forms.PrizmApplication
                 {
                     lock (videoCaptureBitmapLockObject)
                     {
+                        // Each emulator frame is a clone made for this handler. The frame it
+                        // replaces is disposed, unless it is the shared black frame or the delay
+                        // filter still holds it.
+                        Bitmap replacedBitmap = videoCaptureBitmap;
+
                         if (frameScaleHorizontal != 1.0f || frameScaleVertical != 1.0f)
                         {
                             videoCaptureBitmap = videoInputFrameCaptureFilterSet.Apply(videoInput_FrameScale(args.Bitmap));
+                            args.Bitmap.Dispose();
                         }
                         else
                         {
                             videoCaptureBitmap = videoInputFrameCaptureFilterSet.Apply(args.Bitmap);
                         }
+
+                        if ((replacedBitmap != null) && (replacedBitmap != videoCaptureBitmap) && (replacedBitmap != black1920x1080Bitmap) && (((DelayDataFilter<Bitmap>)videoInputFrameCaptureFilterSet[0]).delayDataQueue.Contains(replacedBitmap) == false))
+                        {
+                            replacedBitmap.Dispose();
+                        }
                     }
                     videoInput_FrameCapture();
+                }
+                else
+                {
+                    // A frame that is not taken is disposed at once.
+                    args.Bitmap?.Dispose();
                 }
             }
             catch (Exception exception)
