@@ -339,14 +339,13 @@ namespace GarnoriaPrizm.Tests
                     handle = form.Handle;
                     var frames = new System.Collections.Concurrent.ConcurrentQueue<Bitmap>();
                     F<EmulatorEnvironment>("emulatorEnvironment").DataCapture += (sender, args) => frames.Enqueue(args.Bitmap);
-                    Start("emulatorEnvironment");
+                    // The window's own device refresh starts the emulator.
                     Assert.True(Until(() => frames.Count >= 10));
                     F<EmulatorEnvironment>("emulatorEnvironment").Stop();
-                    Until(() => false, 1000);
                     Func<Bitmap, bool> released = bitmap => { try { return bitmap.Width == 0; } catch (ArgumentException) { return true; } };
-                    Assert.True(frames.Count(released) >= frames.Count - 2, frames.Count(released) + " of " + frames.Count + " frames released");
+                    Assert.True(Until(() => frames.Count(released) >= frames.Count - 2), frames.Count(released) + " of " + frames.Count + " frames released");
                 }
-                finally { form.Dispose(); }
+                finally { F<EmulatorEnvironment>("emulatorEnvironment").Stop(); form.Dispose(); }
             });
         }
 
